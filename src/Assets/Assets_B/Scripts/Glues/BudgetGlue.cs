@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BudgetGlue
+{
+    public Glue glue = new Glue();
+    public float countGlue;
+    public int countBoxes;
+    public float cost;
+
+    public void DecreaseCount()
+    {
+        countBoxes -= 1;
+        if (countBoxes < 0)
+            countBoxes = 0;
+    }
+
+    public void IncreaseCount()
+    {
+        countBoxes += 1;
+    }
+}
