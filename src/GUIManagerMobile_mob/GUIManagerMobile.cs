@@ -1,5 +1,4 @@
 using UnityEngine;
-using Objects;
 
 public partial class GUIManagerMobile : MonoBehaviour
 {

@@ -1775,15 +1775,15 @@ public class Exporter : MonoBehaviour {
 		int maxTilesCount = 0;
 
 		foreach(UsedTic ut_temp in links.budgeter.budgetTics) {
-			if (ut_temp.tic.ticType != TicType.Tile && ut_temp.tic.ticType != TicType.Floor) {
+			if (ut_temp.tic.ticType != TicType.Face && ut_temp.tic.ticType != TicType.Floor) {
 				continue;
 			}
 
 			int currentCountTiles = ut_temp.countTiles_withReserve-ut_temp.tic.ticReserveCountTiles;
 			if (currentCountTiles > maxTilesCount) {
 				if (ticForTopTitle != null) {
-					if (ticForTopTitle.ticType == TicType.Tile || ticForTopTitle.ticType == TicType.Floor) {
-						if (ut_temp.tic.ticType == TicType.Tile || ut_temp.tic.ticType == TicType.Floor) {
+					if (ticForTopTitle.ticType == TicType.Face || ticForTopTitle.ticType == TicType.Floor) {
+						if (ut_temp.tic.ticType == TicType.Face || ut_temp.tic.ticType == TicType.Floor) {
 							maxTilesCount = currentCountTiles;
 							ticForTopTitle = ut_temp.tic;
 						}

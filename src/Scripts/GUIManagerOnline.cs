@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using Ionic.Zip;
-using TouchScript.Gestures.TransformGestures;
 using UnityEngine;
 using Application = UnityEngine.Application;
 using File = System.IO.File;

@@ -17,7 +17,7 @@ public class TileCropToolsKitchen : MonoBehaviour
     /// <param name="_tile"></param>
     public static void LaunchCropTile(Tile _tile)
     {
-        if (_tile.isSideBorderDummy != IsSideBorderDummy.None)
+        if (_tile.isSideBorderDummy != SideBorderDummy.None)
             return;
 
         TileCropToolsKitchen.ResetCropData(_tile);

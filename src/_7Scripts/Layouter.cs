@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TouchScript.Gestures;
 using System;
 
 public partial class Layouter : MonoBehaviour 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TouchScript.Behaviors;
 using System.Text;
-using CollectionEditorDll;
 using Ionic.Zip;
 using HtmlAgilityPack;
-using SimpleFileBrowser;
 
 public partial class GUIManagerMobile : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TouchScript.Gestures;
 using System.Collections.Generic;
 using HtmlAgilityPack;
 using System.IO;

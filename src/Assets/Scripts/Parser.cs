@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using TouchScript.Gestures;
 using System.Text;
 using Ionic.Zip;
 using System.Net;
@@ -4129,7 +4128,7 @@ public class Parser : MonoBehaviour {
 		links.guiManager.CloseWaitWindow();
 
 		if (!links.guiManager.onShowEditWallLayoutWindow &&
-			links.general.currentState == PrinevelState.MainOnline &&
+			links.general.currentState == SanvizState.MainOnline &&
 		    links.general.needResetLayout)
 		{
 			links.guiManager.OpenWaitWindow(Translator.GetString("Идёт укладка плитки"), false);
@@ -5470,7 +5469,7 @@ public class Parser : MonoBehaviour {
 			}
 		}
 
-		if (links.general.currentState == PrinevelState.PlaceRoomItems)
+		if (links.general.currentState == SanvizState.PlaceRoomItems)
 		{
 			links.guiManager.CloseWaitWindow();
 		}

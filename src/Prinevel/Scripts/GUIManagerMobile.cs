@@ -191,7 +191,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 			if (!this.links.general.onCreateScreenshot){
 				this.ShowMainScreen ();
 			}
-			if (Event.current.type == EventType.Repaint && !this.links.layouter.onCreateAutoLayout && this.links.general.currentState == PrinevelState.MainOnline && !this.links.guiManager.onShowContextMenu) {
+			if (Event.current.type == EventType.Repaint && !this.links.layouter.onCreateAutoLayout && this.links.general.currentState == SanvizState.MainOnline && !this.links.guiManager.onShowContextMenu) {
 				if (!this.anyDialogOpened || this.links.guiManager.onShowEditWallLayoutWindow){
 					this.links.guiManager.DrawIntervals();
 				}					
@@ -204,7 +204,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 			this.links.guiManager.onShowActivationWindow || this.links.guiManager.onShowActivationStatusWindow || this.links.guiManager.onShowSelectMeasurementSystemWindow;
 
 		this.anyDialogOpened =	this.anyApplicationDialogOpened ||	 
-			this.links.general.currentState == PrinevelState.ChangeRoom || this.links.general.currentState == PrinevelState.EditRoomSizes || this.links.general.currentState == PrinevelState.PlaceRoomItems || 
+			this.links.general.currentState == SanvizState.ChangeRoom || this.links.general.currentState == SanvizState.EditRoomSizes || this.links.general.currentState == SanvizState.PlaceRoomItems || 
 			this.links.guiManager.onShowBudgetWindow || 
 			this.links.guiManager.onShowWarningResetLayout || this.links.guiManager.onShowWarningCreateNewLayout || 
 			this.links.guiManager.onShowFileBrowser || this.links.guiManager.onShowSaveProjectWindow || this.links.guiManager.onShowLoadProjectWindow || 
@@ -243,13 +243,13 @@ public partial class GUIManagerMobile : MonoBehaviour {
 		this.anyChangeCollectionDialogOpened = this.links.guiManager.onShowActionsForBrandWindow || this.links.guiManager.onShowActionsForCollectionWindow || 
 			this.links.guiManager.onShowDeleteBrandWindow || this.links.guiManager.onShowDeleteCollectionWindow || 
 			this.links.guiManager.onShowRenameBrandWindow || this.links.guiManager.onShowRenameCollectionWindow;
-		this.links.guiManager.onShowLearntips = (this.links.cameraManager.cameraRotateDirection == Vector2.zero && this.links.guiManager.currentLearntip != LearnTip.none && this.links.general.currentState == PrinevelState.MainOnline && !TileInCollection.Exists(this.links.layouter.movedTic) && 
+		this.links.guiManager.onShowLearntips = (this.links.cameraManager.cameraRotateDirection == Vector2.zero && this.links.guiManager.currentLearntip != Learntip.None && this.links.general.currentState == SanvizState.MainOnline && !TileInCollection.Exists(this.links.layouter.movedTic) && 
 			!this.anyDialogOpened);
 		this.prinevelLogo_rect = new Rect(0,0,this.guitextures.prinevelLogo_ru.width * this.links.guiManager.ratio, this.guitextures.prinevelLogo_ru.height * this.links.guiManager.ratio);
 
 		this.rightPanel_button_height = 124F * this.links.guiManager.ratio;
 		this.rightPanel_buttonIcon_width = 138F * this.links.guiManager.ratio;
-		if (this.links.guiManager.orientation == GUIOrientation.Portrate) {
+		if (this.links.guiManager.orientation == Orientation.Vertical) {
 			this.palette_rect = new Rect (0, Screen.height - 400F * this.links.guiManager.ratio, Screen.width, 400F * this.links.guiManager.ratio);
 			float rightPanel_width = this.rightPanel_buttonIcon_width;
 			float rightPanel_height = this.rightPanel_button_height * 11 + this.links.guiManagerGeneral.standartOffset_03 * 10;
@@ -282,7 +282,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 				prinevelLogo = this.guitextures.nextlevelLogo_en;
 			}
 			else{
-				if (Translator.language == LocalizedLanguage.Russian){
+				if (Translator.language == Language.Ru){
 					prinevelLogo = this.guitextures.prinevelLogo_ru;
 				}
 				else{
@@ -326,10 +326,10 @@ public partial class GUIManagerMobile : MonoBehaviour {
 		}
 		this.links.guiManager.EnableGUI (logoForce);
 
-		if (this.links.general.currentState == PrinevelState.ChangeRoom) {
+		if (this.links.general.currentState == SanvizState.ChangeRoom) {
 			this.ShowRoomsWindow ();
 		}
-		if (this.links.general.currentState == PrinevelState.EditRoomSizes) {
+		if (this.links.general.currentState == SanvizState.EditRoomSizes) {
 			if (this.links.roomCreator.roomMode == RoomMode.Bathroom){		
 				this.ShowRoomSizesWindow_bathroom ();
 			}
@@ -342,7 +342,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 				}
 			}
 		}
-		if (this.links.general.currentState == PrinevelState.PlaceRoomItems) {
+		if (this.links.general.currentState == SanvizState.PlaceRoomItems) {
 			this.ShowRoomItemsWindow ();
 		}
 		if (this.links.guiManager.onShowEditCollectionWindow && !this.links.guiManager.onShowApplicationPasswordWindow) {

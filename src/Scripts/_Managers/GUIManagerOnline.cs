@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TouchScript.Gestures;
-using TouchScript.Gestures.Simple;
-using TouchScript.Layers;
 using TouchScript;
 using IWshRuntimeLibrary;
 using System.Linq;

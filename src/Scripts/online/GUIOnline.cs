@@ -560,7 +560,7 @@ void ShowKitchenWallsBlock_kitchen (Rect _block_rect, Rect _wallsGroup_rect, Wal
 
 
 		//размер и положение окошка указания размеров комнаты
-		if (links.general.currentState == PrinevelState.PlaceRoomItems) {
+		if (links.general.currentState == SanvizState.PlaceRoomItems) {
 			itemSizesWindow_rect = new Rect(roomItemsWindow_rect.xMin+roomItemsWindow_rect.width/2f - 400f,roomItemsWindow_rect.yMin+roomItemsWindow_rect.height/2f - 300f, 800f,600f);
 		} else {
 			itemSizesWindow_rect = new Rect(roomSizesWindow_rect.xMin+roomSizesWindow_rect.width/2f - 400f,roomSizesWindow_rect.yMin+roomSizesWindow_rect.height/2f - 300f, 800f,600f);

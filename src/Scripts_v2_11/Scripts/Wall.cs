@@ -2729,9 +2729,9 @@ public class Wall : MonoBehaviour
 
         foreach (Tile t in tiles)
         {
-            if (t.tic.ticType == TicType.Regular || t.tic.ticType == TicType.Floor)
+            if (t.tic.ticType == TicType.Face || t.tic.ticType == TicType.Floor)
             {
-                if (t.tic.ticType == TicType.Regular)
+                if (t.tic.ticType == TicType.Face)
                     ceramicCount++;
                 else if(t.tic.ticType == TicType.Floor)
                     graniteCount++;

@@ -124,7 +124,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		
 
 		//Вкладки
-		if(GUI.Button(changeRoomButton_rect, Translator.GetString("Планировка"), links.general.currentState == PrinevelState.ChangeRoom ? styles.navigationButtonCurrentStep : styles.navigationButton)){
+		if(GUI.Button(changeRoomButton_rect, Translator.GetString("Планировка"), links.general.currentState == SanvizState.ChangeRoom ? styles.navigationButtonCurrentStep : styles.navigationButton)){
 			if(links.roomCreator.roomMode == RoomMode.Bathroom){
 				links.guiManager.OpenCloseChangeRoomWindow(true);
 			} else {
@@ -133,7 +133,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			}
 		}
 
-		if(GUI.Button(editRoomSizesButton_rect, Translator.GetString("Размеры"), links.general.currentState == PrinevelState.EditRoomSizes ? styles.navigationButtonCurrentStep : styles.navigationButton)){
+		if(GUI.Button(editRoomSizesButton_rect, Translator.GetString("Размеры"), links.general.currentState == SanvizState.EditRoomSizes ? styles.navigationButtonCurrentStep : styles.navigationButton)){
 			if(links.roomCreator.roomMode == RoomMode.Bathroom){
 				links.guiManager.OpenCloseRoomSizesWindow(true);
 			} else {
@@ -142,7 +142,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
             }
 		}
 
-		if(GUI.Button(placeRoomItemsButton_rect, " " + Translator.GetString("Сантехника"), links.general.currentState == PrinevelState.PlaceRoomItems ? styles.navigationButtonCurrentStep : styles.navigationButton)){
+		if(GUI.Button(placeRoomItemsButton_rect, " " + Translator.GetString("Сантехника"), links.general.currentState == SanvizState.PlaceRoomItems ? styles.navigationButtonCurrentStep : styles.navigationButton)){
 			links.guiManager.OpenCloseRoomItemsWindow(true);
 		}
 		

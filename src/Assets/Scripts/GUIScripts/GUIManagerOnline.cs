@@ -15,7 +15,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	//SCROLL
 	void Scroll()
 	{
-		if (links.inputManager.touches.Count != 1 || !links.inputManager.leftStay || links.general.currentState != PrinevelState.MainOnline)
+		if (links.inputManager.touches.Count != 1 || !links.inputManager.leftStay || links.general.currentState != SanvizState.MainOnline)
 			return;
 		
 		if (links.guiManager.onShowVirtualKeyboard)
@@ -74,7 +74,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		float mouseScroll_axis = Input.GetAxis("Mouse ScrollWheel");
 		float direction = Mathf.Sign(mouseScroll_axis);
 		
-		if (links.general.currentState != PrinevelState.MainOnline || Tools.Apr_01(mouseScroll_axis, 0f))
+		if (links.general.currentState != SanvizState.MainOnline || Tools.Apr_01(mouseScroll_axis, 0f))
 			return;
 		
 		if (links.guiManager.openedComboboxBrands_palette && brandsCombobox_rect.Contains(mousePositionInGUI))

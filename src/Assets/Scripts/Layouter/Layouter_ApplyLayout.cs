@@ -613,7 +613,7 @@ public partial class Layouter : MonoBehaviour
             curItem.miniWalls_withoutTiles.Clear();
 
             if (curItem.roomItem_01.roomItemType == ItemType.Bath &&
-                curItem.roomItem_01.roomItemAlignMode == RoomItemAlignMode.FreeFloor)
+                curItem.roomItem_01.roomItemAlignMode == ItemAlighMode.FreeFloor)
             {
                 curItem.miniWalls_withoutTiles.Add(5);
             }
@@ -648,7 +648,7 @@ public partial class Layouter : MonoBehaviour
 
 
                     if (curItem.roomItem_01.roomItemType == ItemType.Bath
-                        && curItem.roomItem_01.roomItemAlignMode == RoomItemAlignMode.FreeFloor)
+                        && curItem.roomItem_01.roomItemAlignMode == ItemAlighMode.FreeFloor)
                     {
                         curItem.CheckBathArea(curWall);
                     }

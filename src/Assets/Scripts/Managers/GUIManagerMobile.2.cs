@@ -4,14 +4,9 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Text;
 using System.Security.Cryptography;
-using TouchScript.Gestures;
-using TouchScript.Hit;
 using HtmlAgilityPack;
 
 #if UNITY_WINRT && !UNITY_EDITOR
-using Windows.UI;
-using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml;
 #endif
 
 public partial class GUIManagerMobile : MonoBehaviour {

@@ -61,7 +61,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(btn_print_rect, Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
         {
-            StartCoroutine(links.exporter.LaunchExport(PrintTarget.Paper, links.settingsManager.pagesForPrint, true));
+            StartCoroutine(links.exporter.LaunchExport(PrintTarget.Print, links.settingsManager.pagesForPrint, true));
             links.guiManager.OpenCloseSendDesignProjectWindow(false);
         }
 

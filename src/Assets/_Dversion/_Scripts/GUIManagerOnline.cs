@@ -54,7 +54,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		var flag4 = links.parser.selectedCollection.brandName != string.Empty && ((links.guiManager.guiMode == GUIMode.Online && links.parser.selectedCollection.collectionImageUris.Count > 0) || (links.guiManager.guiMode == GUIMode.PC && links.parser.selectedCollection.collectionImageExists));
 		var guiState4 = links.guiManager.DisableGUI (!flag4, links.guiManager.fadeColor_02);
 		if(!links.guiManager.openedComboboxBrands_palette && !links.settingsManager.isPelroRoOnlineVersion) {
-			if(GUI.Button (rect_renderButton, string.Empty, (Translator.language == Language.ru) ? styles.renderButton : styles.renderButton_en)) {
+			if(GUI.Button (rect_renderButton, string.Empty, (Translator.language == Language.Ru) ? styles.renderButton : styles.renderButton_en)) {
 				if(!links.guiManager.onShowRenderWindow) {
 					StartCoroutine(links.guiManager.OpenCloseRenderWindow(true, 0));
 				}

@@ -1,25 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TouchScript.Gestures.TransformGestures;
 
 using HtmlAgilityPack;
 
 public partial class Layouter : MonoBehaviour
 {
-    public Links links;
-
-    public float tileDepth;
-    public float tilesOffset;
-
-    public Tile selectedTile;
-
-    [HideInInspector]
-    public Tile movedTile;
-    public Material movedMaterial;
-    public Texture2D movedTexture;
-    public TileInCollection movedTic;
-
     private void ApplyMovedTicToTileOrWall(Wall _hitWall, Tile _hitTile, RaycastHit _hitMouse, bool _isCornerBorder)
     {
         if (_hitTile == null && _hitWall == null)

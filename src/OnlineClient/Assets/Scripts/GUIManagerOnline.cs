@@ -234,7 +234,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
             }
             else
                 {
-                     StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.File : PrintTarget.Printer, links.settingsManager.pagesForPrint, true));
+                     StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.File : PrintTarget.Print, links.settingsManager.pagesForPrint, true));
                      // сначала вызываем LaunchExport
                      links.guiManager.OpenCloseAskPrintWindow(false);
                       // потом закрываем окно, иначе проблема с выводом окон при имортированном файле

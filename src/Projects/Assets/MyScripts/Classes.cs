@@ -1725,7 +1725,7 @@ public class TicsComparerByType : IComparer<TileInCollection>
 	{
 		int valueFromType = 0;
 		
-		if (_ticType == TicType.Standart)
+		if (_ticType == TicType.Face)
 		{
 			valueFromType = 0;
 		}

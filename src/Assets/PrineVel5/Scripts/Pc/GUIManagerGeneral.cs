@@ -421,7 +421,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 
 	// Прокрутка списков касанием
 	public void Scroll() {
-		if (links.inputManager.touches.Count != 1 || !links.inputManager.leftStay || links.general.currentState != PrinevelState.MainOnline || links.guiManager.onShowVirtualKeyboard || links.general.applicationBlocked) {
+		if (links.inputManager.touches.Count != 1 || !links.inputManager.leftStay || links.general.currentState != SanvizState.MainOnline || links.guiManager.onShowVirtualKeyboard || links.general.applicationBlocked) {
 			return;
 		}
 		Vector2 _touchDelta = links.inputManager.touches[0].touchDeltaPosition;
@@ -1892,7 +1892,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 			}
 			if (_reason == DialogWindowReason.Print) {
 				if (ShowButton(_leftButton_rect, Translator.GetString("Да"), styles.standartButton_01, _button_textColor, _button_fontSize, TextAnchor.MiddleCenter)) {
-					StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.Pdf : PrintTarget.Printer, links.settingsManager.pagesForPrint, true));
+					StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.File : PrintTarget.Print, links.settingsManager.pagesForPrint, true));
 					links.guiManager.OpenCloseAskPrintWindow(false);
 				}
 				if (ShowButton(_rightButton_rect, Translator.GetString("Нет"), styles.standartButton_01, _button_textColor, _button_fontSize, TextAnchor.MiddleCenter)) {

@@ -1,4 +1,3 @@
-using DataTypes;
 using UnityEngine;
 using System.Diagnostics;
 using System;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

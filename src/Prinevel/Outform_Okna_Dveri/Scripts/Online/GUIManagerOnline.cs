@@ -360,7 +360,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		ScrollByMouseWheel ();
 
 		// костыль для того чтобы регион рендера камеры успевал правильно ставиться по разным событиям - иначе сбоит регион рендера
-		if (links.general.currentState == PrinevelState.MainOnline) {
+		if (links.general.currentState == SanvizState.MainOnline) {
 			if (Time.realtimeSinceStartup - lastTimeSetRectCamera > 5 || cameraArea_rect.width < 100 || cameraArea_rect.height < 100) {
 				SetRectCameraForMainState ();
 			}
@@ -376,22 +376,22 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		SetAlphaForCameraArrowsAndHelpArrow ();
 		SetScreen ();
 
-		bool onWindowCrackWarning = links.guiManager.onShowCrackedWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowCrackWarning = links.guiManager.onShowCrackedWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow;
 
-		bool onWindowFullVersionInfo = links.guiManager.onShowFullVersionWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowFullVersionInfo = links.guiManager.onShowFullVersionWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow && !onWindowCrackWarning;
 
-		bool onWindowUpdate = links.guiManager.onShowUpdaterWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowUpdate = links.guiManager.onShowUpdaterWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow && !onWindowCrackWarning && !onWindowFullVersionInfo;
 
-		bool onWindowActivation = links.guiManager.onShowActivationWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowActivation = links.guiManager.onShowActivationWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow && !onWindowCrackWarning && !onWindowFullVersionInfo && !onWindowUpdate;
 
-		bool onWindowActivationStatus = links.guiManager.onShowActivationStatusWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowActivationStatus = links.guiManager.onShowActivationStatusWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow && !onWindowCrackWarning && !onWindowFullVersionInfo && !onWindowUpdate && !onWindowActivation;
 
-		bool onWindowSelectMeasurementSystem = links.guiManager.onShowSelectMeasurementSystemWindow && links.general.currentState == PrinevelState.MainOnline &&
+		bool onWindowSelectMeasurementSystem = links.guiManager.onShowSelectMeasurementSystemWindow && links.general.currentState == SanvizState.MainOnline &&
 			!links.guiManager.onShowEditWallLayoutWindow && !links.guiManager.onShowWaitWindow && !onWindowCrackWarning && !onWindowFullVersionInfo && !onWindowUpdate && !onWindowActivation && !onWindowActivationStatus;
 
 		links.guiManager.anyEditCollectionDialogOpened = 
@@ -437,8 +437,8 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			guiDisabled_01 = true;
 		}
 		
-		if (guiDisabled_01 || links.general.currentState == PrinevelState.ChangeRoom || links.general.currentState == PrinevelState.EditRoomSizes || 
-			links.general.currentState == PrinevelState.PlaceRoomItems || links.guiManager.onShowRenderWindow || links.guiManager.onShowBudgetWindow ||
+		if (guiDisabled_01 || links.general.currentState == SanvizState.ChangeRoom || links.general.currentState == SanvizState.EditRoomSizes || 
+			links.general.currentState == SanvizState.PlaceRoomItems || links.guiManager.onShowRenderWindow || links.guiManager.onShowBudgetWindow ||
 			links.guiManager.onShowSaveDesignProjectPostInfo || links.guiManager.onShowOrderFormWindow || links.guiManager.onShowOrderPostInfoWindow ||
 			links.guiManager.onShowSyvadexDesignProjectMailPostInfoWindow || links.guiManager.onShowUploadDesignProjectStatusWindow ||
 			links.guiManager.onShowEmptyOrderWindow || links.guiManager.onShowMinimumCostOrderWarningWindow || links.guiManager.onShowSyraviaProjectCodeWindow ||
@@ -477,7 +477,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 		if (
 			Event.current.type == EventType.Repaint && 
-			links.general.currentState == PrinevelState.MainOnline && 
+			links.general.currentState == SanvizState.MainOnline && 
 			links.cameraManager.camera_in.enabled &&
 			!links.guiManager.onShowEditWallLayoutWindow
 		) {
@@ -509,15 +509,15 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 			links.guiManager.EnableGUI(guiState_02);
 
-			if (links.general.currentState == PrinevelState.MainOnline) {
+			if (links.general.currentState == SanvizState.MainOnline) {
 				ShowMainScreen ();
 			}
 
-			if (links.general.currentState == PrinevelState.ChangeRoom) {
+			if (links.general.currentState == SanvizState.ChangeRoom) {
 				ShowRoomsWindow ();
 			}
 
-			if (links.general.currentState == PrinevelState.EditRoomSizes) {
+			if (links.general.currentState == SanvizState.EditRoomSizes) {
 
 				if (links.roomCreator.roomMode == RoomMode.Bathroom) {
 					ShowRoomSizesWindow ();
@@ -529,7 +529,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 				}
 			}
 
-			if (links.general.currentState == PrinevelState.PlaceRoomItems) {
+			if (links.general.currentState == SanvizState.PlaceRoomItems) {
 				ShowRoomItemsWindow ();
 			}
 
@@ -591,7 +591,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		if (
 			Event.current.type == EventType.Repaint && 
 			!links.layouter.onCreateAutoLayout &&
-			links.general.currentState == PrinevelState.MainOnline 
+			links.general.currentState == SanvizState.MainOnline 
 			&& !links.guiManager.onShowContextMenu
 		) {
 			if (!anyDialogOpened || links.guiManager.onShowEditWallLayoutWindow) {
@@ -617,12 +617,12 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			ShowRightPanel ();
 		}
 
-		if (!links.guiManager.onShowEditWallLayoutWindow && cameraArea_rect.width != 0 && links.general.currentState == PrinevelState.MainOnline) {
+		if (!links.guiManager.onShowEditWallLayoutWindow && cameraArea_rect.width != 0 && links.general.currentState == SanvizState.MainOnline) {
 			ShowMiddlePanel ();
 		}
 
 		// instant hide timer for learn tips
-		if (links.guiManager.currentLearntip == Learntip.None || links.general.currentState != PrinevelState.MainOnline ||
+		if (links.guiManager.currentLearntip == Learntip.None || links.general.currentState != SanvizState.MainOnline ||
 			links.guiManager.openedComboboxBrands_palette || links.guiManager.openedComboboxCollections_palette ||
 			TileInCollection.Exists(links.layouter.movedTic)) {
 			links.guiManager.onShowLearntips = false;
@@ -649,7 +649,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			}
 		}
 
-		if (links.general.currentState == PrinevelState.MainOnline) {
+		if (links.general.currentState == SanvizState.MainOnline) {
 			ShowTooltips ();
 		}
 

@@ -59,7 +59,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 			valuesChanged = ShowActivationRow(2, Translator.GetString("Инструкция по активации") + ":", ref rows_yMin, new bool[1] { false }, new string[1] { "Посмотреть" }, contentRect, rowHeight, leftWidth);
 			if(valuesChanged[0])
 			{
-				if(Translator.language == TranslatorLanguage.Russian) Application.OpenURL("http://www.youtube.com/watch?v=qXPOopWBHE4");
+				if(Translator.language == Language.Ru) Application.OpenURL("http://www.youtube.com/watch?v=qXPOopWBHE4");
 				else Application.OpenURL("https://www.youtube.com/watch?v=XbCcz7fLjok");
 			}
 

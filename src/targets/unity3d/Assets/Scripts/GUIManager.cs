@@ -328,7 +328,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			GUI.Label(howToActivateLabelRect, Translator.GetString("Инструкция по активации") + ":", labelStyle);
 			if(GUI.Button(howToActivateSeeButtonRect, Translator.GetString("Посмотреть"), styles.standartBlueButton_01))
 			{
-				if(Translator.language == Language.Russian) Application.OpenURL("http://www.youtube.com/watch?v=qXPOopWBHE4");
+				if(Translator.language == Language.Ru) Application.OpenURL("http://www.youtube.com/watch?v=qXPOopWBHE4");
 				else Application.OpenURL("https://www.youtube.com/watch?v=XbCcz7fLjok");
 			}
 

@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.UI;
-using HSVPicker;
 using System;
-using TouchScript.Gestures;
 using System.Collections.Generic;
-using DownloadTexture;
-using TouchScript.Gestures.Simple;
 using System.Linq;
 
 /// <summary>

@@ -1,0 +1,4 @@
+public enum GlueBasis
+{
+	Mineral, Synth, Wood, Custom
+}

@@ -1,0 +1,4 @@
+public enum TicTypeForGlue
+{
+	Ceramic, Granite
+}

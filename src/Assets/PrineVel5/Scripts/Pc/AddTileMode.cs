@@ -1,0 +1,4 @@
+public enum AddTileMode
+{
+	None, File, Photo, Web, Install
+}

@@ -1,0 +1,4 @@
+public enum VirtualKeyboardType
+{
+	Standart, Numbers, Letters, Text, MoveTileRow
+}

@@ -1,0 +1,4 @@
+public enum Learntip
+{
+	None, ChangeRoom, EditRoomSizes, PlaceRoomItems, ChangeBrand, ChangeCollection, FirstMoveTile, MoveTile, ContextMenu, CreateDesignProject
+}

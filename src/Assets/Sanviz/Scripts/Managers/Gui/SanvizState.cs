@@ -1,0 +1,4 @@
+public enum SanvizState
+{
+	MainOnline, ChangeRoom, EditRoomSizes, PlaceRoomItems
+}

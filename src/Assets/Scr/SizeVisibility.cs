@@ -1,0 +1,4 @@
+public enum SizeVisibility
+{
+	Full, None, OnlyOut, WithoutOut
+}

@@ -1,0 +1,4 @@
+public enum FileBrowserMode
+{
+	Open, LoadFile, LoadDirectory, LoadProject, SaveProject, SaveDirectory, PrintDirectory, TilesImages
+}

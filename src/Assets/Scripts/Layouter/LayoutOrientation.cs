@@ -1,0 +1,4 @@
+public enum LayoutOrientation
+{
+	None, Horizontal, Vertical, Wall, Original
+}

@@ -1,0 +1,4 @@
+public enum TicLightness
+{
+	None, Light, Dark, First
+}

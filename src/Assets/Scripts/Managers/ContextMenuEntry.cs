@@ -1,0 +1,4 @@
+public enum ContextMenuEntry
+{
+	DeleteTile, EditWallLayout, FillColumn, FillRow, FillRowAllWalls, FillWall, HideWall, MoveRow, ResetLayoutToClear, ResetLayoutToStandart, RotateTile, SetIntervals, TurnLayoutOrientation
+}

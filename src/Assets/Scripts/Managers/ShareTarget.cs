@@ -1,0 +1,4 @@
+public enum ShareTarget
+{
+	Mail, Facebook, Twitter, Vkontakte, Odnoklassniki
+}

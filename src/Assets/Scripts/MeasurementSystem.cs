@@ -1,0 +1,4 @@
+public enum MeasurementSystem
+{
+	Metric, ImperialDecimal, ImperialFractal
+}

@@ -1,0 +1,4 @@
+public enum MoneyUnits
+{
+	Rub, Euro, Usd, Tng, Uah, Som, Rupees, Dirhams
+}

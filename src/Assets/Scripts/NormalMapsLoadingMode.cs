@@ -1,0 +1,4 @@
+public enum NormalMapsLoadingMode
+{
+	None, Resources, WWW
+}

@@ -1,0 +1,4 @@
+public enum GetWallsMode
+{
+	All, Walls, Floor, Mini, WallsPlusMini, FloorPlusMini, AllPlusMini
+}

@@ -1,0 +1,4 @@
+public enum ItemAlighMode
+{
+	Wall, Corner, Auto, FreeFloor
+}

@@ -1,0 +1,4 @@
+public enum KitchenCreateStep
+{
+	DrawWalls, TuneWalls
+}

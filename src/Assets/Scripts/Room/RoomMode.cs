@@ -1,0 +1,4 @@
+public enum RoomMode
+{
+	None, Bathroom, Kitchen
+}

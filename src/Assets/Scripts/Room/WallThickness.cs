@@ -1,0 +1,4 @@
+public enum WallThickness
+{
+	Standart, Slim, Gypsung
+}

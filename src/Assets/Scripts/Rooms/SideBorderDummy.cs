@@ -1,0 +1,4 @@
+public enum SideBorderDummy
+{
+	None, LeftRight, BottomTop
+}

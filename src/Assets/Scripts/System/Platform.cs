@@ -1,0 +1,4 @@
+public enum Platform
+{
+	PC, Online, Mobile, Terminal
+}

@@ -1,0 +1,4 @@
+public enum WaitReason
+{
+	Other, GetBrandsFromPrinevelRu, InstallZipCollection, LoadImagesFromWeb, LoadTilesImages
+}

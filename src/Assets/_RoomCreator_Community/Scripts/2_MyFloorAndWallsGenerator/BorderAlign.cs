@@ -1,0 +1,4 @@
+public enum BorderAlign
+{
+	None, TopBorder, MiddleHorizontalBorder, BottomBorder, LeftBorder, MiddleVerticalBorder, RightBorder
+}

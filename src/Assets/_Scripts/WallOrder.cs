@@ -1,0 +1,4 @@
+public enum WallOrder
+{
+	Start, Middle, End
+}

@@ -1,0 +1,4 @@
+public enum Side
+{
+	Left, Up, Right, Down, Front
+}

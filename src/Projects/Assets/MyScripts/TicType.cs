@@ -1,0 +1,4 @@
+public enum TicType
+{
+	Face, Floor, Decor, Border, Other, DummyBorder, BorderRow
+}

@@ -1,0 +1,4 @@
+public enum ComboboxReason
+{
+	Brands_palette, Collections_palette, Brands_editCollection, Collections_editCollection, Type_editCollection, Units_editCollection, OrderStores
+}

@@ -1,0 +1,4 @@
+public enum PageForPrintType
+{
+	WallsAndFloor, Panoram, Budget, Boxes
+}

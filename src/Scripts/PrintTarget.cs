@@ -1,0 +1,4 @@
+public enum PrintTarget
+{
+	Print, File, Mail
+}

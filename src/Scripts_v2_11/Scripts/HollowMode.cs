@@ -1,0 +1,4 @@
+public enum HollowMode
+{
+	In, Out, Cut
+}

@@ -1,0 +1,4 @@
+public enum WallInnerAngle
+{
+	None, Start, End
+}

@@ -1,0 +1,4 @@
+public enum LayoutReason
+{
+	CreateFirstLayout, ChangeTic, ResetLayoutToNull, ResetLayoutToStandart, TurnOrientation, OpenCardPlateContextItem
+}
