@@ -443,9 +443,9 @@ public class Exporter : MonoBehaviour {
 			
 			if (links.guiManager.guiMode == GUIMode.PC) {
 				if (Translator.language == Language.Ru) {
-					logoForExport = links.guiManagerOnline.guitextures.prinevelLogo_ru;
+					logoForExport = links.guiManagerOnline.guitextures.sanvizLogo_ru;
 				} else {
-					logoForExport = links.guiManagerOnline.guitextures.prinevelLogo_en;
+					logoForExport = links.guiManagerOnline.guitextures.sanvizLogo_en;
 				}
 				
 			}
@@ -456,9 +456,9 @@ public class Exporter : MonoBehaviour {
 				if (links.settingsManager.isEvnezoVersion) {
 					tex = links.guiManagerMobile.guitextures.evnezoLogo_en;
 				} else if (Translator.language == Language.Ru) {
-					tex = links.guiManagerMobile.guitextures.prinevelLogo_ru;
+					tex = links.guiManagerMobile.guitextures.sanvizLogo_ru;
 				} else {
-					tex = links.guiManagerMobile.guitextures.prinevelLogo_en;
+					tex = links.guiManagerMobile.guitextures.sanvizLogo_en;
 				}
 			}
 

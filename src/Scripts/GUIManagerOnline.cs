@@ -205,7 +205,7 @@ public partial class GUIManagerOnline: MonoBehaviour {
             links.guiManagerGeneral.ShowLabel(collectionsCBAreaRect, Translator.GetString("Коллекция") + ":", "434343", 40, TextAnchor.MiddleLeft);
 
 		    if (links.guiManager.guiMode == GUIMode.PC && links.general.version_vkz) {
-			   links.settingsManager.enteredVkzPassword = GUI.TextField(btnTipVKZRect, links.settingsManager.enteredVkzPassword, styles.textField);
+			   links.settingsManager.enteredDalrodorPassword = GUI.TextField(btnTipVKZRect, links.settingsManager.enteredDalrodorPassword, styles.textField);
 		    }
 
             if (links.guiManagerGeneral.ShowButton(upBtnArea_rect, Translator.GetString("Упорядочить плитки\nпо алфавиту"), styles.standartButton_01, "ffffff", 24, TextAnchor.MiddleCenter)) {
@@ -316,7 +316,7 @@ public partial class GUIManagerOnline: MonoBehaviour {
 			        links.guiManager.openedComboboxCollections_editCollection,
 		        links.guiManager.fadeColor_02);
 
-            GUIState guiModeSaved_07 = links.guiManager.DisableGUI((links.general.version_vkz && links.settingsManager.enteredVkzPassword != links.general.vkz_password),
+            GUIState guiModeSaved_07 = links.guiManager.DisableGUI((links.general.version_vkz && links.settingsManager.enteredDalrodorPassword != links.general.vkz_password),
 		        links.guiManager.fadeColor_02);
 
             if (links.guiManagerGeneral.ShowButton(button_addTileEditCollection_rect, Translator.GetString("Добавить плитку"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter)) {

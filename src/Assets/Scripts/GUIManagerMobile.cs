@@ -460,7 +460,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         GUI.BeginGroup(_block_rect);
 
-        GUI.DrawTexture(new Rect(0, 0, _block_rect.width, _block_rect.height), guitextures.prinevelLogo_background, ScaleMode.StretchToFill);
+        GUI.DrawTexture(new Rect(0, 0, _block_rect.width, _block_rect.height), guitextures.sanvizLogo_background, ScaleMode.StretchToFill);
 
         // HEIGHT
         links.guiManagerGeneral.ShowLabel(heightLabel_rect, Translator.GetString("Высота"), "434343", 40, TextAnchor.UpperLeft);

@@ -325,7 +325,7 @@ public class Parser : MonoBehaviour {
 				yield return new WaitForSeconds(0.5f);
 			}
 
-			if (links.settingsManager.isSyvadexMerlinOnlineVersion &&
+			if (links.settingsManager.isSyvadexDravoraOnlineVersion &&
 			    Application.platform != RuntimePlatform.WindowsEditor)
 			{
 				// выполняем запрос ID магазина
@@ -3787,7 +3787,7 @@ public class Parser : MonoBehaviour {
 		return result;
 	}
 	
-	public string GetPathTicImage(TileInCollection _tic, bool _isTempImage) // uri для изображения плитки
+	public string GetPathTicImage(TileInCollection _tic, bool _isTempImage = false) // uri для изображения плитки
 	{
 		string result = string.Empty;
 		
@@ -5577,7 +5577,7 @@ public class Parser : MonoBehaviour {
 
 
 		string logoUri = folderUri + "logo.png";
-		if (links.settingsManager.isSyvadexMerlinOnlineVersion && 
+		if (links.settingsManager.isSyvadexDravoraOnlineVersion && 
 		    Application.platform == RuntimePlatform.WindowsEditor)
 		{
 			logoUri = folderUri + "logo_syravia.png";
@@ -5660,9 +5660,9 @@ public class Parser : MonoBehaviour {
 		{
 			if (links.settingsManager.isGalnovanTilesVersion)
 			{
-				if (links.guiManagerOnline.guitextures.prinevelLogo_en_galnovanTiles)
+				if (links.guiManagerOnline.guitextures.sanvizLogo_en_galnovanTiles)
 				{
-					links.guiManagerOnline.guitextures.prinevelLogo_en = links.guiManagerOnline.guitextures.prinevelLogo_en_galnovanTiles;
+					links.guiManagerOnline.guitextures.sanvizLogo_en = links.guiManagerOnline.guitextures.sanvizLogo_en_galnovanTiles;
 				}
 			}
 		}
@@ -5679,13 +5679,13 @@ public class Parser : MonoBehaviour {
 
 			if (links.guiManager.guiMode == GUIMode.DesktopRoom)
 			{
-				links.guiManagerMobile.guitextures.prinevelLogo_en = new Texture2D(8, 8, TextureFormat.RGBA32, false);
-				links.guiManagerMobile.guitextures.prinevelLogo_en.LoadImage(ms.ToArray());
+				links.guiManagerMobile.guitextures.sanvizLogo_en = new Texture2D(8, 8, TextureFormat.RGBA32, false);
+				links.guiManagerMobile.guitextures.sanvizLogo_en.LoadImage(ms.ToArray());
 			}
 			else
 			{
-				links.guiManagerOnline.guitextures.prinevelLogo_en = new Texture2D(8, 8, TextureFormat.RGBA32, false);
-				links.guiManagerOnline.guitextures.prinevelLogo_en.LoadImage(ms.ToArray());
+				links.guiManagerOnline.guitextures.sanvizLogo_en = new Texture2D(8, 8, TextureFormat.RGBA32, false);
+				links.guiManagerOnline.guitextures.sanvizLogo_en.LoadImage(ms.ToArray());
 			}
 			
 			

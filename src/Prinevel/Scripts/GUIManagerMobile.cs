@@ -153,7 +153,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 					this.links.cameraManager.camera_items.Render();	
 				}				
 			}
-			this.prinevelLogo_rect = new Rect(0,0,this.guitextures.prinevelLogo_ru.width * this.links.guiManager.ratio, this.guitextures.prinevelLogo_ru.height * this.links.guiManager.ratio);
+			this.prinevelLogo_rect = new Rect(0,0,this.guitextures.sanvizLogo_ru.width * this.links.guiManager.ratio, this.guitextures.sanvizLogo_ru.height * this.links.guiManager.ratio);
 			if (this.links.guiManagerGeneral.ShowButton (this.prinevelLogo_rect)) {
 				bool bolIncrement = !this.links.guiManager.onShowApplicationMenuWindow;
 				this.links.guiManager.OpenCloseApplicationMenuWindow (bolIncrement);
@@ -245,7 +245,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 			this.links.guiManager.onShowRenameBrandWindow || this.links.guiManager.onShowRenameCollectionWindow;
 		this.links.guiManager.onShowLearntips = (this.links.cameraManager.cameraRotateDirection == Vector2.zero && this.links.guiManager.currentLearntip != Learntip.None && this.links.general.currentState == SanvizState.MainOnline && !TileInCollection.Exists(this.links.layouter.movedTic) && 
 			!this.anyDialogOpened);
-		this.prinevelLogo_rect = new Rect(0,0,this.guitextures.prinevelLogo_ru.width * this.links.guiManager.ratio, this.guitextures.prinevelLogo_ru.height * this.links.guiManager.ratio);
+		this.prinevelLogo_rect = new Rect(0,0,this.guitextures.sanvizLogo_ru.width * this.links.guiManager.ratio, this.guitextures.sanvizLogo_ru.height * this.links.guiManager.ratio);
 
 		this.rightPanel_button_height = 124F * this.links.guiManager.ratio;
 		this.rightPanel_buttonIcon_width = 138F * this.links.guiManager.ratio;
@@ -278,21 +278,21 @@ public partial class GUIManagerMobile : MonoBehaviour {
 				this.ShowJoystick();
 			}
 			Texture2D prinevelLogo = null;
-			if (this.links.settingsManager.isNextlevelVersion){
-				prinevelLogo = this.guitextures.nextlevelLogo_en;
+			if (this.links.settingsManager.isEvnezoVersion){
+				prinevelLogo = this.guitextures.evnezoLogo_en;
 			}
 			else{
 				if (Translator.language == Language.Ru){
-					prinevelLogo = this.guitextures.prinevelLogo_ru;
+					prinevelLogo = this.guitextures.sanvizLogo_ru;
 				}
 				else{
-					prinevelLogo = this.guitextures.prinevelLogo_en;
+					prinevelLogo = this.guitextures.sanvizLogo_en;
 				}
 			}
 			
 			this.ShowPalette ();
 
-			GUI.DrawTexture(this.prinevelLogo_rect, this.guitextures.prinevelLogo_background);
+			GUI.DrawTexture(this.prinevelLogo_rect, this.guitextures.sanvizLogo_background);
 			GUI.DrawTexture(this.prinevelLogo_rect, prinevelLogo, ScaleMode.ScaleToFit);
 			
 			if (this.links.guiManager.guiMode == GUIMode.Mobile){
@@ -302,7 +302,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 				this.ShowLayoutRightPanel_Terminal ();
 			}
 			Rect rect_version = new Rect(this.prinevelLogo_rect.xMax - 265F * this.links.guiManager.ratio, 0, 265F * this.links.guiManager.ratio, 23F * this.links.guiManager.ratio);
-			if (this.links.settingsManager.isNextlevelVersion){
+			if (this.links.settingsManager.isEvnezoVersion){
 				rect_version = new Rect(10F * this.links.guiManager.ratio, 0, 265F * this.links.guiManager.ratio, 23F * this.links.guiManager.ratio);
 			}
 			this.links.guiManagerGeneral.ShowLabel(rect_version, links.general.currentVersion + " " + this.links.parser.versionOptions + ", " + this.links.general.fps.ToString("f0") + " fps", "434343", 18, TextAnchor.UpperLeft); 

@@ -2072,7 +2072,7 @@ public class InputManager : MonoBehaviour
 
         if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile)
         {
-            if (links.guiManagerMobile.palette_rect.Contains(mousePositionInGUI) || links.guiManagerMobile.sanvizLogo_rect.Contains(mousePositionInGUI))
+            if (links.guiManagerMobile.palette_rect.Contains(mousePositionInGUI) || links.guiManagerMobile.prinevelLogo_rect.Contains(mousePositionInGUI))
             {
                 isMouseOverPalette = true;
             }

@@ -80,9 +80,9 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			Texture2D logo_texture = null;
 			if(links.guiManager.guiMode == GUIMode.PC){
 				if(Translator.language == Language.Ru){
-					logo_texture = guitextures.prinevelLogo_ru;
+					logo_texture = guitextures.sanvizLogo_ru;
 				} else {
-					logo_texture = guitextures.prinevelLogo_en;
+					logo_texture = guitextures.sanvizLogo_en;
 				}
 			} else if(links.guiManager.guiMode == GUIMode.Online){
 				if(Translator.language == Language.Ru){

@@ -713,7 +713,7 @@ public partial class Layouter : MonoBehaviour
             projection.left, projection.bottom, projection.right - projection.left, projection.top - projection.bottom, string.Empty,
             _wall,
             _item, borderMiniWall,
-            selectedForLayout: affectLayout);
+            _cropTiles: affectLayout);
 
         itemArea.itemAreaType = _itemType;
         if (_itemType == "door") _wall.doorArea = itemArea;

@@ -185,7 +185,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 	void ShowRightPanel_Online()
 	{
-		if (links.settingsManager.isSyvadexMerlinOnlineVersion) return;
+		if (links.settingsManager.isSyvadexDravoraOnlineVersion) return;
 
 		bool showShopBanner = false;
 		bool show3dBanner = false;
@@ -213,7 +213,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		{
 			showOrderButton = false;
 		}
-		if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+		if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 		{
 			showOrderButton = false;
 			showContacts = false;
@@ -245,7 +245,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		Rect r_share_twitter = new Rect();
 		Rect r_share_odnoklassniki = new Rect();
 
-		if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+		if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 		{
 			r_share_vkontakte = new Rect(Screen.width - 165f, r_downButtonsLine.yMin - 105f, 151f, 31f);
 			r_share_odnoklassniki = new Rect(r_share_vkontakte.xMin, r_share_vkontakte.yMax + 3f, r_share_vkontakte.width, r_share_vkontakte.height);
@@ -394,14 +394,14 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		if (!links.settingsManager.isWelrivexVersion && !links.settingsManager.isCallaTixVersion && !links.settingsManager.isTalraniaVersion && !links.settingsManager.allowSaveAndLoadProjectForOnline)
 		{
-			if (!links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (!links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				GUI.Label(r_share_text, links.settingsManager.isbelletroVersion == true ? Translator.GetString("Рассказать о belletro.ru:") : Translator.GetString("Поделиться:"), styles.label_11);
 			}
 
 			if (r_share_vkontakte.width != 0f)
 			{
-				if (GUI.Button(r_share_vkontakte, string.Empty, links.settingsManager.isSyvadexMerlinOnlineVersion == true ? styles.vkontakte_syravia : styles.vkontakte))
+				if (GUI.Button(r_share_vkontakte, string.Empty, links.settingsManager.isSyvadexDravoraOnlineVersion == true ? styles.vkontakte_syravia : styles.vkontakte))
 				{
 					StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Vkontakte));
 				}
@@ -409,7 +409,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 			if (r_share_facebook.width != 0f)
 			{
-				if (GUI.Button(r_share_facebook, string.Empty, links.settingsManager.isSyvadexMerlinOnlineVersion == true ? styles.facebook_syravia : styles.facebook))
+				if (GUI.Button(r_share_facebook, string.Empty, links.settingsManager.isSyvadexDravoraOnlineVersion == true ? styles.facebook_syravia : styles.facebook))
 				{
 					StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Facebook));
 				}
@@ -423,7 +423,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			}
 			if (r_share_odnoklassniki.width != 0f)
 			{
-				if (GUI.Button(r_share_odnoklassniki, string.Empty, links.settingsManager.isSyvadexMerlinOnlineVersion == true ? styles.odnoklassniki_syravia : styles.odnoklassniki))
+				if (GUI.Button(r_share_odnoklassniki, string.Empty, links.settingsManager.isSyvadexDravoraOnlineVersion == true ? styles.odnoklassniki_syravia : styles.odnoklassniki))
 				{
 					StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Odnoklassniki));
 				}
@@ -443,7 +443,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				links.guiManager.OpenCloseBugReportFormWindow(true);
 			}
-			if (!links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (!links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				GUI.DrawTexture(r_underlineBugReportLink, r_bugReportLink.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)) ? guitextures.underline_orange : links.settingsManager.isCallaTixVersion ? guitextures.underline_green : guitextures.underline_blue, ScaleMode.StretchToFill);
 			}

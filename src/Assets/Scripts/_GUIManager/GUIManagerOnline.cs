@@ -69,8 +69,8 @@ public partial class GUIManagerOnline : MonoBehaviour
 		}
 		else
 		{
-			GUIStyle gUIStyle = (!links.settingsManager.isSyvadexMerlinOnlineVersion) ? styles.standartBlueButton_02 : styles.syraviaButtonForIcon_green_02;
-			GUIStyle gUIStyle2 = (!links.settingsManager.isSyvadexMerlinOnlineVersion) ? styles.standartOrangeButton_02 : styles.syraviaButtonForIcon_orange_02;
+			GUIStyle gUIStyle = (!links.settingsManager.isSyvadexDravoraOnlineVersion) ? styles.standartBlueButton_02 : styles.syraviaButtonForIcon_green_02;
+			GUIStyle gUIStyle2 = (!links.settingsManager.isSyvadexDravoraOnlineVersion) ? styles.standartOrangeButton_02 : styles.syraviaButtonForIcon_orange_02;
 			bool flag = false;
 			if (links.guiManager.onBuyProcess || links.guiManager.guiMode == GUIMode.PC)
 			{
@@ -95,7 +95,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				num5 = 105f;
 			}
-			if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				num5 += 20f;
 				if (links.layouter.layoutRotated)
@@ -181,15 +181,15 @@ public partial class GUIManagerOnline : MonoBehaviour
 				GUI.Box(rect26, Translator.GetString("Стоимость\nсо скидкой"), styles.label_04);
 			}
 			Rect rect35 = new Rect(rect9.width - mainButton_width - 5f, rect9.height - mainButton_height - 5f, mainButton_width, mainButton_height);
-			float num17 = (!links.settingsManager.isSyvadexMerlinOnlineVersion) ? 150f : 210f;
+			float num17 = (!links.settingsManager.isSyvadexDravoraOnlineVersion) ? 150f : 210f;
 			Rect rect36 = new Rect(rect9.width - num17 - 5f, rect9.height - mainButton_height - 5f, num17, mainButton_height);
-			num17 = ((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? 120f : 190f);
+			num17 = ((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? 120f : 190f);
 			Rect rect37 = new Rect(rect36.xMin - num17 - 5f, rect36.yMin, num17, mainButton_height);
-			num17 = ((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? 300f : 270f);
+			num17 = ((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? 300f : 270f);
 			Rect rect38 = new Rect(((!links.guiManager.onBuyProcess) ? rect35.xMin : rect37.xMin) - num17 - 5f, rect37.yMin, num17, mainButton_height);
-			num17 = ((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? 200f : 200f);
+			num17 = ((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? 200f : 200f);
 			Rect rect39 = new Rect(((!links.guiManager.onBuyProcess) ? rect35.xMin : rect38.xMin) - num17 - 5f, rect37.yMin, num17, mainButton_height);
-			num17 = ((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? 230f : 170f);
+			num17 = ((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? 230f : 170f);
 			Rect rect40 = new Rect(((!flag) ? ((!links.guiManager.onBuyProcess) ? rect35.xMin : rect37.xMin) : rect38.xMin) - num17 - 5f, rect38.yMin, num17, rect38.height);
 			Rect rect41 = new Rect(rect9.width - 40f, 8f, 32f, 32f);
 			float num18 = mainButton_height - 16f;
@@ -202,7 +202,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			Rect rect45 = new Rect(rect44.xMin - 118f, rect44.yMax, rect44.width + 118f, rect44.height);
 			GUI.BeginGroup(new Rect(rect43), string.Empty);
 			int num21 = links.budgeter.budgetTics.Count;
-			if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				num21 += links.glueManager.GetAllBudgetGlues().Count;
 			}
@@ -257,7 +257,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 				}
 				ShowBudgetRow(list[j], j, usedTic, null, texture2D, flag, links.budgeter.allowDiscount, num8, num15, num9, num10, num11, num12, num13);
 			}
-			if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				int count = list.Count;
 				for (int k = 0; k < links.glueManager.GetAllBudgetGlues().Count; k++)
@@ -305,17 +305,17 @@ public partial class GUIManagerOnline : MonoBehaviour
 				else if (links.layouter.layoutRotated)
 				{
 					float num25 = styles.label_01.fontSize;
-					if (!links.settingsManager.isSyvadexMerlinOnlineVersion)
+					if (!links.settingsManager.isSyvadexDravoraOnlineVersion)
 					{
 						num25 += 2f;
 					}
 					string text3 = "<size=" + num25 + ">";
-					if (links.settingsManager.isSyvadexMerlinOnlineVersion || links.general.isWebGL)
+					if (links.settingsManager.isSyvadexDravoraOnlineVersion || links.general.isWebGL)
 					{
 						text3 = string.Empty;
 					}
 					text2 = Translator.GetString(text3 + "<b>Для плиток, участвующих в диагональной раскладке, при расчёте количества на всех стенах каждый кусочек считается как отдельная плитка, обрезки не используются. Поэтому рассчитанное количество плиток может быть больше действительно необходимого.</b></size>\nЕсли для плитки указано \"Обрезки используются\", то программа пытается использовать остатки одних плиток для укладки других. В этом расчёте могут быть неточности. Рисунок при этом не учитывается.\nЕсли для плитки указано \"Обрезки не используются\", то каждый кусочек считается как отдельная плитка, обрезки не используются. Поэтому рассчитанное количество плиток может быть больше действительно необходимого.\nТак же, расчёт идёт без учета возможных сколов во время укладки. Плитка является хрупким товаром и мы рекомендуем делать запас в размере 5% на базовую плитку.\nРекомендуем вам перепроверить количество самостоятельно.");
-					if (links.settingsManager.isSyvadexMerlinOnlineVersion || links.general.isWebGL)
+					if (links.settingsManager.isSyvadexDravoraOnlineVersion || links.general.isWebGL)
 					{
 						text2 = text2.Replace("<b>", string.Empty).Replace("</b>", string.Empty).Replace("</size>", string.Empty);
 					}
@@ -324,7 +324,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 				{
 					text2 = Translator.GetString("Если для плитки указано \"Обрезки используются\", то программа пытается использовать остатки одних плиток для укладки других. В этом расчёте могут быть неточности. Рисунок при этом не учитывается.\nЕсли указано \"Обрезки не используются\", то каждый кусочек считается как отдельная плитка, обрезки не используются. Поэтому рассчитанное количество плиток может быть больше действительно необходимого.\nТак же, расчёт идёт без учета возможных сколов во время укладки. Плитка является хрупким товаром и мы рекомендуем делать запас в размере 5% на базовую плитку.\nРекомендуем вам перепроверить количество самостоятельно.");
 				}
-				if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+				if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 				{
 					text2 = text2 + "\n" + Translator.GetString("Перед заказом уточните наличие и цену плитки в магазине");
 				}
@@ -335,28 +335,28 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				GUI.Box(rect45, Translator.GetString("Итого (со скидкой)") + ": " + (links.budgeter.GetTotalTilesCost() * links.budgeter.discountValue).ToString("f2") + " " + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language), styles.label_15);
 			}
-			if (links.settingsManager.isCallaTixVersion && GUI.Button(rect39, (!links.settingsManager.isSyvadexMerlinOnlineVersion) ? Translator.GetString("Изменить денежные единицы") : Translator.GetString("Изменить денежные единицы"), gUIStyle))
+			if (links.settingsManager.isCallaTixVersion && GUI.Button(rect39, (!links.settingsManager.isSyvadexDravoraOnlineVersion) ? Translator.GetString("Изменить денежные единицы") : Translator.GetString("Изменить денежные единицы"), gUIStyle))
 			{
 				links.guiManager.OpenCloseUnitMoneyWindow(true);
 			}
-			if (flag && GUI.Button(rect38, Translator.GetString((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? "Вернуть количество, расчитанное программой без учета запаса" : "Количество, рассчитанное\nбез учёта запаса"), gUIStyle))
+			if (flag && GUI.Button(rect38, Translator.GetString((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? "Вернуть количество, расчитанное программой без учета запаса" : "Количество, рассчитанное\nбез учёта запаса"), gUIStyle))
 			{
 				links.budgeter.ResetReserveCounts();
 			}
-			if (GUI.Button(rect40, Translator.GetString((!links.settingsManager.isSyvadexMerlinOnlineVersion) ? "Настроить использование обрезков" : "Использование\nобрезков"), gUIStyle))
+			if (GUI.Button(rect40, Translator.GetString((!links.settingsManager.isSyvadexDravoraOnlineVersion) ? "Настроить использование обрезков" : "Использование\nобрезков"), gUIStyle))
 			{
 				links.guiManager.OpenCloseScrapsSettingsWindow(true);
 			}
 			if (links.guiManager.onBuyProcess)
 			{
-				if (links.settingsManager.isSyvadexMerlinOnlineVersion && GUI.Button(rect41, string.Empty, styles.closeButton))
+				if (links.settingsManager.isSyvadexDravoraOnlineVersion && GUI.Button(rect41, string.Empty, styles.closeButton))
 				{
 					links.guiManager.onBuyProcess = false;
 					links.guiManager.OpenCloseBudgetWindow(false);
 				}
-				if (!links.settingsManager.isSyvadexMerlinOnlineVersion && GUI.Button(rect37, (!links.settingsManager.isSyvadexMerlinOnlineVersion) ? Translator.GetString("Отмена") : Translator.GetString("Скачать версию\nдля печати"), gUIStyle))
+				if (!links.settingsManager.isSyvadexDravoraOnlineVersion && GUI.Button(rect37, (!links.settingsManager.isSyvadexDravoraOnlineVersion) ? Translator.GetString("Отмена") : Translator.GetString("Скачать версию\nдля печати"), gUIStyle))
 				{
-					if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+					if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 					{
 						StartCoroutine(links.social.DownloadPrintableBudgetToDrive_Syvadex());
 					}
@@ -381,7 +381,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 					{
 						StartCoroutine(links.requester.CreateOrder_quavirix());
 					}
-					else if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+					else if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 					{
 						if (links.settingsManager.syvadexOrderViaRequest)
 						{
@@ -406,7 +406,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				links.guiManager.OpenCloseBudgetWindow(false);
 			}
-			if (links.settingsManager.isSyvadexMerlinOnlineVersion)
+			if (links.settingsManager.isSyvadexDravoraOnlineVersion)
 			{
 				GUI.DrawTexture(rect42, guitextures.SyraviaButtonIcon_List, ScaleMode.ScaleToFit);
 			}

@@ -420,7 +420,7 @@ public partial class Layouter : MonoBehaviour
     }
 
     public Tile CreateTile(Wall _wall, TileInCollection _tic, Vector3 _localPos,
-                           TileType _tileType, bool _isSideBorder, bool _isOverDecor, bool _isEstrella)
+                           TileType _tileType, bool _isSideBorder = false, bool _isOverDecor = false, bool _isEstrella = false)
     {
         links.guiManager.tic_otherSize_global = null;
         DecombineTiles();
@@ -520,7 +520,7 @@ public partial class Layouter : MonoBehaviour
         return _tile;
     }
 
-    public void ReplaceTileTIC(Tile _replacedTile, Tile _exampleTile, TileInCollection _exampleTic, Material _targetMaterial, TileType _newTileType, bool _forced, bool _needSelectTile, float _targetRotate)
+    public void ReplaceTileTIC(Tile _replacedTile, Tile _exampleTile, TileInCollection _exampleTic, Material _targetMaterial, TileType _newTileType, bool _forced, bool _needSelectTile = false, float _targetRotate = 0)
     {
         links.guiManager.tic_otherSize_global = null;
         DecombineTiles();

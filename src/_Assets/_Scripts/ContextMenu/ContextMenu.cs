@@ -12,7 +12,7 @@ public class ContextMenu
 		rows = new ContextMenuRow[0];
 	}
 
-	public ContextMenu(ContextMenuRow[] _rows) => rows = _rows;
+	public ContextMenu(params ContextMenuRow[] _rows) => rows = _rows;
 }
 
 public class ContextMenuRow

@@ -69,6 +69,7 @@ public class SettingsManager : MonoBehaviour
 	public bool isSoltatroVersion; // Клиентская версия.
 	public bool isOnlineDemoVersion; // Онлайн демо-версия.
 	public bool isSyvadexDravoraOnlineVersion; // Клиентская онлайн-версия.
+	public bool isPelroRoOnlineVersion; // Клиентская онлайн-версия.
 	public bool isGalnovanTilesVersion; // Клиентская версия.
 	public bool isEvnezoVersion; // Клиентская версия.
 	public bool configIsLoaded; // Онлайн-конфигурация загружена успешно.
@@ -481,6 +482,7 @@ public class SettingsManager : MonoBehaviour
 				if (parametr[0] == "quavirixVersion") isQuavirixVersion = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);
 				if (parametr[0] == "isSoltatroVersion") isSoltatroVersion = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);
 				if (parametr[0] == "isSyvadexDravoraOnlineVersion") isSyvadexDravoraOnlineVersion = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);
+				if (parametr[0] == "isPelroRoOnlineVersion") isPelroRoOnlineVersion = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);
 				if (parametr[0] == "isOnlineDemoVersion") isOnlineDemoVersion = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);
 
 				if (parametr[0] == "allowSaveAndLoadProjectForOnline") links.settingsManager.allowSaveAndLoadProjectForOnline = parametr[1].Equals("True", System.StringComparison.CurrentCultureIgnoreCase);

@@ -644,7 +644,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			}
 
 			// Syravia banner
-			if (links.guiManager.onShowSyraviaTip && links.settingsManager.isSyvadexMerlinOnlineVersion) {
+			if (links.guiManager.onShowSyraviaTip && links.settingsManager.isSyvadexDravoraOnlineVersion) {
 				ShowSyraviaTip();
 			}
 		}

@@ -159,7 +159,7 @@ public partial class GUIManagerMobile : MonoBehaviour
         yield return null;
 
         if (links.collectionEditor.zipsBrowserMode == 0)
-            yield return StartCoroutine(links.parser.GetCollectionsListForBrand_fromSanvizRu(_zipBrand));
+            yield return StartCoroutine(links.parser.GetCollectionsListForBrand_fromPrinevelRu(_zipBrand));
 
         _zipBrand.opened_zipsBrowser = !_zipBrand.opened_zipsBrowser;
 

@@ -3227,7 +3227,7 @@ public class GUIManager : MonoBehaviour
     {
         if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
         {
-            if (this.links.guiManagerMobile.palette_rect.Contains(this.links.inputManager.mousePositionInGUI) || links.guiManagerMobile.sanvizLogo_rect.Contains(links.inputManager.mousePositionInGUI))
+            if (this.links.guiManagerMobile.palette_rect.Contains(this.links.inputManager.mousePositionInGUI) || links.guiManagerMobile.prinevelLogo_rect.Contains(links.inputManager.mousePositionInGUI))
             {
                 return;
             }
