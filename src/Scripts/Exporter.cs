@@ -460,6 +460,7 @@ public class Exporter : MonoBehaviour {
 				} else {
 					tex = links.guiManagerMobile.guitextures.sanvizLogo_en;
 				}
+				logoForExport = tex;
 			}
 
 		}
@@ -1801,7 +1802,18 @@ public class Exporter : MonoBehaviour {
 	}
 	//-------------------------------------------------------
 	public void UpdatePrinters() {
-
+		List<string> printers = new List<string>();
+		try {
+			foreach (string printer in PrinterSettings.InstalledPrinters) {
+				printers.Add(printer);
+			}
+			if (currentPrinter == string.Empty) {
+				currentPrinter = new PrinterSettings().PrinterName ?? string.Empty;
+			}
+		} catch (Exception e) {
+			print("UpdatePrinters: " +e.Message);
+		}
+		printers_printersWindow = printers.ToArray();
 	}
 //-------------------------------------------------------
 	public void DemoPrint() {
@@ -1927,5 +1939,6 @@ public class Exporter : MonoBehaviour {
 	}
 	//-------------------------------------------------------
 	public void OpenPrintsDirectory() {
+		Application.OpenURL("file://" +links.parser.printsFolderUri);
 	}
 }

@@ -204,7 +204,7 @@ public partial class GUIManagerOnline: MonoBehaviour {
             links.guiManagerGeneral.ShowLabel(brandsCBAreaRect, Translator.GetString("Производитель") + ":", "434343", 40, TextAnchor.MiddleLeft);
             links.guiManagerGeneral.ShowLabel(collectionsCBAreaRect, Translator.GetString("Коллекция") + ":", "434343", 40, TextAnchor.MiddleLeft);
 
-		    if (links.guiManager.guiMode == GUIMode.PC && links.general.version_vkz) {
+		    if (links.guiManager.guiMode == GUIMode.PC && links.general.version_dalrodor) {
 			   links.settingsManager.enteredDalrodorPassword = GUI.TextField(btnTipVKZRect, links.settingsManager.enteredDalrodorPassword, styles.textField);
 		    }
 
@@ -316,7 +316,7 @@ public partial class GUIManagerOnline: MonoBehaviour {
 			        links.guiManager.openedComboboxCollections_editCollection,
 		        links.guiManager.fadeColor_02);
 
-            GUIState guiModeSaved_07 = links.guiManager.DisableGUI((links.general.version_vkz && links.settingsManager.enteredDalrodorPassword != links.general.vkz_password),
+            GUIState guiModeSaved_07 = links.guiManager.DisableGUI((links.general.version_dalrodor && links.settingsManager.enteredDalrodorPassword != links.general.dalrodor_password),
 		        links.guiManager.fadeColor_02);
 
             if (links.guiManagerGeneral.ShowButton(button_addTileEditCollection_rect, Translator.GetString("Добавить плитку"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter)) {

@@ -505,6 +505,64 @@ public partial class GUIManagerOnline : MonoBehaviour
     _value = Mathf.Clamp(_value, _minValue, _maxValue);
   }
 
+  // показ выпадающего списка: строка-заголовок с выбранным элементом, по нажатию - список элементов под ней;
+  // элементы и их выбор - общие для всех режимов GUI (GUIManagerGeneral.GetComboboxItems / ComboboxItem_Click)
+  // _comboboxRect - список в экранных координатах, _parentRects - группы, внутри которых показан список
+  private void ShowCombobox(Rect _rect, ComboboxReason _reason, ref bool _opened, ref float _scrollValue, ref Rect _comboboxRect, List<Rect> _parentRects = null)
+  {
+    int selectedIndex = -1;
+    List<string> items = links.guiManagerGeneral.GetComboboxItems(_reason, null, out selectedIndex);
+    Rect[] parentRects = _parentRects != null ? _parentRects.ToArray() : new Rect[0];
+
+    Rect arrowRect = new Rect(_rect.xMax - _rect.height, _rect.yMin, _rect.height, _rect.height);
+    if (GUI.Button(_rect, selectedIndex >= 0 ? items[selectedIndex] : Translator.GetString("Не выбрано"), styles.comboboxHeadItem))
+    {
+      _opened = !_opened;
+    }
+    GUI.DrawTexture(arrowRect, _opened ? guitextures.combobox_arrow_on : guitextures.combobox_arrow_off, ScaleMode.ScaleToFit);
+
+    if (!_opened)
+    {
+      _comboboxRect = new Rect();
+      return;
+    }
+
+    float itemHeight = _rect.height;
+    Rect headWorldRect = GetWorldRect(parentRects, _rect);
+    int visibleCount = Mathf.Clamp(Mathf.FloorToInt((Screen.height - headWorldRect.yMax) / itemHeight), 3, 10);
+    visibleCount = Mathf.Min(visibleCount, items.Count);
+    Rect listRect = new Rect(_rect.xMin, _rect.yMax, _rect.width, itemHeight * visibleCount);
+    _comboboxRect = GetWorldRect(parentRects, listRect);
+
+    bool scrollbarActive = items.Count > visibleCount;
+    float scrollPosition = 0f;
+    if (scrollbarActive)
+    {
+      float scrollMaxValue = itemHeight * items.Count - listRect.height;
+      scrollPosition = Mathf.Clamp(_scrollValue * scrollMaxValue, 0f, scrollMaxValue);
+    }
+
+    GUI.BeginGroup(listRect, string.Empty, styles.background_01);
+    if (scrollbarActive)
+    {
+      ShowVerticalScrollbar(new Rect(listRect.width - standartScrollbar_width, 0f, standartScrollbar_width, listRect.height), ref _scrollValue, links.guiManagerGeneral.scrollValue_min, links.guiManagerGeneral.scrollValue_max);
+    }
+    for (int i = 0; i < items.Count; i++)
+    {
+      Rect itemRect = new Rect(0f, itemHeight * i - scrollPosition, listRect.width - (scrollbarActive ? standartScrollbar_width : 0f), itemHeight);
+      if (itemRect.yMax <= 0f || itemRect.yMin >= listRect.height)
+      {
+        continue;
+      }
+      if (GUI.Button(itemRect, items[i], styles.comboboxItem))
+      {
+        links.guiManagerGeneral.ComboboxItem_Click(_reason, i, null);
+        _opened = false;
+      }
+    }
+    GUI.EndGroup();
+  }
+
   #region масштабирование для 02
   private void SetScreen()
   {

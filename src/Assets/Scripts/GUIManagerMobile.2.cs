@@ -526,5 +526,82 @@ public partial class GUIManagerMobile : MonoBehaviour
 
 		GUI.EndGroup();
 	}
+
+
+	/// <summary>
+	/// Окно задания произвольного цвета межплиточных швов: палитра, образец цвета и значения R, G, B
+	/// </summary>
+	void ShowCustomIntervalColorWindow()
+	{
+		float offset = 55f * links.guiManager.ratio;
+		float rowsOffset = 20f * links.guiManager.ratio;
+		float window_width = Mathf.Clamp(1270f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
+		float window_height = Mathf.Clamp(900f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxHeight);
+
+		Rect window_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
+		Rect title_rect = new Rect(0f, 0f, window_width, 90f * links.guiManager.ratio);
+		Rect colorPicker_rect = new Rect(offset, title_rect.yMax + offset, 450f * links.guiManager.ratio, 450f * links.guiManager.ratio);
+		Rect colorLabel_rect = new Rect(colorPicker_rect.xMax + 70f * links.guiManager.ratio, colorPicker_rect.yMin, 300f * links.guiManager.ratio, 80f * links.guiManager.ratio);
+		Rect color_rect = new Rect(colorLabel_rect.xMax + 30f * links.guiManager.ratio, colorLabel_rect.yMin, colorLabel_rect.height, colorLabel_rect.height);
+		Rect doneButton_rect = new Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - offset, window_height - links.guiManagerGeneral.standartButton_height_01 - offset, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+
+		Color32 color = links.general.intervalsCustomColor;
+		byte[] channels = new byte[] { color.r, color.g, color.b };
+		string[] channelsLabels = new string[] { Translator.GetString("R (Red), 0-255"), Translator.GetString("G (Green), 0-255"), Translator.GetString("B (Blue), 0-255") };
+		bool channelsChanged = false;
+
+		links.guiManagerGeneral.DrawFadeBackground();
+		links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+		GUI.BeginGroup(window_rect, string.Empty, styles.window);
+
+		GUI.DrawTexture(title_rect, guitextures.window_title_background, ScaleMode.StretchToFill);
+		links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Задание произвольного цвета межплиточных швов"), "434343", 48, TextAnchor.MiddleCenter);
+
+		// Палитра: цвет под пальцем
+		if (links.guiManagerGeneral.ShowButton(colorPicker_rect, true))
+		{
+			Vector2 mousePoint = Event.current.mousePosition;
+			float xn = (mousePoint.x - colorPicker_rect.xMin) * (((float)links.general.colorPicker_01.width) / colorPicker_rect.width);
+			float yn = (mousePoint.y - colorPicker_rect.yMin) * (((float)links.general.colorPicker_01.height) / colorPicker_rect.height);
+			Color newColor = links.general.colorPicker_01.GetPixel((int)xn, links.general.colorPicker_01.height - (int)yn);
+			if (newColor.a != 0)
+			{
+				links.general.intervalsCustomColor = newColor;
+			}
+		}
+		GUI.DrawTexture(colorPicker_rect, links.general.colorPicker_01, ScaleMode.ScaleToFit);
+
+		// Образец цвета
+		links.guiManagerGeneral.ShowLabel(colorLabel_rect, Translator.GetString("Цвет") + ":", "434343", 40, TextAnchor.MiddleLeft);
+		GUI.color = links.general.intervalsCustomColor;
+		GUI.DrawTexture(color_rect, links.layouter.tileColorIcons[9], ScaleMode.StretchToFill);
+		GUI.color = Color.white;
+
+		// R, G, B
+		for (int i = 0; i < channels.Length; i++)
+		{
+			Rect channelLabel_rect = new Rect(colorLabel_rect.xMin, colorLabel_rect.yMax + rowsOffset + (colorLabel_rect.height + rowsOffset) * i, colorLabel_rect.width, colorLabel_rect.height);
+			Rect channelField_rect = new Rect(channelLabel_rect.xMax + 30f * links.guiManager.ratio, channelLabel_rect.yMin, 200f * links.guiManager.ratio, channelLabel_rect.height);
+			links.guiManagerGeneral.ShowLabel(channelLabel_rect, channelsLabels[i] + ":", "434343", 36, TextAnchor.MiddleLeft);
+			string channelText = channels[i].ToString();
+			if (links.guiManagerGeneral.ShowTextfield_Terminal(channelField_rect, new Rect(), null, "2a80b9", 48, TextAnchor.MiddleLeft, true, ref channelText, string.Empty, "intervalsCustomColor_" + i, channelsLabels[i], 1, false, false, false, false, false))
+			{
+				channels[i] = (byte)Mathf.Clamp(Mathf.RoundToInt(Tools.TrimStringToFloat_float(channelText)), 0, 255);
+				channelsChanged = true;
+			}
+		}
+		if (channelsChanged)
+		{
+			links.general.intervalsCustomColor = new Color32(channels[0], channels[1], channels[2], color.a);
+		}
+
+		// Кнопка "Сохранить и закрыть": цвет применяется к стенам
+		if (links.guiManagerGeneral.ShowButton(doneButton_rect, Translator.GetString("Сохранить\nи закрыть"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
+		{
+			links.guiManager.OpenCloseIntervalsCustomColorWindow(false);
+		}
+
+		GUI.EndGroup();
+	}
 	#endregion
 }

@@ -174,7 +174,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Локальные коллекции по умолчанию") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.localCollectionsAsDefaultSource}, new string[0], _window_rect);
         links.settingsManager.localCollectionsAsDefaultSource = _buttonClicked[0];
-        links.collectionEditor.zipsBrowserMode = links.settingsManager.localCollectionsAsDefaultSource ? CollectionEditor.ZipsBrowserMode.LOCAL : CollectionEditor.ZipsBrowserMode.SERVER;
+        links.collectionEditor.zipsBrowserMode = (int)(links.settingsManager.localCollectionsAsDefaultSource ? CollectionEditor.ZipsBrowserMode.LOCAL : CollectionEditor.ZipsBrowserMode.SERVER);
 
         _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Блокировка спящего режима") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.allowBlockSleep}, new string[0], _window_rect);
         links.settingsManager.allowBlockSleep = _buttonClicked[0];
@@ -371,5 +371,158 @@ public partial class GUIManagerMobile : MonoBehaviour
         }
 
         GUI.EndGroup();
+    }
+
+    void ShowApplicationSettingsWindow_MailSending_Mobile(Rect _window_rect)
+    {
+        Rect _window_rect_new = new Rect(0f, 0f, _window_rect.width, _window_rect.height);
+        float _rowScrolledShift = BeginApplicationSettingsTab_Mobile(_window_rect_new, Translator.GetString("Настройки почты"), 6, ref links.guiManagerGeneral.applicationSettings_mailSending_scrollValue, ref links.guiManagerGeneral.applicationSettings_mailSending_scrollHeight);
+        bool[] _buttonClicked = new bool[0];
+
+        _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Стандартный сервер") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.customMailServer_defaultMailServer}, new string[0], _window_rect_new);
+        links.settingsManager.customMailServer_defaultMailServer = _buttonClicked[0];
+
+        string _text = links.settingsManager.customMailServer_adress;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Адрес") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("customMailServer_adress", _text, string.Empty, 2, false, false, false, false, string.Empty, "адрес");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("customMailServer_adress", ref _text, false);
+        links.settingsManager.customMailServer_adress = _text;
+
+        _text = links.settingsManager.customMailServer_port;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Порт") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("customMailServer_port", _text, string.Empty, 1, false, false, false, false, string.Empty, "порт");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("customMailServer_port", ref _text, false);
+        links.settingsManager.customMailServer_port = _text;
+
+        _text = links.settingsManager.customMailServer_login;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Логин") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("customMailServer_login", _text, string.Empty, 3, false, false, false, false, string.Empty, "логин");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("customMailServer_login", ref _text, false);
+        links.settingsManager.customMailServer_login = _text;
+
+        _text = links.settingsManager.customMailServer_password;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Пароль") + ":", ref _rowScrolledShift, new bool[1], new string[]{new string('*', _text.Length)}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("customMailServer_password", _text, string.Empty, 0, false, false, true, false, string.Empty, "пароль");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("customMailServer_password", ref _text, false);
+        links.settingsManager.customMailServer_password = _text;
+
+        _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Использовать SSL") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.customMailServer_allowSSL}, new string[0], _window_rect_new);
+        links.settingsManager.customMailServer_allowSSL = _buttonClicked[0];
+
+        if (EndApplicationSettingsTab_Mobile(_window_rect_new))
+        {
+            MailSendingSettingsWindow_DoneButton_Click();
+        }
+    }
+
+    void ShowApplicationSettingsWindow_TabletsSync_Mobile(Rect _window_rect)
+    {
+        Rect _window_rect_new = new Rect(0f, 0f, _window_rect.width, _window_rect.height);
+        float _rowScrolledShift = BeginApplicationSettingsTab_Mobile(_window_rect_new, Translator.GetString("Настройка синхронизации"), 4, ref links.guiManagerGeneral.applicationSettings_tabletSync_scrollValue, ref links.guiManagerGeneral.applicationSettings_tabletSync_scrollHeight);
+        bool[] _buttonClicked = new bool[0];
+
+        string _text = links.settingsManager.tabletsSync_adressInstalledCollections;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Адрес коллекций") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("tabletsSync_adressInstalledCollections", _text, string.Empty, 2, false, false, false, false, string.Empty, "адрес");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("tabletsSync_adressInstalledCollections", ref _text, false);
+        links.settingsManager.tabletsSync_adressInstalledCollections = _text;
+
+        _text = links.settingsManager.tabletsSync_adressApkFiles;
+        _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Адрес apk-файлов") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect_new);
+        if (_buttonClicked[0])
+        {
+            links.guiManagerGeneral.OpenTouchScreenKeyboard("tabletsSync_adressApkFiles", _text, string.Empty, 2, false, false, false, false, string.Empty, "адрес");
+        }
+        links.guiManagerGeneral.CheckTouchScreenKeyboard("tabletsSync_adressApkFiles", ref _text, false);
+        links.settingsManager.tabletsSync_adressApkFiles = _text;
+
+        _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Проверять коллекции") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.tabletsSync_allowCheckInstalledCollections}, new string[0], _window_rect_new);
+        links.settingsManager.tabletsSync_allowCheckInstalledCollections = _buttonClicked[0];
+
+        _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Проверять apk-файлы") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.tabletsSync_allowCheckApkFiles}, new string[0], _window_rect_new);
+        links.settingsManager.tabletsSync_allowCheckApkFiles = _buttonClicked[0];
+
+        if (EndApplicationSettingsTab_Mobile(_window_rect_new))
+        {
+            TabletsSyncSettingsWindow_DoneButton_Click();
+        }
+    }
+
+    // Начало вкладки настроек поверх окна настроек: окно, заголовок, стрелки прокрутки и группа строк (закрывается EndApplicationSettingsTab_Mobile);
+    // возвращает положение первой строки с учётом прокрутки
+    float BeginApplicationSettingsTab_Mobile(Rect _window_rect, string _title, int _rowsCount, ref float _scrollValue, ref float _scrollHeight)
+    {
+        float _rowHeight = 90f * links.guiManager.ratio;
+        float _rowTextOffsetX = 50 * links.guiManager.ratio;
+        float _scrollButtonHeight = 85f * links.guiManager.ratio;
+        Rect _windowTitle_rect = new Rect(0f, 0f, _window_rect.width, 90 * links.guiManager.ratio);
+        Rect _closeButton_rect = GetApplicationSettingsTabCloseButtonRect_Mobile(_window_rect);
+        Rect _scrollButtonUp_rect = new Rect(_rowTextOffsetX, _windowTitle_rect.yMax + links.guiManagerGeneral.standartOffset_02, _window_rect.width - _rowTextOffsetX * 2f, _scrollButtonHeight);
+        Rect _scrollButtonDown_rect = new Rect(_scrollButtonUp_rect.xMin, _closeButton_rect.yMin - _scrollButtonHeight - links.guiManagerGeneral.standartOffset_02, _scrollButtonUp_rect.width, _scrollButtonUp_rect.height);
+        Rect _row_rect = new Rect(_rowTextOffsetX, _scrollButtonUp_rect.yMax + links.guiManagerGeneral.standartOffset_01, _scrollButtonUp_rect.width, _scrollButtonDown_rect.yMin - _scrollButtonUp_rect.yMax - links.guiManagerGeneral.standartOffset_01 * 2f);
+        Rect _arrowIcon_rect = new Rect(_scrollButtonUp_rect.width/2f - 400f*links.guiManager.ratio/2f, _scrollButtonUp_rect.height/2f - 48f*links.guiManager.ratio/2f, 400f*links.guiManager.ratio, 48f*links.guiManager.ratio);
+        bool _showVerticalScrollBar = _rowsCount > Mathf.FloorToInt(_row_rect.height / _rowHeight);
+        float _scrollPosition = 0f;
+
+        if (_showVerticalScrollBar)
+        {
+            _scrollHeight = (_rowHeight + links.guiManagerGeneral.standartOffset_03) * _rowsCount - _row_rect.height;
+            _scrollPosition = Mathf.Clamp(_scrollHeight * _scrollValue, 0f, _scrollHeight);
+        }
+
+        links.guiManagerGeneral.DrawFadeBackground();
+        links.guiManagerGeneral.DrawShadowForWindow(_window_rect);
+        GUI.BeginGroup(_window_rect, string.Empty, styles.window);
+
+        GUI.DrawTexture(_windowTitle_rect, guitextures.window_title_background, ScaleMode.StretchToFill);
+        links.guiManagerGeneral.ShowLabel(_windowTitle_rect, _title, "434343", 50, TextAnchor.MiddleCenter);
+
+        if (_showVerticalScrollBar)
+        {
+            if (links.guiManagerGeneral.ShowButton(_scrollButtonDown_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, _arrowIcon_rect, new Rect(), true))
+            {
+                links.guiManagerGeneral.ScrollList(ref _scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, -1f, _scrollHeight);
+            }
+            if (links.guiManagerGeneral.ShowButton(_scrollButtonUp_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, _arrowIcon_rect, new Rect(), true))
+            {
+                links.guiManagerGeneral.ScrollList(ref _scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, 1f, _scrollHeight);
+            }
+        }
+
+        GUI.BeginGroup(_row_rect);
+
+        return 0f - _scrollPosition;
+    }
+
+    // Конец вкладки настроек: кнопка "Закрыть"; true - нажата
+    bool EndApplicationSettingsTab_Mobile(Rect _window_rect)
+    {
+        GUI.EndGroup();
+
+        bool _closeClicked = links.guiManagerGeneral.ShowButton(GetApplicationSettingsTabCloseButtonRect_Mobile(_window_rect), Translator.GetString("Закрыть"), styles.standartButton_04, "ffffff", 50, TextAnchor.MiddleCenter);
+
+        GUI.EndGroup();
+        return _closeClicked;
+    }
+
+    Rect GetApplicationSettingsTabCloseButtonRect_Mobile(Rect _window_rect)
+    {
+        float _positionStart = 55f * links.guiManager.ratio;
+        return new Rect(_window_rect.width - links.guiManagerGeneral.standartButton_width_01 - _positionStart, _window_rect.height - links.guiManagerGeneral.standartButton_height_01 - _positionStart, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
     }
 }

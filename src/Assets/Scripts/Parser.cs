@@ -255,7 +255,7 @@ public class Parser : MonoBehaviour {
 
 		if ((links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.DesktopRoom))
 		{
-			links.collectionEditor.zipsBrowserMode = (links.settingsManager.localCollectionsAsDefaultSource)? GetCollectionsType.user : GetCollectionsType.content;
+			links.collectionEditor.zipsBrowserMode = (int)((links.settingsManager.localCollectionsAsDefaultSource)? GetCollectionsType.user : GetCollectionsType.content);
 		}
 
 		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт установка демонстрационных коллекций и настройка разрешения экрана"));

@@ -846,7 +846,7 @@ public class UnitsManager : MonoBehaviour
 
 	#region Convert to string
 
-	public static string GetStringFromFloat (float _value, int _countForMetric, int _countForImperialDecimal, int _countForImperialFractal){
+	public static string GetStringFromFloat (float _value, int _countForMetric, int _countForImperialDecimal, int _countForImperialFractal = 32){
 		string value = string.Empty;
 		if(General.measurementSystem == MeasurementSystem.Metric)
 			value = _value.ToString("f"+_countForMetric.ToString());

@@ -509,4 +509,174 @@ public partial class GUIManagerMobile : MonoBehaviour {
 			this.links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.Wait);			
 		}
 	}
+
+	// Окно сметы: строки плиток (площадь или коробки, штуки, запас +/-, цена и её единицы, стоимость), итоговая стоимость,
+	// использование обрезков и расходные материалы
+	private void ShowBudgetWindow () {
+		List<UsedTic> budgetTics = links.budgeter.budgetTics;
+
+		budget_anyTicComboboxOpened = false;
+		budget_anyTicUnitsComboboxOpened = false;
+		foreach (UsedTic budgetTic in budgetTics) {
+			if (budgetTic.tic.opened_comboboxUnits_budget) {
+				budget_anyTicComboboxOpened = true;
+				budget_anyTicUnitsComboboxOpened = true;
+				budget_ticWithCombobox = budgetTic.tic;
+				break;
+			}
+		}
+
+		float offset = 45 * links.guiManager.ratio;
+		float window_width = links.guiManagerGeneral.windows_maxWidth;
+		float window_height = links.guiManagerGeneral.windows_maxHeight;
+		float scrollArrow_height = 85 * links.guiManager.ratio;
+		float toggleRow_height = 60 * links.guiManager.ratio;
+		float row_height = (links.guiManager.orientation == Orientation.Horizontal ? 340 : 400) * links.guiManager.ratio;
+
+		Rect window_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
+		Rect title_rect = new Rect(0, 0, window_width, 130 * links.guiManager.ratio);
+		Rect doneButton_rect = new Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - offset, window_height - links.guiManagerGeneral.standartButton_height_01 - offset, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+		Rect resetReserveButton_rect = new Rect(offset, doneButton_rect.yMin, doneButton_rect.width, doneButton_rect.height);
+		Rect scraps_rect = new Rect(offset, doneButton_rect.yMin - links.guiManagerGeneral.standartOffset_02 - toggleRow_height * 4, (window_width - offset * 2) / 2, toggleRow_height * 4);
+		Rect consumables_rect = new Rect(scraps_rect.xMax, scraps_rect.yMin, scraps_rect.width, scraps_rect.height);
+		Rect scrollUp_rect = new Rect(offset, title_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - offset * 2, scrollArrow_height);
+		Rect scrollDown_rect = new Rect(offset, scraps_rect.yMin - links.guiManagerGeneral.standartOffset_02 - scrollArrow_height, scrollUp_rect.width, scrollArrow_height);
+		Rect rowsArea_rect = new Rect(offset, scrollUp_rect.yMax + links.guiManagerGeneral.standartOffset_01, scrollUp_rect.width, scrollDown_rect.yMin - scrollUp_rect.yMax - links.guiManagerGeneral.standartOffset_01 * 2);
+		Rect arrowIcon_rect = new Rect(scrollUp_rect.width / 2 - 400 * links.guiManager.ratio / 2, scrollArrow_height / 2 - 48 * links.guiManager.ratio / 2, 400 * links.guiManager.ratio, 48 * links.guiManager.ratio);
+		budgetRowsArea_rect = new Rect(window_rect.xMin + rowsArea_rect.xMin, window_rect.yMin + rowsArea_rect.yMin, rowsArea_rect.width, rowsArea_rect.height);
+
+		float scrollHeight = row_height * budgetTics.Count - rowsArea_rect.height;
+		float rows_offset = 0;
+		if (scrollHeight > 0) {
+			links.guiManagerGeneral.budget_table_scrollHeight = scrollHeight;
+			rows_offset = Mathf.Clamp(scrollHeight * links.guiManagerGeneral.budget_table_scrollValue, 0, scrollHeight);
+		}
+
+		string moneyUnits = UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim();
+		float tilesArea = links.budgeter.GetTotalTilesArea();
+		string consumables = Translator.GetString("Так же вам может понадобиться") + ":\n" +
+			Translator.GetString("Грунтовка") + " " + UnitsManager.GetStringFromFloat(UnitsManager.GetVolume_from_l(tilesArea * Tools.TrimStringToFloat_float(links.settingsManager.primerExpense), Units.gal), 1, 2, 32) + " " + UnitsManager.ChangeUnitsBetween(Units.l, Units.gal) + "\n" +
+			Translator.GetString("Затирка") + " " + UnitsManager.GetStringFromFloat(UnitsManager.GetWeight_from_kg(tilesArea * Tools.TrimStringToFloat_float(links.settingsManager.groutExpense), Units.lb), 1, 2, 32) + " " + UnitsManager.ChangeUnitsBetween(Units.kg, Units.lb) + "\n" +
+			Translator.GetString("Клей") + " " + UnitsManager.GetStringFromFloat(UnitsManager.GetWeight_from_kg(tilesArea * Tools.TrimStringToFloat_float(links.settingsManager.glueExpense), Units.lb), 1, 2, 32) + " " + UnitsManager.ChangeUnitsBetween(Units.kg, Units.lb);
+
+		GUIState state = links.guiManager.DisableGUI(budget_anyTicComboboxOpened, links.guiManager.fadeColor_02);
+
+		links.guiManagerGeneral.DrawFadeBackground();
+		links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+		GUI.BeginGroup(window_rect, string.Empty, styles.window);
+
+		GUI.DrawTexture(title_rect, guitextures.window_title_background, ScaleMode.StretchToFill);
+		links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Смета. <b>Итоговая стоимость — ") + links.budgeter.GetTotalTilesCost().ToString("f2") + " " + moneyUnits + "</b>", "434343", 48, TextAnchor.MiddleCenter);
+
+		if (scrollHeight > 0) {
+			if (links.guiManagerGeneral.ShowButton(scrollUp_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, arrowIcon_rect, new Rect(), true)) {
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.budget_table_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, 1, scrollHeight);
+			}
+			if (links.guiManagerGeneral.ShowButton(scrollDown_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, arrowIcon_rect, new Rect(), true)) {
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.budget_table_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, -1, scrollHeight);
+			}
+		}
+
+		// Строки плиток; у каждой - выпадающий список единиц цены (ShowBudgetRow запоминает его место в rectsComboboxes_budget_01)
+		rectsComboboxes_budget_01.Clear();
+		GUI.BeginGroup(rowsArea_rect);
+		for (int i = 0; i < budgetTics.Count; i++) {
+			Rect row_rect = new Rect(0, row_height * i - rows_offset, rowsArea_rect.width, row_height);
+			if (row_rect.yMax > 0 && row_rect.yMin < rowsArea_rect.height) {
+				ShowBudgetRow(row_rect, budgetTics[i], i);
+			} else {
+				rectsComboboxes_budget_01.Add(new Rect());
+			}
+		}
+		for (int i = 0; i < rectsComboboxes_budget_01.Count; i++) {
+			Rect comboboxRect = rectsComboboxes_budget_01[i];
+			TileInCollection tic = budgetTics[i].tic;
+			if (comboboxRect.width > 0 && links.guiManagerGeneral.ShowButton(comboboxRect, tic.opened_comboboxUnits_budget ? guitextures.combobox_arrow_on : guitextures.combobox_arrow_off, Translator.GetString("за") + " " + UnitsManager.GetUnitsSquareForTile(tic), styles.combobox_01, "434343", 36, TextAnchor.MiddleCenter, new Rect(comboboxRect.width - 60 * links.guiManager.ratio, comboboxRect.height / 2 - 29 * links.guiManager.ratio / 2, 45 * links.guiManager.ratio, 29 * links.guiManager.ratio), new Rect(0, 0, comboboxRect.width - 75 * links.guiManager.ratio, comboboxRect.height), false)) {
+				tic.opened_comboboxUnits_budget = true;
+			}
+		}
+		GUI.EndGroup();
+
+		// Обрезки
+		links.guiManagerGeneral.ShowLabel(new Rect(scraps_rect.xMin, scraps_rect.yMin, scraps_rect.width, toggleRow_height), Translator.GetString("Настройка использования обрезков"), "434343", 40, TextAnchor.MiddleLeft);
+		bool[] scraps = new bool[] { links.budgeter.allowScrapsForFaces, links.budgeter.allowScrapsForDecors, links.budgeter.allowScrapsForBorders };
+		string[] scrapsLabels = new string[] { Translator.GetString("Использовать для настенных и напольных плиток"), Translator.GetString("Использовать для декоров"), Translator.GetString("Использовать для бордюров") };
+		for (int i = 0; i < scraps.Length; i++) {
+			Rect toggle_rect = new Rect(scraps_rect.xMin, scraps_rect.yMin + toggleRow_height * (i + 1) + links.guiManagerGeneral.standartOffset_01, toggleRow_height - links.guiManagerGeneral.standartOffset_01 * 2, toggleRow_height - links.guiManagerGeneral.standartOffset_01 * 2);
+			if (links.guiManagerGeneral.ShowButton(toggle_rect, scraps[i] ? guitextures.toggle_01_on : guitextures.toggle_01_off, null)) {
+				scraps[i] = !scraps[i];
+			}
+			links.guiManagerGeneral.ShowLabel(new Rect(toggle_rect.xMax + links.guiManagerGeneral.standartOffset_02, scraps_rect.yMin + toggleRow_height * (i + 1), scraps_rect.width - toggleRow_height - links.guiManagerGeneral.standartOffset_02, toggleRow_height), scrapsLabels[i], "646464", 36, TextAnchor.MiddleLeft);
+		}
+		if (scraps[0] != links.budgeter.allowScrapsForFaces || scraps[1] != links.budgeter.allowScrapsForDecors || scraps[2] != links.budgeter.allowScrapsForBorders) {
+			links.budgeter.allowScrapsForFaces = scraps[0];
+			links.budgeter.allowScrapsForDecors = scraps[1];
+			links.budgeter.allowScrapsForBorders = scraps[2];
+			links.budgeter.TurnNeedCalculateBudget(true);
+		}
+
+		// Расходные материалы по расходу из настроек
+		links.guiManagerGeneral.ShowLabel(consumables_rect, consumables, "646464", 36, TextAnchor.UpperLeft, true);
+
+		if (links.guiManagerGeneral.ShowButton(resetReserveButton_rect, Translator.GetString("Вернуть значения\nрасчитанные программой"), styles.standartButton_01, "ffffff", 36, TextAnchor.MiddleCenter)) {
+			links.budgeter.ResetReserveCounts();
+		}
+		if (links.guiManagerGeneral.ShowButton(doneButton_rect, Translator.GetString("Сохранить\nи закрыть"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter)) {
+			links.guiManager.OpenCloseBudgetWindow(false);
+		}
+
+		GUI.EndGroup();
+		links.guiManager.EnableGUI(state);
+
+		// Открытый список единиц цены - поверх строк
+		if (budget_anyTicUnitsComboboxOpened) {
+			GUI.BeginGroup(window_rect);
+			for (int i = 0; i < rectsComboboxes_budget_01.Count; i++) {
+				TileInCollection tic = budgetTics[i].tic;
+				if (!tic.opened_comboboxUnits_budget || rectsComboboxes_budget_01[i].width == 0) continue;
+				Rect comboboxRect = new Rect(rowsArea_rect.xMin + rectsComboboxes_budget_01[i].xMin, rowsArea_rect.yMin + rectsComboboxes_budget_01[i].yMin, rectsComboboxes_budget_01[i].width, rectsComboboxes_budget_01[i].height);
+				links.guiManagerGeneral.ShowCombobox(comboboxRect, ComboboxReason.Units_editCollection, ref tic.opened_comboboxUnits_budget, ref links.guiManagerGeneral.budget_units_scrollValue, ref tic.rect_comboboxUnits_budget, ref tic.rect_comboboxUnits_budget, tic, new Rect(window_rect.xMin + comboboxRect.xMin, window_rect.yMin + comboboxRect.yMin, comboboxRect.width, comboboxRect.height), Translator.GetString("Единицы измерения"));
+				unitsCombobox_budget_rect = tic.rect_comboboxUnits_budget;
+			}
+			GUI.EndGroup();
+		}
+	}
+
+	// Окно смещения ряда выбранной плитки (пункт контекстного меню "Сместить ряд")
+	private void ShowMoveRowWindow () {
+		float offset = 45 * links.guiManager.ratio;
+		float window_width = Mathf.Clamp(1100 * links.guiManager.ratio, 1, links.guiManagerGeneral.windows_maxWidth);
+		float window_height = Mathf.Clamp(640 * links.guiManager.ratio, 1, links.guiManagerGeneral.windows_maxHeight);
+
+		Rect window_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
+		Rect title_rect = new Rect(0, 0, window_width, 130 * links.guiManager.ratio);
+		Rect description_rect = new Rect(offset, title_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - offset * 2, 110 * links.guiManager.ratio);
+		Rect value_rect = new Rect(offset, description_rect.yMax + links.guiManagerGeneral.standartOffset_02, 500 * links.guiManager.ratio, 80 * links.guiManager.ratio);
+		Rect closeButton_rect = new Rect(offset, window_height - links.guiManagerGeneral.standartButton_height_01 - offset, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+		Rect moveButton_rect = new Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - offset, closeButton_rect.yMin, closeButton_rect.width, closeButton_rect.height);
+
+		string units = UnitsManager.ChangeUnitsBetween(Units.mm, Units.inch);
+		string value = UnitsManager.GetStringFromFloat(UnitsManager.GetLength_from_mm(links.guiManager.moveRowValue, Units.inch), 0, 2, 32);
+
+		links.guiManagerGeneral.DrawFadeBackground();
+		links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+		GUI.BeginGroup(window_rect, string.Empty, styles.window);
+
+		GUI.DrawTexture(title_rect, guitextures.window_title_background, ScaleMode.StretchToFill);
+		links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Смещение ряда"), "434343", 48, TextAnchor.MiddleCenter);
+		links.guiManagerGeneral.ShowLabel(description_rect, Translator.GetString("Укажите величину смещения") + " " + Translator.GetString("в") + " " + units + "\n" + Translator.GetString("Положительные числа - смещение вправо, отрицательные - влево"), "434343", 36, TextAnchor.UpperLeft, true);
+
+		if (links.guiManagerGeneral.ShowTextfield_Terminal(value_rect, new Rect(), null, "2a80b9", 60, TextAnchor.MiddleLeft, true, ref value, units, "moveRowValue", "смещение", 1, false, false, false, false, false)) {
+			links.guiManager.moveRowValue = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(value), Units.mm);
+		}
+
+		if (links.guiManagerGeneral.ShowButton(moveButton_rect, Translator.GetString("Сместить"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter) && links.layouter.selectedTile) {
+			links.layouter.MoveRow(links.layouter.selectedTile, Mathf.Clamp(links.guiManager.moveRowValue / 1000f, -10f, 10f));
+		}
+		if (links.guiManagerGeneral.ShowButton(closeButton_rect, Translator.GetString("Закрыть"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter)) {
+			links.guiManager.OpenCloseMoveRowWindow(false);
+		}
+
+		GUI.EndGroup();
+	}
 }

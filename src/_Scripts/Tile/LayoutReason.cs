@@ -1,4 +1,4 @@
 public enum LayoutReason
 {
-	CreateFirstLayout, ChangeTic, ResetLayoutToNull, ResetLayoutToStandart, TurnOrientation, OpenCardPlateContextItem
+	CreateFirstLayout, ChangeTic, ResetLayoutToNull, ResetLayoutToStandart, TurnOrientation, OpenCardPlateContextItem = CreateFirstLayout
 }

@@ -1418,7 +1418,7 @@ public class RoomCreator : MonoBehaviour {
 			selectedItem = null;
 		}
 	}
-	public void SelectWallSize(WallSize _wallSize) {
+	public void SelectWallSize(WallSize _wallSize = null) {
 		DeselectSizes();
 		if(_wallSize) {
 			_wallSize.showOrder = 1;

@@ -111,7 +111,7 @@ public class Activator : MonoBehaviour
     {
         if (allowPrint) print("CheckActivation: " + _isFirstCheck);
 
-        if (links.general.version_demo || links.general.version_vkz || (forceActivated_editor && Application.platform == RuntimePlatform.WindowsEditor || forceActivated_full))
+        if (links.general.version_demo || links.general.version_dalrodor || (forceActivated_editor && Application.platform == RuntimePlatform.WindowsEditor || forceActivated_full))
         {
             SetActivationStatus(ActivationStatus.Activated);
             SetActivationStep(ActivationStep.None);

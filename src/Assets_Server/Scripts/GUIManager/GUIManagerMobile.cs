@@ -62,15 +62,15 @@ public partial class GUIManagerMobile : MonoBehaviour {
 
         GUI.BeginGroup(_window , string.Empty);
 
-        Rect _itemRow = new Rect(0, 0, _window.width, 0);
+        Rect _itemRowRect = new Rect(0, 0, _window.width, 0);
 
         for (int i = 0; i < GUIManager.contextMenuTile.rows.Length; i++)
         {
             int _row = i;
             ContextMenuRow _contextMenuTile = GUIManager.contextMenuTile.rows[i];
-            _itemRow = new Rect(_itemRow.xMin, _itemRow.yMin, _itemRow.width, _itemRowHeight);
+            _itemRowRect = new Rect(_itemRowRect.xMin, _itemRowRect.yMin, _itemRowRect.width, _itemRowHeight);
 
-            links.guiManager.contextMenuRects.Add(new Rect(_window.xMin + _itemRow.xMin, _window.yMin + _itemRow.yMin, _itemRow.width, _itemRow.height));
+            links.guiManager.contextMenuRects.Add(new Rect(_window.xMin + _itemRowRect.xMin, _window.yMin + _itemRowRect.yMin, _itemRowRect.width, _itemRowRect.height));
 
             if (!links.guiManager.disabledContextMenuRows.Contains(_contextMenuTile))
             {
@@ -89,12 +89,12 @@ public partial class GUIManagerMobile : MonoBehaviour {
 
                 }
 
-                if (links.guiManagerGeneral.ShowButton(_itemRow, guitextures.contextMenuIcons.Length > _row ? guitextures.contextMenuIcons[_row] : null, str,  styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleLeft, new Rect(0, 0 , _itemRowHeight, _itemRowHeight), new Rect(_itemRowHeight + links.guiManagerGeneral.standartOffset_02, 0, _itemRow.width- 72*links.guiManager.ratio, _itemRowHeight), false))
+                if (links.guiManagerGeneral.ShowButton(_itemRowRect, guitextures.contextMenuIcons.Length > _row ? guitextures.contextMenuIcons[_row] : null, str,  styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleLeft, new Rect(0, 0 , _itemRowHeight, _itemRowHeight), new Rect(_itemRowHeight + links.guiManagerGeneral.standartOffset_02, 0, _itemRowRect.width- 72*links.guiManager.ratio, _itemRowHeight), false))
                 {
                     ContextMenuTile_ItemButton_Click(_contextMenuTile);
                 }
 
-                _itemRow = new Rect(_itemRow.xMin, _itemRow.yMax + links.guiManagerGeneral.standartOffset_03, _itemRow.width, _itemRow.height);
+                _itemRowRect = new Rect(_itemRowRect.xMin, _itemRowRect.yMax + links.guiManagerGeneral.standartOffset_03, _itemRowRect.width, _itemRowRect.height);
             }
         }
 

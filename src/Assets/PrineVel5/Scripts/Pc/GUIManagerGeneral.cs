@@ -98,7 +98,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 
 
 	// Основные методы класса для отрисовки графических элементов GUI с учётом текущего масштаба
-	public void ShowLabel (Rect _label_rect, string _label_text, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor) {
+	public void ShowLabel (Rect _label_rect, string _label_text, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor = TextAnchor.UpperLeft) {
 		
 		ShowLabel (_label_rect, _label_text, null, null, _label_color, _label_fontSize, _label_textAnchor, false);
 	}
@@ -108,7 +108,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		ShowLabel (_label_rect, _label_text, null, null, _label_color, _label_fontSize, _label_textAnchor, _wordWrap);
 	}
 
-	public void ShowLabel (Rect _label_rect, string _label_text, GUIStyle _back_style, GUIStyle _label_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, bool _wordWrap) {
+	public void ShowLabel (Rect _label_rect, string _label_text, GUIStyle _back_style, GUIStyle _label_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor = TextAnchor.UpperLeft, bool _wordWrap = false) {
 		if (_label_style == null) {
 			if (_wordWrap) {
 				if (_label_textAnchor == TextAnchor.UpperLeft) _label_style = styles.label_wordWrap_ul;
@@ -166,7 +166,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		return ShowButton(_button_rect, _icon_texture, string.Empty, _button_style, string.Empty, 0, TextAnchor.UpperLeft, false, new Rect(0, 0, _button_rect.width, _button_rect.height), new Rect(), true, _isRepeatButton);
 	}
 
-	public bool ShowButton(Rect _button_rect, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor) {
+	public bool ShowButton(Rect _button_rect, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor = TextAnchor.MiddleCenter) {
 
 		return ShowButton(_button_rect, null, _label_text, _button_style, _label_color, _label_fontSize, _label_textAnchor, false, new Rect(), new Rect(0, 0, _button_rect.width, _button_rect.height), true, false);
 	}
@@ -176,12 +176,12 @@ public class GUIManagerGeneral : MonoBehaviour {
 		return ShowButton(_button_rect, null, _label_text, _button_style, _label_color, _label_fontSize, _label_textAnchor, false, new Rect(), new Rect(0, 0, _button_rect.width, _button_rect.height), true, _isRepeatButton);
 	}
 
-	public bool ShowButton(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, Rect _icon_rect, Rect _label_rect, bool _isRepeatButton) {
+	public bool ShowButton(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, Rect _icon_rect, Rect _label_rect = default(Rect), bool _isRepeatButton = false) {
 
 		return ShowButton(_button_rect, _icon_texture, _label_text, _button_style, _label_color, _label_fontSize, _label_textAnchor, false, _icon_rect, _label_rect, true, _isRepeatButton);
 	}
 
-	public bool ShowButton(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, bool _wordWrap, Rect _icon_rect, Rect _label_rect, bool _isButton, bool _isRepeatButton) {
+	public bool ShowButton(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, bool _wordWrap, Rect _icon_rect, Rect _label_rect, bool _isButton = true, bool _isRepeatButton = false) {
 		GUIStyle _label_style = GUIStyle.none;
 		if (_wordWrap) {
 			if (_label_textAnchor == TextAnchor.UpperLeft) _label_style = styles.label_wordWrap_ul;
@@ -255,7 +255,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		return ShowButton_InputMouse(_button_rect, null, _label_text, _button_style, _label_color, _label_fontSize, _label_textAnchor, false, new Rect(), new Rect(0, 0, _button_rect.width, _button_rect.height), true, _isRepeatButton, _parentRects);
 	}
 
-	public bool ShowButton_InputMouse(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, Rect _icon_rect, Rect _label_rect, bool _isRepeatButton, Rect[] _parentRects) {
+	public bool ShowButton_InputMouse(Rect _button_rect, Texture2D _icon_texture, string _label_text, GUIStyle _button_style, string _label_color, int _label_fontSize, TextAnchor _label_textAnchor, Rect _icon_rect, Rect _label_rect, bool _isRepeatButton, params Rect[] _parentRects) {
 
 		return ShowButton_InputMouse(_button_rect, _icon_texture, _label_text, _button_style, _label_color, _label_fontSize, _label_textAnchor, false, _icon_rect, _label_rect, true, _isRepeatButton, _parentRects);
     }
@@ -364,7 +364,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		return returnValue;
 	}
 
-	public bool ShowTextfield_Terminal(Rect _field_rect, Rect _label_rect, GUIStyle _style, string _text_color, int _fontSize, TextAnchor _textAnchor, bool _allowUnderline, ref string _displayedText_01, string _dispayedText_02, string _keyboardName, string _keyboardDescription, int _keyboardType, bool _autocorrection, bool _multiline, bool _secure, bool _alert, bool _realtime) {
+	public bool ShowTextfield_Terminal(Rect _field_rect, Rect _label_rect, GUIStyle _style, string _text_color, int _fontSize, TextAnchor _textAnchor, bool _allowUnderline, ref string _displayedText_01, string _dispayedText_02, string _keyboardName, string _keyboardDescription = "", int _keyboardType = 1, bool _autocorrection = false, bool _multiline = false, bool _secure = false, bool _alert = false, bool _realtime = false) {
 		bool _buttonClick = false;
 		if (_label_rect.width != 0) {
 			if (ShowButton(_field_rect, null, _displayedText_01 + " " + _dispayedText_02, _style, _text_color, _fontSize, _textAnchor, new Rect(), _label_rect, false)) {
@@ -519,6 +519,185 @@ public class GUIManagerGeneral : MonoBehaviour {
 	private void Combobox_UnitsBudget_Item_Click(string _item, TileInCollection _tic) {
 		_tic.ticUnits = _item;
 		links.budgeter.TurnNeedCalculateBudget(true);
+	}
+
+
+
+	// Выпадающий список: заголовок списка на месте строки-заголовка и строки элементов под ним (со стрелками прокрутки, если не помещаются)
+	// _headRow_rect - строка-заголовок в координатах текущей группы, _headRow_rect_screen - она же в экранных координатах,
+	// _combobox_rect и _comboboxList_rect - весь список и его строки в экранных координатах (для InputManager)
+	public void ShowCombobox(Rect _headRow_rect, ComboboxReason _reason, ref bool _opened, ref float _scrollValue, ref Rect _combobox_rect, ref Rect _comboboxList_rect, TileInCollection _tic, Rect _headRow_rect_screen, string _title) {
+		int _selectedIndex = -1;
+		List<string> _items = GetComboboxItems(_reason, _tic, out _selectedIndex);
+		string _addItem_text = string.Empty;
+		if (_reason == ComboboxReason.Brands_editCollection) _addItem_text = Translator.GetString("Добавить фабрику");
+		if (_reason == ComboboxReason.Collections_editCollection) _addItem_text = Translator.GetString("Добавить коллекцию");
+		int _rowsCount = _items.Count + (_addItem_text != string.Empty ? 1 : 0);
+
+		// Размеры
+		float _groupOffset_x = _headRow_rect_screen.xMin - _headRow_rect.xMin;
+		float _groupOffset_y = _headRow_rect_screen.yMin - _headRow_rect.yMin;
+		float _row_height = 80 * links.guiManager.ratio;
+		float _row_textOffset = 30 * links.guiManager.ratio;
+		float _scrollArrow_height = 60 * links.guiManager.ratio;
+		float _width = _tic != null ? _headRow_rect.width : Mathf.Max(_headRow_rect.width, 700 * links.guiManager.ratio);
+		_width = Mathf.Clamp(_width, 1, Screen.width - _headRow_rect_screen.xMin - standartOffset_02);
+		float _list_fullHeight = _row_height * _rowsCount;
+		float _list_height = Mathf.Min(_list_fullHeight, _row_height * 8, Screen.height - _headRow_rect_screen.yMax - standartOffset_02);
+		bool _scrollEnabled = _list_fullHeight > _list_height;
+		if (_scrollEnabled) _list_height = Mathf.Max(_list_height - _scrollArrow_height * 2, _row_height);
+		float _scrollHeight = _list_fullHeight - _list_height;
+		float _list_offset = _scrollEnabled ? Mathf.Clamp(_scrollHeight * _scrollValue, 0, _scrollHeight) : 0;
+		if (_reason == ComboboxReason.Brands_editCollection) editCollections_brands_scrollHeight = _scrollHeight;
+		if (_reason == ComboboxReason.Collections_editCollection) editCollections_collections_scrollHeight = _scrollHeight;
+
+		Rect _title_rect = new Rect(0, 0, _width, _headRow_rect.height);
+		Rect _scrollArrowUp_rect = new Rect(0, _title_rect.yMax, _width, _scrollEnabled ? _scrollArrow_height : 0);
+		Rect _list_rect = new Rect(0, _scrollArrowUp_rect.yMax, _width, _list_height);
+		Rect _scrollArrowDown_rect = new Rect(0, _list_rect.yMax, _width, _scrollArrowUp_rect.height);
+		Rect _box_rect = new Rect(_headRow_rect.xMin, _headRow_rect.yMin, _width, _scrollArrowDown_rect.yMax);
+		Rect _arrowIcon_rect = new Rect(_width / 2 - 400 * links.guiManager.ratio / 2, _scrollArrow_height / 2 - 48 * links.guiManager.ratio / 2, 400 * links.guiManager.ratio, 48 * links.guiManager.ratio);
+		_comboboxList_rect = new Rect(_groupOffset_x + _box_rect.xMin + _list_rect.xMin, _groupOffset_y + _box_rect.yMin + _list_rect.yMin, _list_rect.width, _list_rect.height);
+		_combobox_rect = new Rect(_groupOffset_x + _box_rect.xMin, _groupOffset_y + _box_rect.yMin, _box_rect.width, _box_rect.height);
+
+		// Места брендов и коллекций на экране - для вызова действий над ними долгим нажатием
+		List<Brand> _brands = new List<Brand>();
+		List<Collection> _collections = new List<Collection>();
+		if (_reason == ComboboxReason.Brands_editCollection || _reason == ComboboxReason.Collections_editCollection) {
+			foreach (Brand _brand in links.parser.brandsTemp_01) {
+				_brand.rect_changeCollectionWindow = new Rect();
+				foreach (Collection _collection in _brand.collections) _collection.rect_changeCollectionWindow = new Rect();
+			}
+			if (_reason == ComboboxReason.Brands_editCollection) _brands = GetComboboxBrands(_reason);
+			if (_reason == ComboboxReason.Collections_editCollection) _collections = GetComboboxCollections(_reason);
+		}
+
+		DrawShadowForWindow(_box_rect);
+		GUI.BeginGroup(_box_rect, string.Empty, styles.window);
+			GUI.Box(_title_rect, string.Empty, styles.comboboxHeadItem);
+			ShowLabel(new Rect(_row_textOffset, 0, _title_rect.width - _row_textOffset, _title_rect.height), _title, text_color_gray_67, fontSize_40, TextAnchor.MiddleLeft);
+			if (_scrollEnabled) {
+				if (ShowButton(_scrollArrowUp_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, _arrowIcon_rect, new Rect(), true)) {
+					ScrollList(ref _scrollValue, scrollSpeed * Time.deltaTime, 1, _scrollHeight);
+				}
+				if (ShowButton(_scrollArrowDown_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, _arrowIcon_rect, new Rect(), true)) {
+					ScrollList(ref _scrollValue, scrollSpeed * Time.deltaTime, -1, _scrollHeight);
+				}
+			}
+			GUI.BeginGroup(_list_rect);
+				for (int i = 0; i < _rowsCount; i++) {
+					Rect _item_rect = new Rect(0, i * _row_height - _list_offset, _list_rect.width, _row_height);
+					if (_item_rect.yMax <= 0 || _item_rect.yMin >= _list_rect.height) continue;
+					float _visible_yMin = Mathf.Max(_item_rect.yMin, 0);
+					Rect _item_rect_screen = new Rect(_comboboxList_rect.xMin, _comboboxList_rect.yMin + _visible_yMin, _item_rect.width, Mathf.Min(_item_rect.yMax, _list_rect.height) - _visible_yMin);
+					if (i < _brands.Count) _brands[i].rect_changeCollectionWindow = _item_rect_screen;
+					if (i < _collections.Count) _collections[i].rect_changeCollectionWindow = _item_rect_screen;
+					if (i % 2 == 0) GUI.DrawTexture(_item_rect, guitextures.window_title_background, ScaleMode.StretchToFill);
+					bool _isAddItem = i >= _items.Count;
+					string _item_color = _isAddItem ? text_color_orange : (i == _selectedIndex ? text_color_blue : text_color_gray_100);
+					if (ShowButton(_item_rect, null, _isAddItem ? "+ " + _addItem_text : _items[i], null, _item_color, fontSize_40, TextAnchor.MiddleLeft, new Rect(), new Rect(_row_textOffset, 0, _item_rect.width - _row_textOffset, _item_rect.height), false)
+						&& !onScroll && !links.guiManager.onShowActionsForBrandWindow && !links.guiManager.onShowActionsForCollectionWindow) {
+						if (_isAddItem) {
+							if (_reason == ComboboxReason.Brands_editCollection) Combobox_BrandsEditCollection_AddItem_Click();
+							if (_reason == ComboboxReason.Collections_editCollection) Combobox_CollectionsEditCollection_AddItem_Click();
+						} else {
+							ComboboxItem_Click(_reason, i, _tic);
+						}
+						_opened = false;
+					}
+				}
+			GUI.EndGroup();
+		GUI.EndGroup();
+	}
+
+	// Элементы выпадающего списка (подписи) по его назначению - общие для выпадающих списков всех режимов GUI
+	public List<string> GetComboboxItems(ComboboxReason _reason, TileInCollection _tic, out int _selectedIndex) {
+		List<string> _items = new List<string>();
+		_selectedIndex = -1;
+		if (_reason == ComboboxReason.Brands_palette || _reason == ComboboxReason.Brands_editCollection) {
+			string _selectedBrandName = string.Empty;
+			if (_reason == ComboboxReason.Brands_palette) _selectedBrandName = GetComboboxBrandNameForPalette();
+			if (_reason == ComboboxReason.Brands_editCollection && links.collectionEditor.brandForEditCollectionWindow != null) _selectedBrandName = links.collectionEditor.brandForEditCollectionWindow.brandName;
+			foreach (Brand _brand in GetComboboxBrands(_reason)) {
+				if (_brand.brandName == _selectedBrandName) _selectedIndex = _items.Count;
+				_items.Add(_brand.brandName);
+			}
+		}
+		if (_reason == ComboboxReason.Collections_palette || _reason == ComboboxReason.Collections_editCollection) {
+			Collection _selectedCollection = _reason == ComboboxReason.Collections_palette ? links.parser.selectedCollection : links.collectionEditor.collectionForEditCollectionWindow;
+			foreach (Collection _collection in GetComboboxCollections(_reason)) {
+				if (_selectedCollection != null && _collection.brandName == _selectedCollection.brandName && _collection.collectionName == _selectedCollection.collectionName) _selectedIndex = _items.Count;
+				_items.Add(_collection.collectionName);
+			}
+		}
+		if (_reason == ComboboxReason.Type_editCollection) {
+			foreach (TicType _ticType in comboboxTicTypes) {
+				if (_tic != null && _tic.ticType == _ticType) _selectedIndex = _items.Count;
+				_items.Add(links.parser.GetTicTypeRussianName(_ticType));
+			}
+		}
+		if (_reason == ComboboxReason.Units_editCollection) {
+			foreach (Units _units in comboboxTicUnits) {
+				if (_tic != null && string.Equals(_tic.ticUnits, UnitsManager.GetUnitStringByEnum(_units), System.StringComparison.OrdinalIgnoreCase)) _selectedIndex = _items.Count;
+				_items.Add(_units == Units.sqm ? UnitsManager.ChangeUnitsBetween(Units.sqm, Units.sqft) : UnitsManager.GetUnitStringByEnum(_units));
+			}
+		}
+		if (_reason == ComboboxReason.OrderStores) {
+			_items.AddRange(links.settingsManager.storesList);
+			_selectedIndex = _items.IndexOf(links.settingsManager.currentStore);
+		}
+		return _items;
+	}
+
+	// Выбор элемента выпадающего списка по его номеру в GetComboboxItems
+	public void ComboboxItem_Click(ComboboxReason _reason, int _index, TileInCollection _tic) {
+		if (_reason == ComboboxReason.Brands_palette) {
+			StartCoroutine(links.general.ChangeBrandForLeftPanelOfMainScreen(GetComboboxBrands(_reason)[_index]));
+		}
+		if (_reason == ComboboxReason.Collections_palette) {
+			StartCoroutine(links.general.ChangeCollectionWrapper_Online(GetComboboxCollections(_reason)[_index], false, true, false));
+		}
+		if (_reason == ComboboxReason.Brands_editCollection) {
+			Combobox_BrandsEditCollection_Item_Click(GetComboboxBrands(_reason)[_index].brandName);
+		}
+		if (_reason == ComboboxReason.Collections_editCollection) {
+			Combobox_CollectionsEditCollection_Item_Click(GetComboboxCollections(_reason)[_index].collectionName);
+		}
+		if (_reason == ComboboxReason.Type_editCollection) {
+			Combobox_TypeEditCollection_Item_Click(links.parser.GetTicTypeRussianName(comboboxTicTypes[_index]), _tic);
+		}
+		if (_reason == ComboboxReason.Units_editCollection) {
+			// Тот же список единиц открывается и в смете (мобильной), там смена единиц пересчитывает смету
+			if (_tic.opened_comboboxUnits_budget) {
+				Combobox_UnitsBudget_Item_Click(UnitsManager.GetUnitStringByEnum(comboboxTicUnits[_index]), _tic);
+			} else {
+				Combobox_UnitsEditCollection_Item_Click(UnitsManager.GetUnitStringByEnum(comboboxTicUnits[_index]), _tic);
+			}
+		}
+		if (_reason == ComboboxReason.OrderStores) {
+			links.settingsManager.currentStore = links.settingsManager.storesList[_index];
+		}
+	}
+
+	private static readonly TicType[] comboboxTicTypes = new TicType[] { TicType.Face, TicType.Floor, TicType.Decor, TicType.Border, TicType.Other };
+	private static readonly Units[] comboboxTicUnits = new Units[] { Units.sqm, Units.pcs, Units.box };
+
+	private string GetComboboxBrandNameForPalette() {
+		return links.guiManager.brandForLeftPanelOfMainScreen != string.Empty ? links.guiManager.brandForLeftPanelOfMainScreen : links.parser.selectedCollection.brandName;
+	}
+
+	private List<Brand> GetComboboxBrands(ComboboxReason _reason) {
+		return _reason == ComboboxReason.Brands_editCollection || _reason == ComboboxReason.Collections_editCollection ? links.parser.brandsTemp_01 : links.parser.brands;
+	}
+
+	private List<Collection> GetComboboxCollections(ComboboxReason _reason) {
+		Brand _brand = null;
+		if (_reason == ComboboxReason.Collections_palette) {
+			_brand = links.parser.GetBrandByName(GetComboboxBrandNameForPalette(), GetComboboxBrands(_reason));
+		} else if (links.collectionEditor.brandForEditCollectionWindow != null) {
+			_brand = links.parser.GetBrandByName(links.collectionEditor.brandForEditCollectionWindow.brandName, GetComboboxBrands(_reason));
+		}
+		return _brand != null ? _brand.collections : new List<Collection>();
 	}
 
 
@@ -2131,7 +2310,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 	}
 
 	// Проверка завершения ввода с экранной клавиатуры
-	public bool CheckTouchScreenKeyboard(string _mode, ref string _finalText, bool _realtime) {
+	public bool CheckTouchScreenKeyboard(string _mode, ref string _finalText, bool _realtime = false) {
 		bool _done = false;
 		if (Application.platform == RuntimePlatform.Android) {
 			if (keyboard_01 != null && links.guiManager.keyboard_01_mode == _mode) {

@@ -138,6 +138,8 @@ public class GUIManager : MonoBehaviour
 
     public bool onShowOverDecorWindow = false;
 
+    public bool onShowEstrellaWindow = false;
+
     public bool onShowBriririoWindow = false;
 
     public bool onShowUsernameWindow = false;
@@ -866,6 +868,11 @@ public class GUIManager : MonoBehaviour
             this.OpenCloseOverDecorWindow(false);
         }
 
+        if (this.onShowEstrellaWindow)
+        {
+            this.OpenCloseEstrellaWindow(false);
+        }
+
         if (this.onShowBriririoWindow)
         {
             this.OpenCloseBriririoWindow(false);
@@ -1239,7 +1246,7 @@ public class GUIManager : MonoBehaviour
         }
     }
 
-    public IEnumerator OpenCloseRenderWindow(bool _value, int _imageIndex)
+    public IEnumerator OpenCloseRenderWindow(bool _value, int _imageIndex = 0)
     {
         if (_value)
         {
@@ -1864,6 +1871,10 @@ public class GUIManager : MonoBehaviour
     public void OpenCloseOverDecorWindow(bool _value)
     {
         this.onShowOverDecorWindow = _value;
+    }
+    public void OpenCloseEstrellaWindow(bool _value)
+    {
+        this.onShowEstrellaWindow = _value;
     }
     #region SANVIZ ONLINE
     public void OpenCloseBriririoWindow(bool _value)
@@ -3398,7 +3409,7 @@ public class GUIManager : MonoBehaviour
         #endregion
     }
 
-    public void DrawOutline(Rect _rect, float _width, Texture2D _texture, string _mode)
+    public void DrawOutline(Rect _rect, float _width, Texture2D _texture, string _mode = "lrtb")
     {
         Rect temp_rect = new Rect();
         if (_mode.Contains("t"))

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public class TileCropToolsKitchen : MonoBehaviour
+public class TileCropTools : MonoBehaviour
 {
     public static Links links;
 
-    public TileCropToolsKitchen()
+    public TileCropTools()
     {
     }
 
@@ -17,13 +17,14 @@ public class TileCropToolsKitchen : MonoBehaviour
     /// <param name="_tile"></param>
     public static void LaunchCropTile(Tile _tile)
     {
+        links = _tile.links;
         if (_tile.isSideBorderDummy != SideBorderDummy.None)
             return;
 
-        TileCropToolsKitchen.ResetCropData(_tile);
+        TileCropTools.ResetCropData(_tile);
 
-        TileCropToolsKitchen.PreProcess(_tile);
-        TileCropToolsKitchen.CropTileByWallsAndAreas(_tile);
+        TileCropTools.PreProcess(_tile);
+        TileCropTools.CropTileByWallsAndAreas(_tile);
 
         if (_tile.isTileCropped
             && !_tile.isTileWithMeshCollider)
@@ -1257,7 +1258,7 @@ public class TileCropToolsKitchen : MonoBehaviour
             bool sumDistances_A = Tools.Apr(Vector3.Distance(_segmentA.pointA, _intersectPoint) + Vector3.Distance(_segmentA.pointB, _intersectPoint), Vector3.Distance(_segmentA.pointA, _segmentA.pointB), Tools.trh_02);
             bool sumDistances_B = Tools.Apr(Vector3.Distance(_segmentB.pointA, _intersectPoint) + Vector3.Distance(_segmentB.pointB, _intersectPoint), Vector3.Distance(_segmentB.pointA, _segmentB.pointB), Tools.trh_02);
             bool vectorsDir_A = Tools.Apr_Vectors(v_segmentA, v_intersectA, Tools.trh_04) || (_allowStartOrEnd && Tools.Apr_Vectors(v_intersectA, Vector3.zero, Tools.trh_00));
-            bool vectorsDir_B = Tools.Apr_Vectors(v_segmentB, v_intersectB, Tools.trh_04) || (_allowStartOrEnd && Tools.Apr_Vectors(v_intersectA, Vector3.zero, Tools.trh_00));
+            bool vectorsDir_B = Tools.Apr_Vectors(v_segmentB, v_intersectB, Tools.trh_04) || (_allowStartOrEnd && Tools.Apr_Vectors(v_intersectB, Vector3.zero, Tools.trh_00));
             bool pointInSegment_A = CheckSegmentContainsPoint(_tile, _segmentA, (_intersectPoint), true);
             bool pointInSegment_B = CheckSegmentContainsPoint(_tile, _segmentB, (_intersectPoint), true);
 
@@ -1308,6 +1309,54 @@ public class TileCropToolsKitchen : MonoBehaviour
         }
 
         return check;
+    }
+
+    public static bool FindPointIntersectionOfTwoLines(out Vector3 _intersection, Vector3 _linePointA, Vector3 _lineVectorA, Vector3 _linePointB, Vector3 _lineVectorB, bool _allowStartOrEnd)
+    {
+        bool check = false;
+        _intersection = Vector3.zero;
+
+        Vector3 lineVec3 = _linePointB - _linePointA;
+        Vector3 crossVec1and2 = Vector3.Cross(_lineVectorA, _lineVectorB);
+        Vector3 crossVec3and2 = Vector3.Cross(lineVec3, _lineVectorB);
+
+        float planarFactor = Vector3.Dot(lineVec3, crossVec1and2);
+        float s = Vector3.Dot(crossVec3and2, crossVec1and2) / crossVec1and2.sqrMagnitude;
+
+        //точка пересечения должна лежать на отрезке A (с концами отрезка или без них)
+        bool sInSegment = _allowStartOrEnd
+            ? Tools.MoreEqual(s, 0, Tools.trh_00) && Tools.LessEqual(s, 1, Tools.trh_00)
+            : Tools.More(s, 0, Tools.trh_00) && Tools.Less(s, 1, Tools.trh_00);
+
+        if (sInSegment
+            && Tools.Apr(planarFactor, 0, Tools.trh_01))
+        {
+            _intersection = _linePointA + _lineVectorA * s;
+            check = true;
+        }
+
+        return check;
+    }
+
+    //пересечение отрезка с плоскостью (плоскость бесконечна)
+    public static bool FindIntersectPlaneAndSegment(Plane _plane, Line _segment, out Vector3 _intersection)
+    {
+        _intersection = Vector3.zero;
+
+        Vector3 segmentVector = _segment.pointB - _segment.pointA;
+        float denominator = Vector3.Dot(_plane.normal, segmentVector);
+
+        //отрезок параллелен плоскости
+        if (Tools.Apr(denominator, 0, Tools.trh_00))
+            return false;
+
+        float t = Vector3.Dot(_plane.normal, _plane.pointA - _segment.pointA) / denominator;
+
+        if (t < 0 || t > 1)
+            return false;
+
+        _intersection = _segment.pointA + segmentVector * t;
+        return true;
     }
 
     public static bool CheckPointInContur(Tile _tile, Vector3 _point, List<Line> _contur)

@@ -1,0 +1,5 @@
+namespace UnityEngine { class _N {} }
+namespace UnityEngine.Networking { class _N {} }
+namespace UnityEngine.SceneManagement { class _N {} }
+namespace UnityEngine.EventSystems { class _N {} }
+namespace UnityEngine.Events { class _N {} }
