@@ -86,6 +86,7 @@ public static class Program
 		CameraManager cameraManager = links.cameraManager;
 		cameraManager.camera_in = CreateCamera("Camera_in", sceneObjects);
 		cameraManager.camera_wall = CreateCamera("Camera_wall", sceneObjects);
+		cameraManager.camera_wall.orthographic = true; // стена в окне редактирования видна прямо (CameraManager задаёт её orthographicSize)
 		cameraManager.camera_gui = CreateCamera("Camera_gui", sceneObjects);
 		cameraManager.camera_previewItem = CreateCamera("Camera_previewItem", sceneObjects);
 		cameraManager.camera_items = CreateCamera("Camera_items", sceneObjects);
@@ -100,6 +101,7 @@ public static class Program
 		// земля, на которой рисуется помещение
 		links.ground = SceneObject("Ground", sceneObjects);
 		links.ground.layer = LayerMask.NameToLayer("Ground");
+		links.ground.AddComponent<MeshRenderer>();
 		BoxCollider groundCollider = links.ground.AddComponent<BoxCollider>();
 		groundCollider.center = new Vector3(0, -0.005f, 0);
 		groundCollider.size = new Vector3(1000, 0.01f, 1000);
@@ -111,7 +113,16 @@ public static class Program
 		links.point_pr.GetComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.1f);
 		links.wall_pr = Prefab("wall_pr", "Wall", typeof(MeshFilter), typeof(MeshRenderer), typeof(Wall));
 		links.wall_pr.GetComponent<MeshFilter>().sharedMesh = WallMesh("meshNormalWall", 0);
+		links.wall_pr.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "wall" };
 		links.wall_pr.GetComponent<Wall>().wall_tr = links.wall_pr.transform;
+		links.wall_pr.GetComponent<Wall>().meshFilter = links.wall_pr.GetComponent<MeshFilter>();
+		links.wall_pr.AddComponent<BoxCollider>();
+		// широкий коллайдер для выбора стены сверху при вставке двери и окна; включается только на это время
+		BoxCollider extraCollider = Child(links.wall_pr, "ExtraCollider").AddComponent<BoxCollider>();
+		extraCollider.center = new Vector3(0, 0.5f, 0.5f);
+		extraCollider.size = new Vector3(4, 1, 1);
+		extraCollider.enabled = false;
+		links.wall_pr.GetComponent<Wall>().extraCollider = extraCollider;
 		links.wallSize_pr = SizePrefab("wallSize_pr", typeof(WallSize));
 		links.doorSize_pr = SizePrefab("doorSize_pr", typeof(DoorSize));
 		links.windowSize_pr = SizePrefab("windowSize_pr", typeof(WindowSize));
@@ -122,6 +133,7 @@ public static class Program
 		// значения инспектора
 		GUIManager guiManager = links.guiManager;
 		guiManager.guiMode = _mode;
+		guiManager.oldOrientation = Orientation.Vertical; // первый SetScreen видит смену ориентации и задаёт область камеры
 		guiManager.intervalIncreaseDoorSize = guiManager.intervalIncreaseItemSize = guiManager.intervalIncreaseRoomSize = guiManager.intervalIncreaseWallSize = guiManager.intervalIncreaseWindowSize = 0.1f;
 		guiManager.guiManagerMobile_prefab = Prefab("GUIManagerMobile_prefab", "Default", typeof(GUIManagerMobile), typeof(StylesMobile), typeof(GUITexturesMobile));
 		guiManager.guiManagerOnline_prefab = Prefab("GUIManagerOnline_prefab", "Default", typeof(GUIManagerOnline), typeof(StylesOnline), typeof(GUITexturesOnline));
@@ -157,11 +169,13 @@ public static class Program
 		Layouter layouter = links.layouter;
 		layouter.tileDepth = 0.005f;
 		layouter.tilesOffset = -0.001f;
-		layouter.fullTile_mesh = Box("fullTile_mesh", new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f));
+		layouter.fullTile_mesh = Box("fullTile_mesh", new Vector3(0, 0, -1), new Vector3(1, 1, 0)); // плитка от угла: x, y от 0 до 1, лицо к -z
 		links.tile_pr.GetComponent<MeshFilter>().sharedMesh = layouter.fullTile_mesh;
+		links.tile_pr.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, -0.5f);
 		for (int i = 0; i < 16; i++)
 		{
 			layouter.tilesIntervalColors.Add(new Color(i / 15f, i / 15f, i / 15f));
+			layouter.tileColorIcons.Add(Placeholder("tileColorIcons_" + i));
 		}
 
 		Parser parser = links.parser;
@@ -172,6 +186,21 @@ public static class Program
 		{
 			parser.demoZipCollections.Add(new TextAsset(File.ReadAllBytes(demo)) { name = Path.GetFileNameWithoutExtension(demo) });
 		}
+		// стикеры коллекций: корень с надписью (шаблоны стикеров - пустые заготовки)
+		parser.stickersRoot = SceneObject("StickersRoot", sceneObjects);
+		parser.textMesh_forStickers = Child(parser.stickersRoot, "textMesh_forStickers", typeof(TextMesh), typeof(MeshRenderer)).GetComponent<TextMesh>();
+		parser.textMesh_forStickers.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "textMesh_forStickers" };
+
+		// страница дизайн-проекта: камеры, надписи, подписи смет (TextMesh) и плоскости
+		ExportRoot exportRoot = links.exporter.exportRoot = SceneObject("ExportRoot", sceneObjects).AddComponent<ExportRoot>();
+		foreach (FieldInfo field in typeof(ExportRoot).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+		{
+			Type part = field.FieldType != typeof(Transform) ? field.FieldType : field.Name.StartsWith("budgetLabel") ? typeof(TextMesh) : typeof(MeshRenderer);
+			Component component = Child(exportRoot.gameObject, field.Name, part).GetComponent(part);
+			if (component.GetComponent<Renderer>() != null) component.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = field.Name };
+			field.SetValue(exportRoot, field.FieldType == typeof(Transform) ? component.transform : component);
+		}
+		links.exporter.budget_textMesh_prefab = Prefab("budget_textMesh_prefab", "Default", typeof(TextMesh));
 
 		// прочие значения инспектора: стили, текстуры, материалы, шрифты - пустые заготовки с именами полей
 		foreach (GameObject root in sceneObjects.Concat(prefabs))
@@ -181,6 +210,7 @@ public static class Program
 				FillInspectorValues(t.gameObject);
 			}
 		}
+		links.exporter.logoForExport = null; // логотип страниц Exporter выбирает сам по режиму
 
 		// загрузка сцены завершена: Awake и OnEnable в порядке объектов
 		foreach (GameObject go in sceneObjects)
@@ -258,11 +288,11 @@ public static class Program
 		return go;
 	}
 
-	// Стандартные планировки: прямоугольные ванные разных размеров, дверь в первой стене
+	// Стандартные планировки (десять, по две строки окна выбора): прямоугольные ванные разных размеров, дверь в первой стене
 	static List<StandartRoom> StandartRooms()
 	{
 		List<StandartRoom> rooms = new List<StandartRoom>();
-		float[,] sizes = { { 1.5f, 1.5f }, { 1.7f, 1.5f }, { 1.7f, 1.7f }, { 2f, 1.5f }, { 2f, 1.7f }, { 2f, 2f }, { 2.2f, 1.7f }, { 2.5f, 1.7f }, { 2.5f, 2f }, { 2.5f, 2.2f }, { 3f, 2f }, { 3f, 2.5f } };
+		float[,] sizes = { { 1.5f, 1.5f }, { 1.7f, 1.5f }, { 1.7f, 1.7f }, { 2f, 1.5f }, { 2f, 1.7f }, { 2f, 2f }, { 2.2f, 1.7f }, { 2.5f, 1.7f }, { 2.5f, 2f }, { 2.5f, 2.2f } };
 		for (int i = 0; i < sizes.GetLength(0); i++)
 		{
 			float w = sizes[i, 0], d = sizes[i, 1];

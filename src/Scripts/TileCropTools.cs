@@ -189,7 +189,7 @@ public class TileCropTools : MonoBehaviour
     private static void PreProcess(Tile _tile)
     {
         Wall wall = _tile.tileWall;
-        Transform wallTr = wall.wall_tr;
+        Transform wallTr = wall.transform; // у пола wall_tr - сетка без поворота, плоскость пола задаёт сам Floor
         Vector2 wallHeightWidth = new Vector2(wall.GetWallLength_full(), wall.GetWallHeight_full());
 
         _tile.borderAlign_crop = BorderAlign.None;
@@ -250,7 +250,7 @@ public class TileCropTools : MonoBehaviour
         //сдвиг
         for (int i = 0; i < wallPoints.Count; i++)
         {
-            wallPoints[i] += wallTr.right * links.layouter.tilesOffset;
+            wallPoints[i] += wallTr.right * Vector3.Dot(_tile.transform.position - wallTr.position, wallTr.right); // в плоскость низа плитки (декор поверх плитки лежит выше)
         }
 
         /*
@@ -308,7 +308,7 @@ public class TileCropTools : MonoBehaviour
         for (int i = 0; i < _tile.intersectPoints_bottom_crop.Count; i++)
         {
             _tile.intersectPoints_bottom_crop[i].positionLocal_tile = _tile.transform.InverseTransformPoint(_tile.intersectPoints_bottom_crop[i].position);
-            _tile.intersectPoints_bottom_crop[i].positionLocal_wall = _tile.tileWall.wall_tr.InverseTransformPoint(_tile.intersectPoints_bottom_crop[i].position);
+            _tile.intersectPoints_bottom_crop[i].positionLocal_wall = _tile.tileWall.transform.InverseTransformPoint(_tile.intersectPoints_bottom_crop[i].position);
             if (_tile.tileWall.isGeneratedMesh)
             {
                 _tile.intersectPoints_bottom_crop[i].positionLocal_wall.y /= _tile.tileWall.GetWallHeight_full();
@@ -319,7 +319,7 @@ public class TileCropTools : MonoBehaviour
         for (int i = 0; i < _tile.innerPoints_bottom_crop.Count; i++)
         {
             _tile.innerPoints_bottom_crop[i].positionLocal_tile = _tile.transform.InverseTransformPoint(_tile.innerPoints_bottom_crop[i].position);
-            _tile.innerPoints_bottom_crop[i].positionLocal_wall = _tile.tileWall.wall_tr.InverseTransformPoint(_tile.innerPoints_bottom_crop[i].position);
+            _tile.innerPoints_bottom_crop[i].positionLocal_wall = _tile.tileWall.transform.InverseTransformPoint(_tile.innerPoints_bottom_crop[i].position);
             if (_tile.tileWall.isGeneratedMesh)
             {
                 _tile.innerPoints_bottom_crop[i].positionLocal_wall.y /= _tile.tileWall.GetWallHeight_full();

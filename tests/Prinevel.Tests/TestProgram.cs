@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +13,7 @@ public static class TestProgram
 {
 	public static string folder;
 
-	public static Links Start(GUIMode _mode = GUIMode.Mobile, bool _keepFolder = false)
+	public static Links Start(GUIMode _mode = GUIMode.Mobile, bool _keepFolder = false, string _dataPath = null)
 	{
 		PlayerLoop.Reset();
 		if (!_keepFolder)
@@ -19,7 +22,7 @@ public static class TestProgram
 			Directory.CreateDirectory(folder);
 		}
 		Directory.SetCurrentDirectory(folder);
-		PlayerLoop.Configure(Path.Combine(folder, "Prinevel_Data"), Path.Combine(folder, "persistent"));
+		PlayerLoop.Configure(_dataPath ?? Path.Combine(folder, "Prinevel_Data"), Path.Combine(folder, "persistent"));
 		return Program.CreateScene(_mode);
 	}
 
@@ -48,4 +51,41 @@ public static class TestProgram
 	}
 
 	public static string Screen() { return GUI.DescribeLastFrame(); }
+}
+
+// The stand-in for the product's servers (stubs/Server) on a free port, with a data folder of the test's own;
+// the program reaches it as its HTTP proxy, as http_proxy would point it.
+public sealed class TestServer : IDisposable
+{
+	public readonly string data;
+	readonly Process process;
+
+	public TestServer()
+	{
+		data = Path.Combine(TestProgram.folder ?? Path.GetTempPath(), "server-data-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		process = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Server.dll") + "\" 0 \"" + data + "\"")
+		{
+			RedirectStandardOutput = true,
+			UseShellExecute = false
+		});
+		string first = process.StandardOutput.ReadLine();
+		string proxy = first.Substring(first.IndexOf("http://")).Split(' ')[0];
+		System.Threading.Tasks.Task.Run(() => process.StandardOutput.ReadToEnd());
+		HttpClient.DefaultProxy = new WebProxy(proxy);
+	}
+
+	public void Write(string _relativePath, string _text)
+	{
+		string path = Path.Combine(data, _relativePath);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, _text);
+	}
+
+	public void Dispose()
+	{
+		HttpClient.DefaultProxy = new WebProxy();
+		process.Kill();
+		process.WaitForExit();
+	}
 }

@@ -237,16 +237,16 @@ public class FileBrowser : MonoBehaviour {
         {
             if (fileBrowserMode == FileBrowserMode.TilesImages)
             {
-                ChangeCurrentDirectory_Mobile(_drive);
+                success = ChangeCurrentDirectory_Mobile(_drive);
             }
             else
             {
-                ChangeCurrentDirectory(_drive);
+                success = ChangeCurrentDirectory(_drive);
             }
         }
         else
         {
-            ChangeCurrentDirectory_Mobile(_drive);
+            success = ChangeCurrentDirectory_Mobile(_drive);
         }
         onChangeDrive = false;
         return success;

@@ -1,4 +1,4 @@
 public enum FileBrowserMode
 {
-	Open, LoadFile, LoadDirectory, LoadProject, SaveProject, SaveDirectory, PrintDirectory, TilesImages
+	TilesImages, LoadFile = TilesImages, Open = TilesImages, LoadDirectory, LoadProject, SaveProject, SaveDirectory, PrintDirectory // выбор изображений плиток: окно файлов зовёт его LoadFile, InputManager - Open
 }

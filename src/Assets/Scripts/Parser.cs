@@ -403,6 +403,7 @@ public class Parser : MonoBehaviour {
 		for (int i = 0; i < 2; i++) yield return new WaitForEndOfFrame();
 		// создаем основные папки для плитки
 		CreateCollectionsDirectories();
+		links.statisticsManager.LoadStatistics();
 
 
 
@@ -549,7 +550,7 @@ public class Parser : MonoBehaviour {
 
 				string
 				generalText_temp = Tools.GetDecryptedString_AES(Tools.ReadAllText(generalFiles[i].FullName),errorText).Replace("\r\n", "\n"),
-				pricesText_temp = Tools.ReadAllText(priceFiles[i].FullName).Replace("\r\n", "\n");
+				pricesText_temp = Tools.ReadAllText(generalFiles[i].FullName.Replace(".txt", "_prices.txt")).Replace("\r\n", "\n"); // таблица цен - по имени таблицы, порядок файлов в папке не задан
 
 				try
 				{
@@ -689,6 +690,9 @@ public class Parser : MonoBehaviour {
 		{
 			StartCoroutine(links.requester.GetUserLocation());
 		}
+
+		if (links.settingsManager.isPelroRoOnlineVersion)
+			StartCoroutine(links.glueManager.ProcessStart_Coroutine());
 			
 		
 		CreateDummyCollection();
@@ -920,7 +924,7 @@ public class Parser : MonoBehaviour {
 			string[] priceRowParameters = new string[] { };
 
 
-			if (Application.platform == RuntimePlatform.WebGLPlayer)
+			// цены, единицы и количество в коробке SaveCollectionToFile пишет только в таблицу цен, на всех платформах
 			{
 				foreach (string priceRow in pricesRows)
 				{
@@ -1034,6 +1038,7 @@ public class Parser : MonoBehaviour {
 
 		collection.collectionImageUris.Add(string.Empty);
 		collection.collectionImages.Add(null);
+		collection.collectionImageExists = Tools.FileExists(GetPathForCollectionRenderImage(collection));
 
 
 		// генерируем реальные плитки и заносим их в список
@@ -2755,9 +2760,7 @@ public class Parser : MonoBehaviour {
 								
 								brandInEditor.collections[j].tics.Add(t);
 								
-								if (t.ticType != TicType.Border &&
-								    t.ticType != TicType.Decor ||
-								    !t.ticIsClonedBorderOrDecor)
+								if (!t.ticIsClonedBorderOrDecor) // клоны второй ориентации не считаются добавленными плитками
 								{
 									countForAdd_allowLeft--;
 								}
@@ -2819,9 +2822,7 @@ public class Parser : MonoBehaviour {
 									
 									collectionInEditor.tics.Add(t);
 									
-									if (t.ticType != TicType.Border &&
-									    t.ticType != TicType.Decor ||
-									    !t.ticIsClonedBorderOrDecor)
+									if (!t.ticIsClonedBorderOrDecor) // клоны второй ориентации не считаются добавленными плитками
 									{
 										countForAdd_allowLeft--;
 									}
@@ -2874,9 +2875,7 @@ public class Parser : MonoBehaviour {
 							{
 								collectionInBase.tics.Insert(0, ticInEditor);
 								
-								if (ticInEditor.ticType != TicType.Border &&
-								    ticInEditor.ticType != TicType.Decor ||
-								    !ticInEditor.ticIsClonedBorderOrDecor)
+								if (!ticInEditor.ticIsClonedBorderOrDecor) // клоны второй ориентации не считаются добавленными плитками
 								{
 									countForAdd_allowLeft--;
 								}
@@ -3237,7 +3236,7 @@ public class Parser : MonoBehaviour {
 			foreach (TileInCollection t in c.tics)
 			{
 				t.ticBrandName = _targetName;
-				t.ticImageUri = GetPathTicImage(t, false);
+				if (!t.imageEdited) t.ticImageUri = GetPathTicImage(t, false); // новое изображение остаётся во временной папке до сохранения базы
 			}
 		}
 	}
@@ -3264,7 +3263,7 @@ public class Parser : MonoBehaviour {
 		foreach (TileInCollection t in _collection.tics)
 		{
 			t.ticCollectionName = _targetName;
-			t.ticImageUri = GetPathTicImage(t, false);
+			if (!t.imageEdited) t.ticImageUri = GetPathTicImage(t, false); // новое изображение остаётся во временной папке до сохранения базы
 		}
 	}
 
@@ -5379,8 +5378,8 @@ public class Parser : MonoBehaviour {
 				result += t.ticCollectionName + "\t";
 				result += t.ticName + "\t";
 
-				result += (t.ticSize.x*1000).ToString("f0") + "\t";
 				result += (t.ticSize.y*1000).ToString("f0") + "\t";
+				result += (t.ticSize.x*1000).ToString("f0") + "\t";
 
 				result += t.ticType_russianName;
 					

@@ -186,7 +186,6 @@ public class Requester : MonoBehaviour
 
 			if (_reason == "getDiscount")
 			{
-				response = "40";
 				string response0 = response.Trim();
 				try
 				{
@@ -1114,7 +1113,7 @@ public class Requester : MonoBehaviour
 
 			if (links.settingsManager.isPelroRoOnlineVersion)
 			{
-				result = result + bt.tic.syvadex_ticWeight + ";";
+				result = result + ";" + bt.tic.syvadex_ticWeight + ";";
 				result = result + bt.tic.syvadex_ticUri + ";";
 			}
 

@@ -1069,7 +1069,7 @@ public class Wall : MonoBehaviour
                 {
                     foreach (CornerBorderRect cbr2 in w.cornerBorderRects)
                     {
-                        if (cbr2.id > maxIndex)
+                        if (cbr2.id >= maxIndex)
                             maxIndex = cbr2.id + 1;
                     }
                 }
@@ -2311,7 +2311,7 @@ public class Wall : MonoBehaviour
         for (int i = 0; i < verts_3.Length; i++)
         {
             verts_3[i] = new Vector3(0, _verts[i].y, _verts[i].x);
-            uv[0] = new Vector2(0, 0);
+            uv[i] = new Vector2(_verts[i].x, _verts[i].y);
         }
 
         for (int i = 0; i < verts_3.Length; i++)

@@ -152,6 +152,12 @@ namespace UnityEngine
 						if (Time.time >= t.time) { timed.Remove(t); t.action(); }
 			}
 
+			// A coroutine waits for a web request that has not come back yet.
+			internal static bool WaitingForWeb
+			{
+				get { foreach (Coroutine c in running) if (!c.done && c.waitingFor is WWW www && !www.isDone) return true; return false; }
+			}
+
 			internal static void Clear()
 			{
 				behaviours.Clear();

@@ -37,6 +37,7 @@ namespace UnityEngine
 			GUIUtility.hotControl = GUIUtility.keyboardControl = null;
 			pending.Clear();
 			Application.quitRequested = false;
+			Screen.SetResolution(2048, 1382, false); // the window as at the first start (PC mode makes it smaller)
 			PlayerPrefs.Reload();
 		}
 
@@ -71,6 +72,8 @@ namespace UnityEngine
 			MonoBehaviour.Scheduler.Resume(true);
 			Object.ProcessDestroyQueue();
 			Input.EndFrame();
+			// simulated time does not run ahead of the network: while a request is out, frames take their real time
+			if (MonoBehaviour.Scheduler.WaitingForWeb) System.Threading.Thread.Sleep((int)(Time.frameStep * 1000));
 		}
 
 		static void Send(MonoBehaviour[] live, string message)

@@ -16,11 +16,10 @@ namespace UnityEngine
 		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 	}
 
-	// http(s) goes through one HttpClient, which follows the http_proxy environment variable; file:// reads the file.
+	// http(s) goes through HttpClient, which follows HttpClient.DefaultProxy (from the http_proxy environment variable);
+	// file:// reads the file.
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
-
 		static WWW() { Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); }
 
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
@@ -49,6 +48,7 @@ namespace UnityEngine
 				}
 				else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 				{
+					using (var client = new HttpClient())
 					using (var request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, url))
 					{
 						request.Content = content;

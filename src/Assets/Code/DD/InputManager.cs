@@ -713,13 +713,14 @@ public class InputManager : MonoBehaviour
                     {
                         if (Physics.Raycast(rayMouse, out hitMouse, Mathf.Infinity, 1 << LayerMask.NameToLayer("Wall")))
                         {
+                            Wall hitred_wall = hitMouse.transform.name == "ExtraCollider" && hitMouse.transform.parent != null ? hitMouse.transform.parent.GetComponent<Wall>() : hitMouse.transform.GetComponent<Wall>();
                             if (links.guiManager.onAddWindow)
                             {
-                                links.guiManager.FinishAddWindow(hitMouse.transform.GetComponent<Wall>());
+                                links.guiManager.FinishAddWindow(hitred_wall);
                             }
                             else if (links.guiManager.onAddDoor)
                             {
-                                links.guiManager.FinishAddDoor(hitMouse.transform.GetComponent<Wall>());
+                                links.guiManager.FinishAddDoor(hitred_wall);
                             }
                         }
                     }

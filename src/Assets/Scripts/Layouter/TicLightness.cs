@@ -1,4 +1,4 @@
 public enum TicLightness
 {
-	None, Light, Dark, First
+	None, Light, Dark, First = None // бордюр без светлоты берётся первым
 }

@@ -1027,7 +1027,7 @@ public class Saver : MonoBehaviour
             else if (saveItem.name.Contains("Mirror")) saveItem.itemType = ItemType.Mirror;
 
 
-            if (saveItem.itemType == ItemType.None)
+            if (saveItem.itemType == ItemType.Window)
             {
                 if (Tools.More_01(saveItem.windowPosition, 0))
                 {

@@ -116,7 +116,7 @@ public class GlueManager : MonoBehaviour
 
         budgetTic.tic.BudgetGlue.countGlue = budgetTic.areaTiles_withReserve * budgetTic.tic.BudgetGlue.glue.expense;
         budgetTic.tic.BudgetGlue.countBoxes = Mathf.CeilToInt(budgetTic.tic.BudgetGlue.countGlue / budgetTic.tic.BudgetGlue.glue.weight);
-        budgetTic.tic.BudgetGlue.cost = budgetTic.tic.BudgetGlue.glue.price * budgetTic.tic.BudgetGlue.countGlue;
+        budgetTic.tic.BudgetGlue.cost = budgetTic.tic.BudgetGlue.glue.price * budgetTic.tic.BudgetGlue.countBoxes;
     }
 
     public List<BudgetGlue> GetAllBudgetGlues()

@@ -558,11 +558,11 @@ public partial class Layouter : MonoBehaviour
 
             if (initBorderAlign == BorderAlign.BottomBorder)
             {
-                InsertHorizontalBorderRow(BorderAlign.BottomBorder, _exampleTic, null, null, -1);
+                InsertHorizontalBorderRow(BorderAlign.BottomBorder, _exampleTic, _replacedTile, null, -1);
             }
             else if (initBorderAlign == BorderAlign.TopBorder)
             {
-                InsertHorizontalBorderRow(BorderAlign.TopBorder, _exampleTic, null, null, -1);
+                InsertHorizontalBorderRow(BorderAlign.TopBorder, _exampleTic, _replacedTile, null, -1);
             }
             else if (initBorderAlign == BorderAlign.MiddleHorizontalBorder && prevHorTile)
             {

@@ -96,7 +96,7 @@ public class Budgeter : MonoBehaviour {
 					bT.countTiles_withReserve = CeilCountToBoxes(bT.countTiles_withReserve, bT.tic.ticCountInBox_fromArea);
 					bT.areaTiles_withReserve = tileArea * bT.countTiles_withReserve;
 				} else if (bT.tic.ticAreaInBox != 0) {
-					bT.areaTiles_withReserve = CeilAreaToBoxes (bT.areaTiles_withReserve, bT.tic.ticAreaInBox);
+					bT.areaTiles_withReserve = CeilAreaToBoxes (tileArea * bT.countTiles_withReserve, bT.tic.ticAreaInBox);
 					bT.countTiles_withReserve = Mathf.CeilToInt (bT.areaTiles_withReserve / tileArea);
 				}
 			}

@@ -50,7 +50,7 @@ public class General : MonoBehaviour
 	public bool shopDisabled;
 	public bool isWebGL;
 	public bool isOldGraphic;
-	public string currentVersion = "1.0.0";
+	public string currentVersion = "20.06.2022"; // дд.мм.гггг: так версии сравнивает Parser.CompareVersions
 	public string actualVersion = string.Empty;
 	public string versionCheckUri = "http://prinevel.example/api/version/";
 
@@ -283,6 +283,7 @@ public class General : MonoBehaviour
 		links.parser.selectedCollection = _collection;
 		links.guiManager.SetLastSelectedCollection(_collection);
 		onChangeNewCollection = previousCollection != _collection;
+		if (onChangeNewCollection && previousCollection != null && !links.saver.onLoad) SetNeedResetLayout(true); // новая коллекция укладывается заново (загрузка проекта кладёт свои плитки)
 
 		if (_clearSearchedCollections)
 		{
@@ -347,7 +348,7 @@ public class General : MonoBehaviour
 			{
 				if (!tic.ticIsClonedBorderOrDecor)
 				{
-					ticCells.Add(new TicCell { tic = tic });
+					ticCells.Add(new TicCell { tic = tic, isTicCellVertical = tic.ticOrientation == LayoutOrientation.Vertical });
 				}
 			}
 		}
@@ -418,6 +419,7 @@ public class General : MonoBehaviour
 	public void ChangeMeasurementSystem(MeasurementSystem _measurementSystem)
 	{
 		measurementSystem = _measurementSystem;
+		links.settingsManager.measurementSystem = UnitsManager.GetMeasurementSystemStringByEnum(_measurementSystem, Language.Ru);
 
 		if (inited && links.roomCreator.roomCreated)
 		{

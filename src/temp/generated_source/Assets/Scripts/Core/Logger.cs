@@ -74,7 +74,7 @@ public class Logger : MonoBehaviour
 					continue;
 				}
 
-				string[] array = Tools.PathGetDirectoryName(directoriesFromDirectory[j]).Split('-');
+				string[] array = Tools.PathGetFileName(directoriesFromDirectory[j]).Split('-');
 				if (array.Length == 3)
 				{
 					string text2 = array[2];
