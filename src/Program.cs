@@ -159,6 +159,7 @@ public static class Program
 		roomCreator.minLengthOfWall = 0.3f;
 		roomCreator.maxSizeOfItem = 3f;
 		roomCreator.offsetBetweenItemAndWall = 0.01f;
+		roomCreator.hollowSide = Side.Up; // участки фартука - по верхнему краю стены
 		roomCreator.standartRooms = StandartRooms();
 		roomCreator.roomItems = RoomItems();
 		roomCreator.meshNormalWall = links.wall_pr.GetComponent<MeshFilter>().sharedMesh;
@@ -284,7 +285,7 @@ public static class Program
 		size.sizeLineArrowRight = Child(go, "sizeLineArrowRight", typeof(MeshRenderer)).transform;
 		size.sizeLineMiddle = Child(go, "sizeLineMiddle", typeof(MeshRenderer)).transform;
 		size.outSizeLine = Child(go, "outSizeLine", typeof(MeshRenderer)).transform;
-		size.sizeField = Child(go, "sizeField", typeof(TextMesh), typeof(BoxCollider)).transform;
+		size.sizeField = Child(go, "sizeField", typeof(TextMesh), typeof(MeshRenderer), typeof(BoxCollider)).transform;
 		return go;
 	}
 
@@ -380,6 +381,9 @@ public static class Program
 
 	static void FillInspectorValues(GameObject _go)
 	{
+		// материал сетки, которой в сцене не задан: пустая заготовка с именем объекта
+		Renderer renderer = _go.GetComponent<Renderer>();
+		if (renderer != null && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material(Shader.Find("Standard")) { name = _go.name };
 		foreach (Component component in _go.GetComponents<Component>())
 		{
 			if (component.GetType().Assembly != typeof(Program).Assembly) continue;

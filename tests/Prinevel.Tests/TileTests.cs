@@ -87,11 +87,11 @@ public class TileTests
 	static TileInCollection AddTic(Links _links, TicType _type, string _name, float _x, float _y, LayoutOrientation _orientation)
 	{
 		TileInCollection tic = _links.parser.selectedCollection.tics.First(t => t.ticType == _type).ShallowCopy();
-		tic.ticName = tic.ticID = _name;
+		tic.ticName = _name;
+		tic.ticID = "added";
 		tic.ticSize = new Vector2(_x, _y);
 		tic.ticOrientation = _orientation;
 		_links.parser.selectedCollection.tics.RemoveAll(t => t.ticID == "added");
-		tic.ticID = "added";
 		_links.parser.selectedCollection.tics.Add(tic);
 		_links.general.SetTicCellsPalette_selectedCollection();
 		Run("frames 2");
@@ -112,7 +112,7 @@ public class TileTests
 		for (int i = 0; i < 5; i++) Assert.All(W(links, i).tiles, t => Assert.True(t.tic.ticIsDummy));
 
 		Menu(TileAt(links, 2, 0.5f, 0.5f), "Сбросить раскладку на стандартную");
-		Click("Да");
+		Click("Да"); // "ко всем стенам" осталось выбранным
 		for (int i = 0; i < 4; i++) Assert.Contains(W(links, i).borderRows, r => r.borderAlign == BorderAlign.MiddleHorizontalBorder);
 		Assert.True(Count(W(links, 2), TicType.Face) > 0 && Count(W(links, 4), TicType.Floor) > 0);
 

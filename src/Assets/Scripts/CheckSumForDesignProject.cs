@@ -1,5 +1,4 @@
-// контрольная сумма дизайн-проекта (Budgeter.GetCheckSumForDesignProject)
+// контрольная сумма дизайн-проекта: список таких сумм хранит Requester
 public class CheckSumForDesignProject
 {
-	public string checkSum = string.Empty;
 }

@@ -1,4 +1,4 @@
 public enum WallThickness
 {
-	Standart, Slim, Gypsung
+	Standart, Slim, Gypsung = Slim
 }

@@ -2824,6 +2824,7 @@ public class GUIManager : MonoBehaviour
                 float value_cm = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(text_01), Units.cm);
                 _wallSize.ApplyEnteredSize_Wall(value_cm / 100f);
             }
+            _wallSize.SetTexfieldvalue_size(UnitsManager.GetStringFromFloat(UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(_wallSize.sizeText), Units.inch), 0, 2, 32));
         }
         else if (this.guiMode == GUIMode.PC || this.guiMode == GUIMode.Online)
         {
@@ -2984,6 +2985,7 @@ public class GUIManager : MonoBehaviour
                 float value_cm = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(text_01), Units.cm);
                 _doorSize.ApplyEnteredSize_Door(value_cm / 100f);
             }
+            _doorSize.SetTexfieldvalue_size(UnitsManager.GetStringFromFloat(UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(_doorSize.sizeText), Units.inch), 0, 2, 32));
 
         }
         else if (this.guiMode == GUIMode.Online || this.guiMode == GUIMode.PC)
@@ -3122,6 +3124,7 @@ public class GUIManager : MonoBehaviour
                 float value_cm = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(text_01), Units.cm);
                 _windowSize.ApplyEnteredSize_Window(value_cm / 100f);
             }
+            _windowSize.SetTexfieldvalue_size(UnitsManager.GetStringFromFloat(UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(_windowSize.sizeText), Units.inch), 0, 2, 32));
 
         }
         else if (this.guiMode == GUIMode.Online || this.guiMode == GUIMode.PC)

@@ -171,6 +171,10 @@ public class General : MonoBehaviour
 		}
 		else if (_state == SanvizState.MainOnline && links.roomCreator.roomCreated)
 		{
+			if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile)
+			{
+				links.guiManagerMobile.SetRectCameraForMainState();
+			}
 			links.cameraManager.UpdateCameraView(true);
 		}
 	}
@@ -210,8 +214,22 @@ public class General : MonoBehaviour
 
 	#region помещение
 
+	// Помещение изменено (построено, дверь или окно, высота потолка и размеры двери): точки, стены, проёмы и размеры по новым значениям
 	public void OnUpdateRoom()
 	{
+		foreach (Point point in links.roomCreator.roomPoints)
+		{
+			point.UpdatePosition();
+		}
+
+		foreach (Wall wall in links.roomCreator.GetWalls(GetWallsMode.Walls))
+		{
+			wall.WallProcess(false);
+			foreach (Item door in wall.doors) door.DoorProcess();
+			foreach (Item window in wall.windows.ToArray()) window.WindowProcess();
+		}
+
+		UpdateSizes();
 		links.roomCreator.FindRoomCenter();
 		links.cameraManager.CreateOverviewTargetPoint();
 		links.budgeter.TurnNeedCalculateBudget(true);
@@ -453,11 +471,10 @@ public class General : MonoBehaviour
 		links.guiManager.ChangeCurrentLearntip(_value ? Learntip.ChangeRoom : Learntip.None);
 	}
 
-	// Проверка последней версии программы на сервере (для ПК её проверяет парсер при загрузке базы)
+	// Проверка последней версии программы на сервере для планшета (для ПК её проверяет парсер при загрузке базы)
 	public void CheckLastVersion()
 	{
-		if (version_full && links.settingsManager.allowCheckUpdate &&
-		    (links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Tablet))
+		if (version_full && links.settingsManager.allowCheckUpdate && links.guiManager.guiMode == GUIMode.Tablet)
 		{
 			StartCoroutine(CheckLastVersion_Coroutine());
 		}
