@@ -373,5 +373,11 @@ public class CatalogueTests
 		links.general.BuyAdditionTilesLimit(10);
 		Assert.Equal(0, links.general.additionTilesLimit_current);
 		Assert.True(links.guiManager.onShowShopStatusUnknownWarning);
+
+		// покупка, которую оплатил сам тест, увеличивает остаток
+		AppStore.SetPaidForTests(true);
+		try { links.general.BuyAdditionTilesLimit(10); }
+		finally { AppStore.SetPaidForTests(false); }
+		Assert.Equal(10, links.general.additionTilesLimit_current);
 	}
 }

@@ -28,23 +28,8 @@ public class WallSize : Size
 		if (links.roomCreator.roomDrawed)
 			return;
 
-		foreach (Wall wall in links.roomCreator.GetWalls(GetWallsMode.Walls))
-		{
-			wall.WallProcess(false);
-			foreach (Item item in wall.doors)
-				item.DoorProcess();
-			foreach (Item item in wall.windows)
-				item.WindowProcess();
-		}
-
-		foreach (Wall wall in links.roomCreator.GetWalls(GetWallsMode.Walls))
-		{
-			wall.wallSize.WallSizeProcess();
-			foreach (Item item in wall.doors)
-				item.doorSize.DoorSizeProcess();
-			foreach (Item item in wall.windows)
-				item.windowSize.WindowSizeProcess(wall);
-		}
+		// стены, проемы и размеры
+		links.general.OnUpdateRoom();
 
 		foreach (Point point in links.roomCreator.roomPoints)
 			point.GetOffsets();

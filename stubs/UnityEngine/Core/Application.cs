@@ -123,17 +123,10 @@ namespace UnityEngine
 		}
 	}
 
-	// Returns what the start registered under a path, else null.
+	// The scene's Resources folder (the tiles' normal maps) is not shipped: nothing is found there.
 	public static class Resources
 	{
-		internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
-
-		public static void Register(string path, Object asset) { registered[path] = asset; }
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			return registered.TryGetValue(path, out Object o) && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
+		public static Object Load(string path, Type systemTypeInstance) { return null; }
 
 		public static void UnloadUnusedAssets() { }
 	}

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         // Inclusive of both ends, as Unity's float Range.
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);

@@ -119,6 +119,5 @@ namespace UnityEngine
 			return new Ray(transform.position + rotation * (direction * nearClipPlane), rotation * direction);
 		}
 
-		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 	}
 }
