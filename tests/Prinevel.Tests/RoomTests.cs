@@ -6,12 +6,7 @@ using Xunit;
 // Работы с помещением (J4-J10) от старта в режиме Mobile командами ввода, и правила, на которых они стоят
 public class RoomTests
 {
-	static Links Start()
-	{
-		Links links = TestProgram.StartLaid();
-		Run("wait 1", "click \"Метрическая\"", "frames 5", "click \"Отключить подсказки\"", "frames 3");
-		return links;
-	}
+	static Links Start() { return TestProgram.StartWithoutTips(); }
 
 	static void Run(params string[] _commands) { TestProgram.Run(_commands); }
 

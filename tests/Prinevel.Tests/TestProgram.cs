@@ -35,6 +35,14 @@ public static class TestProgram
 		return links;
 	}
 
+	// StartLaid with the first-launch dialog answered and the learn tips turned off
+	public static Links StartWithoutTips()
+	{
+		Links links = StartLaid();
+		Run("wait 1", "click \"Метрическая\"", "frames 5", "click \"Отключить подсказки\"", "frames 3");
+		return links;
+	}
+
 	public static void Run(params string[] _commands)
 	{
 		foreach (string command in _commands) PlayerLoop.Execute(command);

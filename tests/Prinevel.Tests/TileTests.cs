@@ -11,12 +11,7 @@ public class TileTests
 	const string White = "110 320", FloorTile = "110 690", Border = "290 750", Decor = "110 1060", Sixth = "290 1100";
 	const string WhiteName = "Demo Wall White 20x30";
 
-	static Links Start()
-	{
-		Links links = TestProgram.StartLaid();
-		Run("wait 1", "click \"Метрическая\"", "frames 5", "click \"Отключить подсказки\"", "frames 3");
-		return links;
-	}
+	static Links Start() { return TestProgram.StartWithoutTips(); }
 
 	static void Run(params string[] _commands) { TestProgram.Run(_commands); }
 
