@@ -34,11 +34,6 @@ public class DoorSize : Size
 		door.DoorProcess();
 		DoorSizeProcess();
 
-		links.general.SetNeedResetLayout(true, true);
-
-		if (links.guiManager.guiMode == GUIMode.Offline || links.guiManager.guiMode == GUIMode.Mobile)
-			links.cameraManager.UpdateAllVisualSizes(false);
-		else
-			links.cameraManager.UpdateAllVisualSizes(true);
+		ResetLayoutAndUpdateVisualSizes();
 	}
 }

@@ -58,6 +58,12 @@ public class Size : MonoBehaviour {
         textReseted = true;
     }
 
+    // после введенного размера: раскладка сбрасывается, размеры на экране обновляются (как в Wall.SetWallSize_drawed)
+    protected void ResetLayoutAndUpdateVisualSizes() {
+        links.general.SetNeedResetLayout(true, true);
+        links.cameraManager.UpdateAllVisualSizes(!(links.guiManager.guiMode == GUIMode.Desktop || links.guiManager.guiMode == GUIMode.Mobile));
+    }
+
     public void TuneVisiblitySizes() {
         SizeVisibility _sizeVisibility = SizeVisibility.None;
 

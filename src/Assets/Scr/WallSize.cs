@@ -48,11 +48,6 @@ public class WallSize : Size
 				links.roomCreator.floor.FloorProcess(false);
 		}
 
-		links.general.SetNeedResetLayout(true, true);
-
-		if (links.guiManager.guiMode == GUIMode.Offline || links.guiManager.guiMode == GUIMode.Mobile)
-			links.cameraManager.UpdateAllVisualSizes(false);
-		else
-			links.cameraManager.UpdateAllVisualSizes(true);
+		ResetLayoutAndUpdateVisualSizes();
 	}
 }

@@ -34,11 +34,6 @@ public class WindowSize : Size
 		window.WindowProcess();
 		WindowSizeProcess(window.alignWall_01);
 
-		links.general.SetNeedResetLayout(true, true);
-
-		if (links.guiManager.guiMode == GUIMode.Offline || links.guiManager.guiMode == GUIMode.Mobile)
-			links.cameraManager.UpdateAllVisualSizes(false);
-		else
-			links.cameraManager.UpdateAllVisualSizes(true);
+		ResetLayoutAndUpdateVisualSizes();
 	}
 }
