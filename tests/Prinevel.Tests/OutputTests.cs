@@ -116,6 +116,29 @@ public class OutputTests
 		}
 	}
 
+	// Публикация (онлайн, за проверкой домена): проект уходит на сервер магазина, ссылка на него открывается в соцсети
+	[Fact]
+	public void DesignProjectSharedThroughTheStoreServer_Online()
+	{
+		using (TestServer server = new TestServer())
+		{
+			Links links = BudgetTests.StartOnline(server, "Demo Brand", "");
+			BudgetTests.LayWallAndFloor(links);
+			StringWriter output = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				TestProgram.Run("click \"Сохранить\"", "frames 3", "click 960 693");
+				Assert.True(BudgetTests.WaitServer(() => links.social.createdProjectUri != string.Empty && !links.guiManager.onShowWaitWindow));
+			}
+			finally { Console.SetOut(console); }
+
+			Assert.True(File.Exists(Path.Combine(server.data, "designs", "1", "page0.txt")));
+			Assert.Contains("[OpenURL] https://vk.com/share.php?url=" + Uri.EscapeDataString(links.social.createdProjectUri_full), output.ToString());
+		}
+	}
+
 	[Fact]
 	public void ScreenshotSaved_RenderImageShown()
 	{

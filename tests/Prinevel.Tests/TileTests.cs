@@ -256,6 +256,13 @@ public class TileTests
 		Hold(Control("plusIcon", true), 0.3f);
 		Assert.True(links.cameraManager.camera_wall.orthographicSize < size);
 
+		// ориентация раскладки всех стен меняется и при открытой правке: прочие стены с плиткой в её обычном слое
+		Menu(tile, "Изменить ориентацию раскладки");
+		ToggleRightOf("Применить ко всем стенам");
+		Click("Да");
+		Assert.Equal(LayoutOrientation.Horizontal, W(links, 1).layoutOrientation);
+		Assert.All(W(links, 1).tiles, t => Assert.Equal("Tile", LayerMask.LayerToName(t.gameObject.layer)));
+
 		Click("Сохранить и закрыть");
 		Assert.False(links.guiManager.onShowEditWallLayoutWindow);
 	}

@@ -303,11 +303,11 @@ public partial class Layouter : MonoBehaviour
             {
                 if (wall.isFloor)
                 {
-                    links.general.SetLayerForWall(selectedWall, "Floor", true);
+                    links.general.SetLayerForWall(wall, "Floor", true);
                 }
                 else
                 {
-                    links.general.SetLayerForWall(selectedWall, "Wall", true);
+                    links.general.SetLayerForWall(wall, "Wall", true);
                 }
             }
             links.general.SetLayerForWall(selectedWall, "CurrentWall", false);
