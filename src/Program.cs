@@ -182,7 +182,7 @@ public static class Program
 		Parser parser = links.parser;
 		parser.sizeScale = 0.001f;
 		parser.tileTextureDefault = Placeholder("tileTextureDefault");
-		parser.allowedDomainsListFile = new TextAsset("tiles-vendor.example") { name = "allowedDomainsListFile" };
+		parser.allowedDomainsListFile = new TextAsset("http://tiles-vendor.example/") { name = "allowedDomainsListFile" };
 		foreach (string demo in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Data", "DemoCollections"), "*.bytes"))
 		{
 			parser.demoZipCollections.Add(new TextAsset(File.ReadAllBytes(demo)) { name = Path.GetFileNameWithoutExtension(demo) });
@@ -460,8 +460,7 @@ public static class Program
 			AddQuad(v, t, A, B, h2, h1);
 			AddQuad(v, t, B, C, h3, h2);
 			AddQuad(v, t, C, D, h4, h3);
-			if (_opening == 2) AddQuad(v, t, D, A, h1, h4);
-			else AddQuad(v, t, D, A, h1, h4);
+			AddQuad(v, t, D, A, h1, h4);
 		}
 		AddQuad(v, t, new Vector3(-1, 1, 0), new Vector3(-1, 1, 1), new Vector3(0, 1, 1), new Vector3(0, 1, 0));
 		AddQuad(v, t, new Vector3(-1, 0, 0), new Vector3(-1, 1, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 0));

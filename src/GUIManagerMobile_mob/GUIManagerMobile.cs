@@ -222,11 +222,6 @@ public partial class GUIManagerMobile : MonoBehaviour
                 {
                     RoomSizesWindow_AlignPointToPointButton_Click();
                 }
-
-                if (links.guiManagerGeneral.ShowButton(new Rect(reset_button_rect.xMax + defaultVerInterval, reset_button_rect.yMin, reset_button_rect.width, reset_button_rect.height), Translator.GetString("Убрать посл. точку"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
-                {
-                    RoomSizesWindow_RemoveLastPointButton_Click();
-                }
             }
 
             if (links.guiManagerGeneral.ShowButton(reset_button_rect, Translator.GetString("Сбросить"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))

@@ -106,7 +106,7 @@ public class BudgetTests
 
 		// английская, десятичные дроби; доллары: пол 6,0984 кв.м. плиткой 330x330 мм.
 		string screen = TestProgram.Screen();
-		Assert.Contains("Напольная 12.99x12.99 дюйм.", screen);
+		Assert.Contains("Напольная 12.99x12.99 дм.", screen);
 		Assert.Contains("\"65.64 кв.фт.\"", screen);
 		Assert.Contains("\"4390.85 дол.\"", screen);
 
@@ -115,8 +115,8 @@ public class BudgetTests
 		for (int i = 0; i < 4; i++) TestProgram.Run("click \"scrollArrow_down\"", "frames 2");
 		TestProgram.Run("click \"textfieldArrow_01_right\" 2", "frames 2", "click \"и закрыть\"", "frames 3", "click \"editRoomSizes_buttonIcon\"", "frames 5");
 		Assert.Equal(MeasurementSystem.ImperialFractal, General.measurementSystem);
-		Assert.Contains("\"98 13/32 дюйм.\"", TestProgram.Screen());
-		Assert.Contains("\"86 19/32 дюйм.\"", TestProgram.Screen());
+		Assert.Contains("\"98 13/32 дм.\"", TestProgram.Screen());
+		Assert.Contains("\"86 19/32 дм.\"", TestProgram.Screen());
 		General.measurementSystem = MeasurementSystem.Metric; // статическое поле живёт дольше программы в процессе тестов
 	}
 

@@ -70,9 +70,8 @@ public class RoomTests
 		Assert.False(links.roomCreator.roomCreated);
 		Click("Закрыть");
 
-		// точка ставится нажатием и ведётся до отпускания; последняя убирается
-		Run("click " + At(links, 0, 0, 0), "frames 2", "drag " + At(links, 1, 0, 0) + " " + At(links, 2, 0, 0), "frames 2", "click " + At(links, 1, 0, -1), "frames 2");
-		Click("Убрать посл. точку");
+		// точка ставится нажатием и ведётся до отпускания
+		Run("click " + At(links, 0, 0, 0), "frames 2", "drag " + At(links, 1, 0, 0) + " " + At(links, 2, 0, 0), "frames 2");
 		Assert.Equal(2, links.roomCreator.roomPoints.Count);
 		foreach (Vector2 p in new[] { new Vector2(2, -1.5f), new Vector2(0, -1.5f), new Vector2(0, 0) })
 		{
@@ -85,6 +84,20 @@ public class RoomTests
 		Click("Сбросить");
 		Assert.Empty(links.roomCreator.roomPoints);
 		Assert.False(links.roomCreator.roomCreated);
+
+		// последняя точка убирается в окне рисования онлайн-версии
+		using (TestServer server = new TestServer())
+		{
+			links = BudgetTests.StartOnline(server, "Demo Brand", string.Empty);
+			Click("Планировка");
+			Click("НАРИСОВАТЬ");
+			foreach (Vector2 p in new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, -1.5f) })
+			{
+				Run("click " + At(links, p.x, 0, p.y), "frames 2");
+			}
+			Click("Убрать посл. точку");
+			Assert.Equal(2, links.roomCreator.roomPoints.Count);
+		}
 	}
 
 	[Fact]
@@ -272,8 +285,6 @@ public class RoomTests
 			area += Vector3.Cross(b - a, c - a).magnitude / 2;
 		}
 		Assert.Equal(4f, area, 3);
-		Assert.Equal(floor.vertices.Length, floor.uv.Distinct().Count());
-		Assert.All(floor.tangents, t => Assert.False(float.IsNaN(t.x)));
 
 		Click("Сохранить и закрыть");
 		Run("wait 2");

@@ -131,17 +131,15 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void VirtualKeyboardTypesCeilingHeight_QuitAsksToSaveAndEnds()
+	public void VirtualKeyboardTypesSavesSearch_QuitAsksToSaveAndEnds()
 	{
 		Links links = OutputTests.StartWith(GUIMode.Mobile);
-		TestProgram.Run("click \"editRoomSizes_buttonIcon\"", "frames 2", "click \"250 см.\"", "frames 2");
-		Assert.Contains("\"250\" (virtualKeyboard_textField)", TestProgram.Screen());
-		TestProgram.Run(Enumerable.Repeat("key Backspace", 4).ToArray());
-		TestProgram.Run("type \"270\"", "click \"Готово\"", "frames 2");
-		Assert.Equal(2.7f, links.roomCreator.wallsHeight, 3);
-		Assert.All(links.roomCreator.GetWalls(GetWallsMode.Walls), wall => Assert.Equal(2.7f, wall.GetWallHeight_base(), 3));
+		// клавиши экранной клавиатуры: «в», «а», «я», стирание, «Готово» - строка поиска сохранений
+		TestProgram.Run("wait 3", "click \"sanvizLogo_ru\"", "frames 3", "click \"Загрузить\"", "frames 3", "click \"Поиск\"", "frames 3",
+			"click 664 280", "frames 2", "click 754 280", "frames 2", "click 529 350", "frames 2", "click \"virtualKeyboard_backspaceIcon\"", "frames 2", "click \"Готово\"", "frames 2");
+		Assert.Equal("ва", links.saver.savesFilterString);
 
-		TestProgram.Run("click \"Сохранить и закрыть\"", "frames 2", "click 2 2", "frames 2", "click \"applicationQuit_buttonIcon\"", "frames 2");
+		TestProgram.Run("click \"Отменить\"", "frames 2", "click \"sanvizLogo_ru\"", "frames 3", "click \"applicationQuit_buttonIcon\"", "frames 2");
 		Assert.Contains("Сохранить проект?", TestProgram.Screen());
 		TestProgram.Run("click \"Выйти\"", "frames 2");
 		Assert.True(PlayerLoop.QuitRequested);

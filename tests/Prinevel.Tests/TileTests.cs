@@ -168,8 +168,6 @@ public class TileTests
 
 		Menu(decor, "Замостить всю стену этой плиткой");
 		Assert.Equal(0, Count(W(links, 2), TicType.Face));
-		Menu(decor, "Замостить все стены или пол");
-		for (int i = 0; i < 4; i++) Assert.Equal(0, Count(W(links, i), TicType.Face));
 		Menu(decor, "Скрыть стену");
 		Assert.Equal("InvisibleWall", LayerMask.LayerToName(W(links, 2).gameObject.layer));
 	}

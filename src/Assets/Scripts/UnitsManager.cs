@@ -386,7 +386,7 @@ public class UnitsManager : MonoBehaviour
 	/// <returns>The units in.</returns>
 	private static string GetUnits_in(){
 		if (Translator.language == Language.Ru) {
-			return "дюйм.";
+			return "дм.";
 		}
 		else if (Translator.language == Language.En) {
 			return "in";

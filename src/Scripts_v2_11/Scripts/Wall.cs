@@ -2311,7 +2311,7 @@ public class Wall : MonoBehaviour
         for (int i = 0; i < verts_3.Length; i++)
         {
             verts_3[i] = new Vector3(0, _verts[i].y, _verts[i].x);
-            uv[i] = new Vector2(_verts[i].x, _verts[i].y);
+            uv[0] = new Vector2(0, 0);
         }
 
         for (int i = 0; i < verts_3.Length; i++)

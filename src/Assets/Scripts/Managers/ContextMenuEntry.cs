@@ -1,4 +1,4 @@
 public enum ContextMenuEntry
 {
-	DeleteTile, EditWallLayout, FillColumn, FillRow, FillRowAllWalls, FillWall, HideWall, MoveRow, ResetLayoutToClear, ResetLayoutToStandart, RotateTile, SetIntervals, TurnLayoutOrientation, FillAllWalls
+	DeleteTile, EditWallLayout, FillColumn, FillRow, FillRowAllWalls, FillWall, HideWall, MoveRow, ResetLayoutToClear, ResetLayoutToStandart, RotateTile, SetIntervals, TurnLayoutOrientation
 }

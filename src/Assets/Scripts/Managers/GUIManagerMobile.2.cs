@@ -7,6 +7,9 @@ using System.Security.Cryptography;
 using HtmlAgilityPack;
 
 #if UNITY_WINRT && !UNITY_EDITOR
+using Windows.UI;
+using Windows.UI.Xaml.Media;
+using Windows.UI.Xaml;
 #endif
 
 public partial class GUIManagerMobile : MonoBehaviour {

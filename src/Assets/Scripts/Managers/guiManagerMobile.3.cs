@@ -516,7 +516,6 @@ public partial class GUIManagerMobile : MonoBehaviour
             new ContextMenuRow(Translator.GetString("Замостить ряд на всех стенах"), ContextMenuEntry.FillRowAllWalls),
             new ContextMenuRow(Translator.GetString("Замостить столбец"), ContextMenuEntry.FillColumn),
             new ContextMenuRow(Translator.GetString("Замостить всю стену этой плиткой"), ContextMenuEntry.FillWall),
-            new ContextMenuRow(Translator.GetString("Замостить все стены или пол"), ContextMenuEntry.FillAllWalls),
             new ContextMenuRow(Translator.GetString("Сбросить раскладку на стандартную"), ContextMenuEntry.ResetLayoutToStandart),
             new ContextMenuRow(Translator.GetString("Сбросить раскладку полностью"), ContextMenuEntry.ResetLayoutToClear),
             new ContextMenuRow(Translator.GetString("Изменить ориентацию раскладки"), ContextMenuEntry.TurnLayoutOrientation),
@@ -614,11 +613,6 @@ public partial class GUIManagerMobile : MonoBehaviour
         if (_row.entry == ContextMenuEntry.FillWall)
         {
             links.layouter.FillWallByExample(links.layouter.selectedTile, links.layouter.selectedTile.tileWall, true);
-        }
-
-        if (_row.entry == ContextMenuEntry.FillAllWalls)
-        {
-            links.layouter.FillAllWallsByExample(links.layouter.selectedTile);
         }
 
         if (_row.entry == ContextMenuEntry.ResetLayoutToStandart)

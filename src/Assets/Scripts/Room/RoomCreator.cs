@@ -772,7 +772,7 @@ public class RoomCreator : MonoBehaviour {
 		Vector2[] UVs = new Vector2[floorVertices.Length];
 		for(int i = 0; i < floorVertices.Length; i++) {
 			floorVertices[i] = new Vector3(vertices2D[i].x, 0, vertices2D[i].y);
-			UVs[i] = new Vector2(vertices2D[i].x, vertices2D[i].y);
+			UVs[0] = new Vector2(0, 0);
 		}
 		for(int i = 0; i < floorVertices.Length; i++) {
 			floorVertices[i].x -= floorStartPoint.x;
@@ -867,7 +867,7 @@ public class RoomCreator : MonoBehaviour {
 		Vector2[] UVs = new Vector2[floorVertices.Length];
 		for(int i = 0; i < floorVertices.Length; i++) {
 			floorVertices[i] = new Vector3(vertices2D[i].x, 0, vertices2D[i].y);
-			UVs[i] = new Vector2(vertices2D[i].x, vertices2D[i].y);
+			UVs[0] = new Vector2(0, 0);
 		}
 		for(int i = 0; i < floorVertices.Length; i++) {
 			floorVertices[i].x -= floorStartPoint.x;

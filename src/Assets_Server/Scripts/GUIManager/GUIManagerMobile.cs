@@ -40,7 +40,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
                 }
             }
 
-            if (_itemRow.entry == ContextMenuEntry.FillRow || _itemRow.entry == ContextMenuEntry.FillRowAllWalls || _itemRow.entry == ContextMenuEntry.FillColumn || _itemRow.entry == ContextMenuEntry.FillWall || _itemRow.entry == ContextMenuEntry.FillAllWalls)
+            if (_itemRow.entry == ContextMenuEntry.FillRow || _itemRow.entry == ContextMenuEntry.FillRowAllWalls || _itemRow.entry == ContextMenuEntry.FillColumn || _itemRow.entry == ContextMenuEntry.FillWall)
             {
                 if (_tileTemp == null || _tileTemp.tileType == TileType.HorizontalBorder || _tileTemp.tileType == TileType.VerticalBorder || _tileTemp.isOneBorder || _tileTemp.tic.ticIsDummy || (_tileTemp.panno != null && _tileTemp.panno.pannoTiles.Count > 0))
                 {
