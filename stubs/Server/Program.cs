@@ -4,8 +4,9 @@
 // SettingsManager.storeScriptUri names (default http://belletro.example/api/prinevel/; any host: a POST whose form
 // has a "reason" field). The program uses it as its HTTP proxy (http_proxy=http://127.0.0.1:PORT), so requests
 // arrive with absolute URIs and are dispatched on host and path. Every reply is built from the data folder, in the
-// format its caller in the program parses. The activation server always refuses: no user is ever found and no
-// activation is ever written.
+// format its caller in the program parses. The activation server always refuses: its users list (XML of `user`
+// elements, encrypted as the program's Activator decrypts it) holds one user with an empty login, which the program
+// never counts as found, so every check ends in "user not found"; it never writes an activation.
 //
 // Usage: dotnet run --project stubs/Server -- PORT DATA_FOLDER     (PORT 0 picks a free port; the first line
 // printed is "Listening on http://127.0.0.1:PORT/"; then one line per request.)
@@ -27,7 +28,8 @@
 //   mails/<N>.txt                       written by sendMailToCustomer
 //   projects/<userName>/<saveName>/     saveFullProject writes the form there (field x as x.txt, files by their name),
 //                                       getListSavedProjects lists it, deleteProject removes it
-//   designs/<N>/                        uploadProgect writes the form there
+//   designs/<N>/                        uploadProgect writes the form there, and each page (fields pageN, base64) as
+//                                       its image pageN.png/.jpg
 //   www/<host>/<path>                   any other GET (tile, glue and collection images, web pages); a path ending in "/"
 //                                       is index.html; www/<store host>/collections/<Brand>/<Collection>/* are the
 //                                       collection's images that getCollectionImageUri answers
@@ -213,6 +215,8 @@ static class Server
 					? Download(Combine("zips", Uri.UnescapeDataString(target.Substring("/tile_base/files/".Length)))) : Status(404, "no such file");
 			}
 		}
+		if (r.Host == "activation.example" && path.StartsWith("/uploads/others/Activator/UsersList"))
+			return Text(Encrypt("<users><user><companyLogin></companyLogin><companyPassword></companyPassword></user></users>"));
 		if (r.Host == "activation.example" && path.StartsWith("/uploads/others/Activator/"))
 			return path.EndsWith(".php") ? Status(403, "Write refused") : Status(404, "No such user");
 		if (r.Host == "tiles-vendor.example" && path == "/uploads/program_online/disallowed_domains.txt")
@@ -220,6 +224,18 @@ static class Server
 		if (r.Method == "POST" && r.Fields.ContainsKey("reason")) return Store(r);
 		if (r.Method == "GET") return Download(WwwFile(r.Host, path));
 		return Status(404, "not found");
+	}
+
+	// As Tools.GetDecryptedString_AES reads it with the program's key (Parser.errorText): base64(IV | AES-CBC | HMAC-SHA256)
+	static string Encrypt(string text)
+	{
+		byte[] keys = System.Security.Cryptography.SHA512.HashData(Encoding.UTF8.GetBytes("Error 00324: Tile with 32 vertices cannot be deleted"));
+		using (var aes = System.Security.Cryptography.Aes.Create())
+		{
+			aes.Key = keys.AsSpan(0, 32).ToArray();
+			byte[] data = aes.IV.Concat(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), aes.IV)).ToArray();
+			return Convert.ToBase64String(data.Concat(System.Security.Cryptography.HMACSHA256.HashData(keys.AsSpan(32, 32), data)).ToArray());
+		}
 	}
 
 	static Reply ZipShop(Request r)
@@ -319,9 +335,18 @@ static class Server
 			case "uploadProgect":
 			{
 				int n = Next("designs");
-				string[] written = WriteForm(r, Combine("designs", n.ToString()));
-				string firstFile = r.Files.Count > 0 ? Path.GetFileName(written[0]) : "";
-				return Text("успех;" + n + ";/designs/" + n + "/;/designs/" + n + "/" + firstFile);
+				string folder = Combine("designs", n.ToString());
+				WriteForm(r, folder);
+				// the pages come as base64 fields page0, page1, ...: each is written as its image; the reply names the first
+				string first = "";
+				foreach (KeyValuePair<string, string> page in r.Fields.Where(f => Regex.IsMatch(f.Key, "^page[0-9]+$")).OrderBy(f => int.Parse(f.Key.Substring(4))))
+				{
+					byte[] image = Convert.FromBase64String(page.Value);
+					string name = page.Key + (image.Length > 0 && image[0] == 0x89 ? ".png" : ".jpg");
+					File.WriteAllBytes(Path.Combine(folder, name), image);
+					if (first == "") first = name;
+				}
+				return Text("успех;" + n + ";/designs/" + n + "/;/designs/" + n + "/" + first);
 			}
 			case "getTileByName":
 			{

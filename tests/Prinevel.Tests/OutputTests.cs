@@ -134,7 +134,8 @@ public class OutputTests
 			}
 			finally { Console.SetOut(console); }
 
-			Assert.True(File.Exists(Path.Combine(server.data, "designs", "1", "page0.txt")));
+			Assert.Equal("/designs/1/page0.jpg", links.social.firstPageThumbUri);
+			Assert.True(File.Exists(Path.Combine(server.data, "designs", "1", "page0.jpg")));
 			Assert.Contains("[OpenURL] https://vk.com/share.php?url=" + Uri.EscapeDataString(links.social.createdProjectUri_full), output.ToString());
 		}
 	}

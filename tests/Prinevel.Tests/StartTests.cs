@@ -33,8 +33,8 @@ public class StartTests
 			Assert.Equal("company", links.activator.enteredCompanyLogin);
 
 			Assert.Equal(ActivationStatus.NotActivated, links.activator.activationStatus);
-			Assert.True(links.guiManager.onShowActivationStatusWindow);
-			Assert.Contains("СанВиз не активирован", TestProgram.Screen());
+			Assert.Equal(ActivationError.UserNotFound, links.activator.activationError);
+			Assert.Contains("пользователь с такими данными не найден", TestProgram.Screen());
 		}
 	}
 

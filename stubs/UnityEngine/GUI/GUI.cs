@@ -92,11 +92,11 @@ namespace UnityEngine
 				GUIUtility.hotControl = Key(kind, r);
 				e.Use();
 			}
-			else if (e.type == EventType.MouseUp && GUIUtility.hotControl == Key(kind, r))
+			else if (e.type == EventType.MouseUp && enabled && GUIUtility.hotControl == Key(kind, r)) // a disabled control takes no input
 			{
 				GUIUtility.hotControl = null;
 				e.Use();
-				return enabled && MouseIn(r);
+				return MouseIn(r);
 			}
 			return false;
 		}
@@ -130,13 +130,13 @@ namespace UnityEngine
 				e.Use();
 				return true;
 			}
-			if (e.type == EventType.MouseUp && GUIUtility.hotControl == key)
+			if (e.type == EventType.MouseUp && enabled && GUIUtility.hotControl == key)
 			{
 				GUIUtility.hotControl = null;
 				e.Use();
 				return false;
 			}
-			return GUIUtility.hotControl == key && MouseIn(position);
+			return enabled && GUIUtility.hotControl == key && MouseIn(position);
 		}
 
 		public static void Label(Rect position, string text) { Label(position, Content(text), GUIStyle.none); }
