@@ -179,6 +179,18 @@ public class RoomTests
 		string to = Mathf.Round(image.xMin + (r.center.x + 0.2f) * image.width) + " " + Mathf.Round(image.yMin + r.center.y * image.height);
 		Run("move " + from, "frames 2", "drag " + from + " " + to, "frames 2");
 		Assert.True(hollow.hollowPosition > 0.8f);
+		Assert.True(hollow.height > 0); // "Добавить" - участок наружу
+
+		// "Вырезать": выемка; отступ за краем стены 150 см - участок у её конца
+		Click("Вырезать участок");
+		Run("click " + Center(WallImage(1)), "frames 5");
+		Enter("634 938", "40");
+		Enter("1024 938", "20");
+		Enter("1414 938", "200");
+		Run("click 1024 1176", "frames 5");
+		Hollow cut = Assert.Single(W(links, 1).hollows);
+		Assert.True(cut.height < 0);
+		Assert.Equal(1.5f - 0.4f, cut.hollowPosition, 2);
 
 		Click("Сохранить и закрыть");
 		Run("wait 3");

@@ -1,4 +1,4 @@
 public enum HollowMode
 {
-	In, Out, Cut
+	In, Out, Cut = Out
 }

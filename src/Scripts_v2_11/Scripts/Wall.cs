@@ -2696,12 +2696,11 @@ public class Wall : MonoBehaviour
         else
             ht.height = UnitsManager.GetLength_from_mm(Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[1]), Units.inch) * -1 / 100f;
 
-        ht.SetHollowPosition(UnitsManager.GetLength_from_mm(Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[2]), Units.inch) / 100f);
-
         ht.side = links.roomCreator.hollowSide;
 
 
         ht.wall = this;
+        ht.SetHollowPosition(UnitsManager.GetLength_from_mm(Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[2]), Units.inch) / 100f);
         hollows.Add(ht);
 
 
