@@ -140,6 +140,13 @@ public class CatalogueTests
 
 	static Vector2 RightEnd(Rect _row) { return new Vector2(_row.xMax - 20, _row.center.y); }
 
+	// точка на высоте надписи последнего кадра, правее её левого края на _widths её ширин
+	static Vector2 RightOf(string _label, float _widths)
+	{
+		Match m = Regex.Match(TestProgram.Screen(), "\\[(-?\\d+),(-?\\d+),(\\d+),(\\d+)\\] \"" + Regex.Escape(_label) + "\"");
+		return new Vector2(float.Parse(m.Groups[1].Value) + float.Parse(m.Groups[3].Value) * _widths, float.Parse(m.Groups[2].Value) + float.Parse(m.Groups[4].Value) / 2);
+	}
+
 	static string[] Brands(Links _links) { return _links.parser.brands.Select(b => b.brandName).OrderBy(n => n, StringComparer.Ordinal).ToArray(); }
 
 	[Fact]
@@ -370,14 +377,26 @@ public class CatalogueTests
 
 		Assert.Single(links.parser.selectedCollection.tics, t => t.ticIsCreatedByUser && !t.ticIsClonedBorderOrDecor);
 		Assert.Equal(0, links.general.additionTilesLimit_current);
-		links.general.BuyAdditionTilesLimit(10);
+
+		// окно управления счётом: без e-mail - предупреждение; покупка 5 плиток - магазин отвечает «не оплачено»
+		OpenEditor();
+		Click("Pro-версия не активирована");
+		Click("Купить плитки");
+		Assert.Contains("Отсутствует e-mail", TestProgram.Screen());
+		Click("Закрыть", 2);
+		Click(RightOf("Введите ваш e-mail:", 1.1f)); // поле справа от надписи
+		Type("user@example.org");
+		Click(RightOf("Купить", 2.2f)); // «+»: 1 -> 5
+		Assert.Contains("\"плиток за 140 рублей\"", TestProgram.Screen());
+		Click("Купить плитки");
 		Assert.Equal(0, links.general.additionTilesLimit_current);
 		Assert.True(links.guiManager.onShowShopStatusUnknownWarning);
 
 		// покупка, которую оплатил сам тест, увеличивает остаток
+		Click("Закрыть", 2);
 		AppStore.SetPaidForTests(true);
-		try { links.general.BuyAdditionTilesLimit(10); }
+		try { Click("Купить плитки"); }
 		finally { AppStore.SetPaidForTests(false); }
-		Assert.Equal(10, links.general.additionTilesLimit_current);
+		Assert.Equal(5, links.general.additionTilesLimit_current);
 	}
 }

@@ -120,6 +120,33 @@ public partial class GUIManagerMobile : MonoBehaviour  // Класс отрис�
 		// Кнопка отмены
 
 		GUIState storedGUIState_01 = links.guiManager.DisableGUI(links.general.shopDisabled, links.guiManager.fadeColor_02);
+
+		links.guiManagerGeneral.ShowLabel(additionTilesLimit_textBlock_01, Translator.GetString("Доступно плиток для добавления") + ": " + links.general.additionTilesLimit_current, "434343", 36, TextAnchor.MiddleLeft);
+		links.guiManagerGeneral.ShowLabel(additionTilesLimit_textBlock_02, Translator.GetString("Купить"), "434343", 36, TextAnchor.MiddleLeft);
+		if (links.guiManagerGeneral.ShowButton(additionTilesLimit_textBlock_021, guitextures.minusIcon, styles.standartButton_03))
+		{
+			ShopWindow_TargetCountMinusButton_Click();
+		}
+		links.guiManagerGeneral.ShowLabel(additionTilesLimit_textBlock_022, countAdditionTilesLimitForBuy.ToString(), "434343", 36, TextAnchor.MiddleCenter);
+		if (links.guiManagerGeneral.ShowButton(additionTilesLimit_textBlock_023, guitextures.plusIcon, styles.standartButton_03))
+		{
+			ShopWindow_TargetCountPlusButton_Click();
+		}
+		links.guiManagerGeneral.ShowLabel(additionTilesLimit_textBlock_024, Translator.GetString("плиток за") + " " + totalPrice + " " + Translator.GetString("рублей"), "434343", 36, TextAnchor.MiddleLeft);
+
+		links.guiManagerGeneral.ShowLabel(additionTilesLimit_textBlock_03, Translator.GetString("Введите ваш e-mail") + ":", "434343", 36, TextAnchor.MiddleLeft);
+		if (links.guiManagerGeneral.ShowButton(additionTilesLimit_textBlock_031, mailToShop, null, "2a80b9", 36, TextAnchor.MiddleLeft))
+		{
+			links.guiManagerGeneral.OpenTouchScreenKeyboard("mailToShop", mailToShop, "e-mail", 3, false, false, false, false, string.Empty, "e-mail");
+		}
+		links.guiManagerGeneral.CheckTouchScreenKeyboard("mailToShop", ref mailToShop, false);
+		links.guiManagerGeneral.DrawDottedUnderline(additionTilesLimit_textBlock_031);
+
+		if (links.guiManagerGeneral.ShowButton(cancelButton_02_rect, Translator.GetString("Купить плитки"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))          // кнопка "Купить плитки"
+		{
+			ShopWindow_BuyTilesButton_Click();
+		}
+
 		links.guiManager.EnableGUI(storedGUIState_01);
 
 		if (links.guiManagerGeneral.ShowButton(cancelButton_01_rect, Translator.GetString("Закрыть"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))          // кнопка "Закрыть"
