@@ -209,6 +209,13 @@ public class TileTests
 		AddTic(links, TicType.Border, "Corner 5x5", 0.05f, 0.05f, LayoutOrientation.Vertical);
 		Drop(Sixth, Gui(tile, tile.transform.InverseTransformPoint(corner.cornerBorderCube.transform.position)));
 		Assert.Single(tile.oneCornerBorderTiles, t => t != null);
+
+		// угловой бордюр не того размера: диалог, закрывается кнопкой "назад"
+		AddTic(links, TicType.Border, "Corner 10x10", 0.1f, 0.1f, LayoutOrientation.Vertical);
+		Drop(Sixth, Gui(tile, tile.transform.InverseTransformPoint(corner.cornerBorderCube.transform.position)));
+		Assert.Contains("Бордюр не подходит", TestProgram.Screen());
+		Run("key Escape", "frames 3");
+		Assert.DoesNotContain("Бордюр не подходит", TestProgram.Screen());
 	}
 
 	[Fact]

@@ -450,6 +450,9 @@ public partial class GUIManagerMobile : MonoBehaviour {
 		if (this.links.guiManager.onShowBadSizePanno) {
 			this.links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.BadSizePanno);
 		}
+		if (this.links.guiManager.onShowBadSizeOneBorderWindow) {
+			this.links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.BadSizeOneBorder);
+		}
 		if (this.links.guiManager.onShowSaveForExitWindow) {
 			this.links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.SaveForExit);
 		}

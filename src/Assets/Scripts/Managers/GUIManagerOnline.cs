@@ -77,6 +77,9 @@ public partial class GUIManagerOnline : MonoBehaviour
 		if (links.guiManager.onShowBadSizePanno)
 			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.BadSizePanno);
 
+		if (links.guiManager.onShowBadSizeOneBorderWindow)
+			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.BadSizeOneBorder);
+
 
 		if (links.guiManager.onShowSaveDesignProjectWindow)
 			ShowSaveDesignProjectWindow();
