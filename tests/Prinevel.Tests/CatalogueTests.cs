@@ -160,18 +160,24 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J12_ChosenCollectionIsLaidAnew()
+	public void J12_ChosenCollectionInPalette_LaidTilesStay_ItsTileDraggedIn()
 	{
 		Links links = StartLaid(() => Install("Kerama", "Sea", "Sea Wall 20x50;500;200;Настенная плитка;990.50;кв.м.", "Sea Floor 40x40;400;400;Напольная плитка;1200.00;кв.м."));
 
 		TestProgram.Run("click \"Выберите коллекцию\"", "frames 5");
 		Click("Kerama");
 		Click("Выбрать");
-		Assert.True(TestProgram.WaitFor(() => links.roomCreator.floor.tiles.Count > 0 && links.roomCreator.floor.tiles[0].tic.ticCollectionName == "Sea", 30), "the room was not laid anew");
-
-		Assert.All(links.roomCreator.GetWalls(GetWallsMode.Walls).SelectMany(w => w.tiles), t => Assert.Equal("Sea Wall 20x50", t.tic.ticName));
-		Assert.All(links.roomCreator.floor.tiles, t => Assert.Equal("Sea Floor 40x40", t.tic.ticName));
+		Assert.True(TestProgram.WaitFor(() => links.parser.selectedCollection.collectionName == "Sea" && !links.guiManager.onShowWaitWindow, 30), "the collection was not chosen");
+		TestProgram.Run("wait 3");
 		Assert.Contains("\"Sea Wall 20x50\"", TestProgram.Screen());
+		Assert.All(links.roomCreator.GetWalls(GetWallsMode.All).SelectMany(w => w.tiles), t => Assert.Equal("Demo Collection", t.tic.ticCollectionName));
+
+		// плитка новой коллекции перетаскивается из палитры на стену
+		Wall wall = links.roomCreator.GetWalls(GetWallsMode.Walls)[2];
+		Vector2 from = links.guiManager.ticCellsPalette_selectedCollection.First(c => c.tic.ticName == "Sea Wall 20x50").ticCellRect.center;
+		Vector3 to = links.cameraManager.camera_in.WorldToScreenPoint(wall.tiles[wall.tiles.Count / 2].transform.position);
+		TestProgram.Run("drag " + At(from) + " " + At(new Vector2(to.x, UnityEngine.Screen.height - to.y)), "frames 3", "click \"Да\"", "frames 5");
+		Assert.Contains(wall.tiles, t => t.tic.ticName == "Sea Wall 20x50");
 	}
 
 	[Fact]
@@ -281,8 +287,8 @@ public class CatalogueTests
 		Click("Demo Brand");
 		SaveEditor(links);
 
-		// прочитано заново после перезапуска
-		links = Laid(TestProgram.Start(GUIMode.Mobile, true));
+		// прочитано заново после перезапуска, в ПК (за проверкой лицензии)
+		links = OutputTests.Activated(TestProgram.Start(GUIMode.PC, true));
 		Assert.Equal(new[] { "Demo Brand" }, Brands(links));
 		Collection onyx = links.parser.GetCollectionByNameAndBrand("Onyx", "Demo Brand", links.parser.brands[0].collections);
 		Assert.Equal("Настенная плитка 1", onyx.tics.First().ticName);
@@ -291,6 +297,18 @@ public class CatalogueTests
 		Assert.Equal(100, saved.width);
 		Assert.InRange(saved.height, 110, 130); // обрезана четверть высоты
 		Assert.Equal(850f, links.parser.GetTicByNameAndCollection("Demo Wall White 20x30", "Demo Collection", "Demo Brand", links.parser.brands[0].collections).ticPrice);
+
+		// редактор ПК открыт для правки: плитка из файла
+		TestProgram.Run("click \"Редактор коллекций\"", "frames 3");
+		Click("Добавить плитку");
+		Click("Загрузить файл текстуры");
+		Click("Images");
+		TestProgram.Run("frames 10");
+		files = links.guiManagerOnline.fileBrowser_filesArea_rect_world;
+		Click(new Vector2(files.xMin + 100, files.yMin + 100));
+		Click("Сохранить и закрыть");
+		SaveEditor(links);
+		Assert.Equal(2, Parser.GetAllCollectionsForBrands(links.parser.brands).Sum(c => c.tics.Count(t => t.ticIsCreatedByUser && !t.ticIsClonedBorderOrDecor)));
 	}
 
 	[Fact]

@@ -158,5 +158,16 @@ public class OutputTests
 		TestProgram.Run("click \"renderButton\"");
 		Assert.True(TestProgram.WaitFor(() => links.guiManager.onShowRenderWindow, 5));
 		Assert.Equal(300, links.parser.selectedCollection.collectionImages[0].width);
+
+		// онлайн (за проверкой домена): изображение коллекции из каталога магазина
+		using (TestServer server = new TestServer())
+		{
+			Directory.CreateDirectory(Path.Combine(server.data, "www/belletro.example/collections/Demo Brand/Demo Collection"));
+			File.WriteAllBytes(Path.Combine(server.data, "www/belletro.example/collections/Demo Brand/Demo Collection/1.png"), new Texture2D(400, 250).EncodeToPNG());
+			links = BudgetTests.StartOnline(server, "Demo Brand", "");
+			TestProgram.Run("click \"renderButton\"");
+			Assert.True(BudgetTests.WaitServer(() => links.guiManager.onShowRenderWindow && !links.guiManager.onShowWaitWindow));
+			Assert.Equal(400, links.parser.selectedCollection.collectionImages[0].width);
+		}
 	}
 }

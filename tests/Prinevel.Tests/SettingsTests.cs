@@ -125,8 +125,10 @@ public class SettingsTests
 		TestProgram.Run("click \"Закрыть\"", "frames 2", "click \"Сохранить проект\"", "frames 2", "click \"В папку:\"", "frames 2", "click \"Объекты\"", "frames 2", "click \"Выбрать открытую папку\"", "frames 2");
 		Assert.Equal(Path.GetFullPath(saves + "Объекты") + "/", links.saver.savesFolderUri);
 
-		// смена диска удаётся только на существующий диск
-		Assert.True(links.fileBrowser.ChangeCurrentDrive(links.fileBrowser.drives_fileBrowser.First().path));
+		// диск из списка открывается; смена диска удаётся только на существующий диск
+		NetDrive drive = links.fileBrowser.drives_fileBrowser.First();
+		TestProgram.Run("click \"В папку:\"", "frames 2", "click \"Выбрать диск\"", "frames 2", "click \"" + drive.name + "\"", "frames 2");
+		Assert.Equal(new DirectoryInfo(drive.path).FullName, links.fileBrowser.currentDirectory_fileBrowser.fullName);
 		Assert.False(links.fileBrowser.ChangeCurrentDrive(Path.Combine(target, "нет такой папки")));
 	}
 

@@ -486,7 +486,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
             if(!links.fileBrowser.onChangeDirectory_fileBrowser) {
                 for(int i = 0; i < directoryRects.Count; i++) {
                     if(GUI.Button(directoryRects[i], links.fileBrowser.drives_fileBrowser[i].name, styles.standartGrayButton_01)) {
-                        links.fileBrowser.ChangeCurrentDrive(links.fileBrowser.drives_fileBrowser[i].name);
+                        links.fileBrowser.ChangeCurrentDrive(links.fileBrowser.drives_fileBrowser[i].path);
                         break;
                     }
                 }

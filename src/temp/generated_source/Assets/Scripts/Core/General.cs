@@ -100,6 +100,7 @@ public class General : MonoBehaviour
 	void Start()
 	{
 		isWebGL = Application.platform == RuntimePlatform.WebGLPlayer;
+		shopDisabled = links.guiManager.guiMode != GUIMode.Mobile; // магазин приложений и его окна есть только у мобильной версии
 		additionTilesLimit_current = LoadAdditionTilesLimit();
 
 		links.parser.GetUris();
@@ -301,7 +302,6 @@ public class General : MonoBehaviour
 		links.parser.selectedCollection = _collection;
 		links.guiManager.SetLastSelectedCollection(_collection);
 		onChangeNewCollection = previousCollection != _collection;
-		if (onChangeNewCollection && previousCollection != null && !links.saver.onLoad) SetNeedResetLayout(true); // новая коллекция укладывается заново (загрузка проекта кладёт свои плитки)
 
 		if (_clearSearchedCollections)
 		{
@@ -317,6 +317,11 @@ public class General : MonoBehaviour
 		}
 
 		yield return StartCoroutine(links.parser.LoadTilesImages(_collection, true, !_fromSearch));
+
+		if (links.guiManager.guiMode == GUIMode.Online)
+		{
+			yield return StartCoroutine(links.requester.GetCollectionImageUri(_collection, false)); // изображения интерьера коллекции из каталога магазина
+		}
 
 		foreach (Collection searchedCollection in links.parser.searchedExtraCollections.ToArray())
 		{
