@@ -74,6 +74,22 @@ public class OutputTests
 		Assert.Equal(before + 3, Files(pdfs, "*.pdf").Length);
 	}
 
+	// Терминал (за проверкой активации): печать на принтер с дополнительным сообщением из настроек
+	[Fact]
+	public void DesignProjectPrintedWithTheExtraMessage_Terminal()
+	{
+		Links links = Activated(StartWith(GUIMode.Terminal, "Дополнительное сообщение при печати - Заберите распечатку у кассы", "Разрешить дополнительное сообщение при печати - включено"));
+		string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+		int before = Files(pdfs, "*.pdf").Length;
+
+		TestProgram.Run("click \"Метрическая\"", "frames 2", "click \"sendDesignProjectToMail_buttonIcon\"", "frames 2", "click \"Распечатать\"");
+		Assert.True(TestProgram.WaitFor(() => links.guiManager.onShowPrintWarningWindow, 60));
+		TestProgram.Run("frames 2");
+		Assert.Contains("\"Заберите распечатку у кассы\"", TestProgram.Screen());
+		for (int i = 0; i < 150 && Files(pdfs, "*.pdf").Length < before + 3; i++) Thread.Sleep(200);
+		Assert.Equal(before + 3, Files(pdfs, "*.pdf").Length);
+	}
+
 	// Почтовый сервер-заглушка (stubs/MailServer) на свободном порту; каждое письмо - файлом в своей папке
 	sealed class MailServer : IDisposable
 	{

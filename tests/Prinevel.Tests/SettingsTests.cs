@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -42,14 +43,44 @@ public class SettingsTests
 		Assert.False(links.settingsManager.allowLearntips);
 	}
 
+	// Терминал (за проверкой активации): пароль из строки настроек закрывает меню, неверный пароль его не открывает;
+	// пароль для печати - сохраняемая настройка
+	[Fact]
+	public void ApplicationPasswordLocksTheMenu_WrongOneRefused_PrintLockSaved_Terminal()
+	{
+		Links links = OutputTests.Activated(OutputTests.StartWith(GUIMode.Terminal));
+		TestProgram.Run("click 2 2", "frames 2", "click \"applicationSettings_buttonIcon\"", "frames 2");
+		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 12).ToArray());
+		ClickRightOf("Пароль для меню и печати:");
+		TestProgram.Run("type \"1234\"", "click \"Готово\"", "frames 2");
+		ClickRightOf("Запрашивать пароль для открытия меню:");
+		ClickRightOf("Запрашивать пароль для печати:");
+		TestProgram.Run("click \"и закрыть\"", "frames 2");
+		Assert.Contains("Пароль приложения - 1234\r\nМеню СанВиза под паролем - включено\r\nПечать под паролем - включено\r\n", File.ReadAllText(links.parser.settingsFileUri));
+
+		foreach (string password in new[] { "0000", "1234" })
+		{
+			TestProgram.Run("click 2 2", "frames 2");
+			Assert.Contains("Введите пароль приложения", TestProgram.Screen());
+			TestProgram.Run("click \"не введён\"", "frames 2", "type \"" + password + "\"", "click \"Готово\"", "frames 2", "click \"Применить пароль\"", "frames 2");
+			Assert.Equal(password == "1234", links.guiManager.onShowApplicationMenuWindow);
+		}
+		Assert.Contains("applicationSettings_buttonIcon", TestProgram.Screen());
+	}
+
+	static void ClickRightOf(string _label)
+	{
+		Match m = Regex.Match(TestProgram.Screen(), "\\[(\\d+),(\\d+),(\\d+),(\\d+)\\] \"" + Regex.Escape(_label) + "\"");
+		TestProgram.Run("click " + (int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) + 25) + " " + (int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2), "frames 2");
+	}
+
 	[Fact]
 	public void StatisticsSavedAndReadBack_LogsWrittenAndOldOnesRemoved_Terminal()
 	{
 		string logs = Path.Combine(OutputTests.NewFolder(), "Логи", "Санвиз");
 		string old = Directory.CreateDirectory(Path.Combine(logs, DateTime.Now.AddDays(-41).ToString("dd-MM-yyyy"))).FullName;
 		string recent = Directory.CreateDirectory(Path.Combine(logs, DateTime.Now.AddDays(-39).ToString("dd-MM-yyyy"))).FullName;
-		Links links = TestProgram.Start(GUIMode.Terminal, true);
-		Assert.True(TestProgram.WaitFor(() => links.statisticsManager.statistics != null, 60));
+		Links links = OutputTests.Activated(TestProgram.Start(GUIMode.Terminal, true));
 
 		Assert.False(Directory.Exists(old));
 		Assert.True(Directory.Exists(recent));
@@ -60,8 +91,7 @@ public class SettingsTests
 		TestProgram.Run("wait 30");
 		links.general.StartCoroutine(links.general.QuitPrinevel(false));
 		Assert.True(TestProgram.WaitFor(() => PlayerLoop.QuitRequested, 5));
-		links = TestProgram.Start(GUIMode.Terminal, true);
-		Assert.True(TestProgram.WaitFor(() => links.statisticsManager.statistics != null, 60));
+		links = OutputTests.Activated(TestProgram.Start(GUIMode.Terminal, true));
 		Assert.InRange(links.statisticsManager.statistics.workTime, 30f, 60f);
 		Assert.Equal(DateTime.Now.ToString("dd-MM-yyyy"), links.statisticsManager.statistics.days.Single().date);
 	}

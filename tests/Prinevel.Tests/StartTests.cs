@@ -17,6 +17,32 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TabletStartLoadsTheLocalCatalogueAndLaysTheStandardRoom()
+	{
+		Links links = TestProgram.StartLaid(GUIMode.Tablet);
+
+		Assert.Equal("Demo Collection", links.parser.selectedCollection.collectionName);
+		Assert.All(links.roomCreator.GetWalls(GetWallsMode.All), wall => Assert.NotEmpty(wall.tiles));
+		Assert.Contains("\"Demo Wall White 20x30\"", TestProgram.Screen());
+	}
+
+	// Терминал рисует мобильный интерфейс; без активации он закрыт окном активации, за проверкой - главный экран
+	[Fact]
+	public void TerminalStartWithoutActivationIsLocked_BehindTheCheckDrawsItsPanel()
+	{
+		Links links = TestProgram.Start(GUIMode.Terminal);
+		Assert.True(TestProgram.WaitFor(() => links.guiManager.onShowActivationStatusWindow && !links.guiManager.onShowWaitWindow, 60));
+		TestProgram.Run("frames 2");
+		Assert.Contains("СанВиз не активирован", TestProgram.Screen());
+		Assert.Contains("\"Выбрать\\nпланировку\" (label_wordWrap_ul) disabled", TestProgram.Screen());
+
+		OutputTests.Activated(links);
+		TestProgram.Run("click \"Метрическая\"", "frames 3");
+		Assert.Contains("\"Выбрать\\nпланировку\" (label_wordWrap_ul)\n", TestProgram.Screen());
+		Assert.All(links.roomCreator.GetWalls(GetWallsMode.All), wall => Assert.NotEmpty(wall.tiles));
+	}
+
+	[Fact]
 	public void PcStartWithoutActivationRefusesTheEnteredLogin()
 	{
 		using (new TestServer())

@@ -430,7 +430,7 @@ public class Parser : MonoBehaviour {
 		// определяем полный ли это вариант программы или демо
 		if (links.guiManager.guiMode == GUIMode.DesktopRoom || 
 		    links.guiManager.guiMode == GUIMode.PC||
-		    links.guiManager.guiMode == GUIMode.Mobile)
+		    links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			links.settingsManager.storeScriptUri = "http://belletro.example/api/prinevel/";
 
@@ -1451,7 +1451,7 @@ public class Parser : MonoBehaviour {
 		links.general.CheckLastVersion();
 		
 		if (links.guiManager.guiMode == GUIMode.DesktopRoom ||
-		    links.guiManager.guiMode == GUIMode.PC)
+		    links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			StartCoroutine(links.activator.CheckActivation(true));
 		}
@@ -1465,7 +1465,7 @@ public class Parser : MonoBehaviour {
 		if (links.guiManager.guiMode == GUIMode.DesktopRoom ||
 		    links.guiManager.guiMode == GUIMode.Online||
 		    links.guiManager.guiMode == GUIMode.PC||
-		    links.guiManager.guiMode == GUIMode.Mobile)
+		    links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			StartCoroutine(
 				links.general.ChangeCollectionWrapper_Online(GetAllCollectionsForBrands(brands)[links.general.indexFirstCollection],
@@ -3773,7 +3773,7 @@ public class Parser : MonoBehaviour {
 		
 		if (links.guiManager.guiMode == GUIMode.DesktopRoom ||
 		    links.guiManager.guiMode == GUIMode.PC||
-		    links.guiManager.guiMode == GUIMode.Mobile)
+		    links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Terminal)
 			result = imagesFolderUri + "t" + General.directorySeparator +  Tools.GetEncryptedString_Inverter(_collection.brandName) + General.directorySeparator +  Tools.GetEncryptedString_Inverter(_collection.collectionName) + General.directorySeparator + Tools.GetEncryptedString_Inverter(_collection.collectionName);
 		
 		return result;
@@ -3808,7 +3808,7 @@ public class Parser : MonoBehaviour {
 		
 		if (links.guiManager.guiMode == GUIMode.DesktopRoom ||
 		    links.guiManager.guiMode == GUIMode.PC ||
-		    links.guiManager.guiMode == GUIMode.Mobile)
+		    links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			result = imagesFolderUri + "t" + General.directorySeparator + Tools.GetEncryptedString_Inverter(_brandName) + General.directorySeparator + Tools.GetEncryptedString_Inverter(_collectionName) + General.directorySeparator + Tools.GetEncryptedString_Inverter(_ticName);
 		}

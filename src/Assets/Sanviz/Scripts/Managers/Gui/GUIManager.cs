@@ -23,7 +23,7 @@ public class GUIManager : MonoBehaviour
             guiManagerOnline.ProcessStart();
         }
 
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             GUIManagerMobile guiManagerMobile = Instantiate(this.guiManagerMobile_prefab).GetComponent<GUIManagerMobile>();
             guiManagerMobile.name = "GUIManagerMobile";
@@ -502,7 +502,7 @@ public class GUIManager : MonoBehaviour
             }
         }
 
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             this.links.guiManagerMobile.ProcessGUI();
         }
@@ -531,7 +531,7 @@ public class GUIManager : MonoBehaviour
             else
                 return this.links.guiManagerOnline.cameraArea_rect;
         }
-        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
         {
 
             if (this.onShowEditWallLayoutWindow)
@@ -549,7 +549,7 @@ public class GUIManager : MonoBehaviour
         {
             return this.links.guiManagerOnline.lastSelectedCollection_online;
         }
-        else if(this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile)
+        else if(this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
         {
             return this.links.guiManagerMobile.lastSelectedCollection_online;
         }
@@ -562,7 +562,7 @@ public class GUIManager : MonoBehaviour
         {
             this.links.guiManagerOnline.lastSelectedCollection_online = _collection;
         }
-        else if(this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile)
+        else if(this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
         {
             this.links.guiManagerMobile.lastSelectedCollection_online = _collection;
         }
@@ -574,7 +574,7 @@ public class GUIManager : MonoBehaviour
         {
             return this.links.guiManagerOnline.cameraMovePanel_rect_01;
         }
-        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
         {
             return this.links.guiManagerMobile.cameraMovePanel_rect;
         }
@@ -2128,7 +2128,7 @@ public class GUIManager : MonoBehaviour
     {
         this.onShowChangeCollectionWindow = _value;
         this.timeOfOpenWindows_01 = Time.realtimeSinceStartup;
-        if (guiMode == GUIMode.Mobile || guiMode == GUIMode.Tablet)
+        if (guiMode == GUIMode.Mobile || guiMode == GUIMode.Tablet || guiMode == GUIMode.Terminal)
         {
             links.guiManagerMobile.searchCollectionString = string.Empty;
             links.guiManagerMobile.previousSearchCollectionString = string.Empty;
@@ -2738,7 +2738,7 @@ public class GUIManager : MonoBehaviour
         {
             cameraRect = new Rect(this.links.guiManagerOnline.roomSizesWindow_rect.xMin + cameraRect.xMin, this.links.guiManagerOnline.roomSizesWindow_rect.yMin + cameraRect.yMin, cameraRect.width, cameraRect.height);
         }
-        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
         {
             cameraRect = new Rect(this.links.guiManagerMobile.roomSizesWindow_rect.xMin + cameraRect.xMin, this.links.guiManagerMobile.roomSizesWindow_rect.yMin + cameraRect.yMin, cameraRect.width, cameraRect.height);
         }
@@ -2775,7 +2775,7 @@ public class GUIManager : MonoBehaviour
             this.style_wallSize_01 = this.links.guiManagerOnline.styles.textFieldWallSize;
             this.style_wallSize_02 = this.links.guiManagerOnline.styles.label_16;
         }
-        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
 
             this.style_wallSize_01 = this.links.guiManagerMobile.styles.textField_01;
@@ -2795,7 +2795,7 @@ public class GUIManager : MonoBehaviour
 
         string text_01 = _wallSize.sizeText;
 
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             float value_01 = UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(text_01), Units.inch);
             string buttonText = UnitsManager.GetStringFromFloat(value_01, 0, 2, 32);
@@ -2914,7 +2914,7 @@ public class GUIManager : MonoBehaviour
         if (_wallSize.isFinished)
         {
             Texture2D tex = null;
-            if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+            if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
             {
                 tex = this.links.guiManagerMobile.guitextures.wallSizeCheck;
             }
@@ -2939,7 +2939,7 @@ public class GUIManager : MonoBehaviour
             this.style_wallSize_01 = this.links.guiManagerOnline.styles.textFieldWallSize;
             this.style_wallSize_02 = this.links.guiManagerOnline.styles.label_16;
         }
-        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
 
             this.style_wallSize_01 = this.links.guiManagerMobile.styles.textField_01;
@@ -2956,7 +2956,7 @@ public class GUIManager : MonoBehaviour
 
         string text_01 = _doorSize.sizeText;
 
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             float value_01 = UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(text_01), Units.inch);
             string buttonText = UnitsManager.GetStringFromFloat(value_01, 0, 2, 32);
@@ -3079,7 +3079,7 @@ public class GUIManager : MonoBehaviour
             this.style_wallSize_01 = this.links.guiManagerOnline.styles.textFieldWallSize;
             this.style_wallSize_02 = this.links.guiManagerOnline.styles.label_16;
         }
-        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        else if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
 
             this.style_wallSize_01 = this.links.guiManagerMobile.styles.textField_01;
@@ -3095,7 +3095,7 @@ public class GUIManager : MonoBehaviour
         Rect buttonForward = (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile) ? new Rect(sizeArea.xMax + this.links.guiManagerGeneral.standartOffset_01, buttonBackward.yMin, buttonBackward.width, buttonBackward.height) : new Rect(sizeArea.xMax, buttonBackward.yMin, buttonBackward.width, buttonBackward.height);
 
         string text_01 = _windowSize.sizeText;
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             float value_01 = UnitsManager.GetLength_from_cm(Tools.TrimStringToFloat_float(text_01), Units.inch);
             string buttonText = UnitsManager.GetStringFromFloat(value_01, 0, 2, 32);
@@ -3239,7 +3239,7 @@ public class GUIManager : MonoBehaviour
 
     public void MoveTIC()
     {
-        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile)
+        if (this.guiMode == GUIMode.Tablet || this.guiMode == GUIMode.Mobile || this.guiMode == GUIMode.Terminal)
         {
             if (this.links.guiManagerMobile.palette_rect.Contains(this.links.inputManager.mousePositionInGUI) || links.guiManagerMobile.prinevelLogo_rect.Contains(links.inputManager.mousePositionInGUI))
             {

@@ -132,7 +132,7 @@ public class General : MonoBehaviour
 		{
 			links.guiManagerOnline.ProcessUpdate();
 		}
-		else if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile)
+		else if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			links.guiManagerMobile.ProcessUpdate();
 		}
@@ -172,7 +172,7 @@ public class General : MonoBehaviour
 		}
 		else if (_state == SanvizState.MainOnline && links.roomCreator.roomCreated)
 		{
-			if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile)
+			if (links.guiManager.guiMode == GUIMode.Tablet || links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal)
 			{
 				links.guiManagerMobile.SetRectCameraForMainState();
 			}
