@@ -341,35 +341,33 @@ public class CatalogueTests
 		Assert.Equal(7, Directory.GetFiles(Path.Combine(Content, "Установленные коллекции", "ie", "t", Inv("Demo Brand"), Inv("Demo Collection"))).Length);
 	}
 
+	// таблица с изображениями - «Расшифровать» в окне настроек ПК (за проверкой лицензии); стикеры установленных
+	// коллекций - строки настроек Терминала (за проверкой активации)
 	[Fact]
-	public void J17_ExportTableWithImagesAndStickers()
+	public void J17_ExportTableWithImages_PC_Stickers_Terminal()
 	{
-		Links links = StartLaid(() =>
-		{
-			string all = Path.Combine(Content, "Разное", "Все стикеры", "ЧБ");
-			Directory.CreateDirectory(all);
-			File.WriteAllBytes(Path.Combine(all, "0_Demo Brand_Demo Collection.png"), new byte[1]);
-			File.WriteAllBytes(Path.Combine(all, "7_Gone_Gone.png"), new byte[1]);
-		});
-		TestProgram.Run("click \"sanvizLogo_ru\"", "frames 5", "click \"applicationSettings_buttonIcon\"", "frames 5");
-		for (int i = 0; i < 70; i++) TestProgram.Run("click \"scrollArrow_down\"");
-
+		OutputTests.Activated(OutputTests.StartWith(GUIMode.PC));
+		TestProgram.Run("click \"Настройки\"", "frames 3");
+		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 4).ToArray());
 		Click("Расшифровать");
 		TestProgram.Run("wait 3");
 		string[] table = File.ReadAllLines(Path.Combine(TestProgram.folder, "C:\\Prinevel_Collections\\Table.txt"));
 		Assert.Contains("0\tDemo Brand\tDemo Collection\tDemo Wall Blue 25x40\t400\t250\tНастенная", table);
 		Assert.True(File.Exists(Path.Combine(TestProgram.folder, "C:\\Prinevel_Collections\\Images", "Demo Brand", "Demo Collection", "Demo Wall Blue 25x40.jpg")));
 
-		string mine = Path.Combine(Content, "Разное", "Мои стикеры", "ЧБ");
+		OutputTests.Activated(TestProgram.Start(GUIMode.Terminal, true));
+		TestProgram.Run("click 2 2", "frames 2", "click \"applicationSettings_buttonIcon\"", "frames 2");
+		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 30).ToArray());
 		Click("Создать");
 		TestProgram.Run("wait 3");
-		Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
-		Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))));
-
-		Click("Отобрать");
+		Click("Создать", 2);
 		TestProgram.Run("wait 3");
-		Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
-		Assert.Single(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))); // отобран из всех стикеров
+		foreach (string kind in new[] { "ЧБ", "Цветные" })
+		{
+			string mine = Path.Combine(Content, "Разное", "Мои стикеры", kind);
+			Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
+			Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))));
+		}
 	}
 
 	// Mobile: добавленные плитки сверх остатка счёта не сохраняются, остаток убывает, покупка не оплачена

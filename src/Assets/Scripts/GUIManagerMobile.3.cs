@@ -22,7 +22,7 @@ public partial class GUIManagerMobile : MonoBehaviour
         Rect _scrollButtonUp_rect = new Rect(_rowTextOffsetX, _windowTitle_rect.yMax + links.guiManagerGeneral.standartOffset_02, _window_width - _rowTextOffsetX * 2f, _scrollButtonHeight);
         Rect _scrollButtonDown_rect = new Rect(_scrollButtonUp_rect.xMin, _doneButton_rect.yMin - _scrollButtonHeight - links.guiManagerGeneral.standartOffset_02, _scrollButtonUp_rect.width, _scrollButtonUp_rect.height);
         Rect _row_rect = new Rect(_rowTextOffsetX, _scrollButtonUp_rect.yMax + links.guiManagerGeneral.standartOffset_01, _scrollButtonUp_rect.width, _scrollButtonDown_rect.yMin - _scrollButtonUp_rect.yMax - links.guiManagerGeneral.standartOffset_01 * 2f);
-        float _visibleRowsCount = 28;
+        float _visibleRowsCount = 24;
         int _fullVisibleRowsCount = Mathf.FloorToInt(_row_rect.height / _rowHeight);
         bool _showVerticalScrollBar = _visibleRowsCount > _fullVisibleRowsCount;
         float _scrollPosition = 0f;
@@ -195,30 +195,6 @@ public partial class GUIManagerMobile : MonoBehaviour
         if (_buttonClicked[0])
         {
             ApplicationSettingsWindow_TabletsSyncSettingsButton_Click();
-        }
-
-        _buttonClicked = ShowApplicationSettingsRow(2, Translator.GetString("Расшифровка коллекций") + ":", ref _rowScrolledShift, new bool[1], new string[]{Translator.GetString("Расшифровать")}, _window_rect);
-        if (_buttonClicked[0])
-        {
-            ApplicationSettingsWindow_ExportCollectionsAsTableWithImagesButton_Click();
-        }
-
-        _buttonClicked = ShowApplicationSettingsRow(2, Translator.GetString("Создание стикеров") + " (" + Translator.GetString("ЧБ") + "):", ref _rowScrolledShift, new bool[1], new string[]{Translator.GetString("Создать")}, _window_rect);
-        if (_buttonClicked[0])
-        {
-            ApplicationSettingsWindow_CreateBlackStickersButton_Click();
-        }
-
-        _buttonClicked = ShowApplicationSettingsRow(2, Translator.GetString("Создание стикеров") + " (" + Translator.GetString("цветные") + "):", ref _rowScrolledShift, new bool[1], new string[]{Translator.GetString("Создать")}, _window_rect);
-        if (_buttonClicked[0])
-        {
-            ApplicationSettingsWindow_CreateColorStickersButton_Click();
-        }
-
-        _buttonClicked = ShowApplicationSettingsRow(2, Translator.GetString("Отбор стикеров") + ":", ref _rowScrolledShift, new bool[1], new string[]{Translator.GetString("Отобрать")}, _window_rect);
-        if (_buttonClicked[0])
-        {
-            ApplicationSettingsWindow_SortStickersButton_Click();
         }
 
         GUI.EndGroup();
