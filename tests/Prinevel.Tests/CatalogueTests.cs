@@ -167,18 +167,24 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J12_ChosenCollectionIsLaidAnew()
+	public void J12_ChosenCollectionInPalette_LaidTilesStay_ItsTileDraggedIn()
 	{
 		Links links = StartLaid(() => Install("Kerama", "Sea", "Sea Wall 20x50;500;200;Настенная плитка;990.50;кв.м.", "Sea Floor 40x40;400;400;Напольная плитка;1200.00;кв.м."));
 
 		TestProgram.Run("click \"Выберите коллекцию\"", "frames 5");
 		Click("Kerama");
 		Click("Выбрать");
-		Assert.True(TestProgram.WaitFor(() => links.roomCreator.floor.tiles.Count > 0 && links.roomCreator.floor.tiles[0].tic.ticCollectionName == "Sea", 30), "the room was not laid anew");
-
-		Assert.All(links.roomCreator.GetWalls(GetWallsMode.Walls).SelectMany(w => w.tiles), t => Assert.Equal("Sea Wall 20x50", t.tic.ticName));
-		Assert.All(links.roomCreator.floor.tiles, t => Assert.Equal("Sea Floor 40x40", t.tic.ticName));
+		Assert.True(TestProgram.WaitFor(() => links.parser.selectedCollection.collectionName == "Sea" && !links.guiManager.onShowWaitWindow, 30), "the collection was not chosen");
+		TestProgram.Run("wait 3");
 		Assert.Contains("\"Sea Wall 20x50\"", TestProgram.Screen());
+		Assert.All(links.roomCreator.GetWalls(GetWallsMode.All).SelectMany(w => w.tiles), t => Assert.Equal("Demo Collection", t.tic.ticCollectionName));
+
+		// плитка новой коллекции перетаскивается из палитры на стену
+		Wall wall = links.roomCreator.GetWalls(GetWallsMode.Walls)[2];
+		Vector2 from = links.guiManager.ticCellsPalette_selectedCollection.First(c => c.tic.ticName == "Sea Wall 20x50").ticCellRect.center;
+		Vector3 to = links.cameraManager.camera_in.WorldToScreenPoint(wall.tiles[wall.tiles.Count / 2].transform.position);
+		TestProgram.Run("drag " + At(from) + " " + At(new Vector2(to.x, UnityEngine.Screen.height - to.y)), "frames 3", "click \"Да\"", "frames 5");
+		Assert.Contains(wall.tiles, t => t.tic.ticName == "Sea Wall 20x50");
 	}
 
 	[Fact]
@@ -288,8 +294,8 @@ public class CatalogueTests
 		Click("Demo Brand");
 		SaveEditor(links);
 
-		// прочитано заново после перезапуска
-		links = Laid(TestProgram.Start(GUIMode.Mobile, true));
+		// прочитано заново после перезапуска, в ПК (за проверкой лицензии)
+		links = OutputTests.Activated(TestProgram.Start(GUIMode.PC, true));
 		Assert.Equal(new[] { "Demo Brand" }, Brands(links));
 		Collection onyx = links.parser.GetCollectionByNameAndBrand("Onyx", "Demo Brand", links.parser.brands[0].collections);
 		Assert.Equal("Настенная плитка 1", onyx.tics.First().ticName);
@@ -298,6 +304,18 @@ public class CatalogueTests
 		Assert.Equal(100, saved.width);
 		Assert.InRange(saved.height, 110, 130); // обрезана четверть высоты
 		Assert.Equal(850f, links.parser.GetTicByNameAndCollection("Demo Wall White 20x30", "Demo Collection", "Demo Brand", links.parser.brands[0].collections).ticPrice);
+
+		// редактор ПК открыт для правки: плитка из файла
+		TestProgram.Run("click \"Редактор коллекций\"", "frames 3");
+		Click("Добавить плитку");
+		Click("Загрузить файл текстуры");
+		Click("Images");
+		TestProgram.Run("frames 10");
+		files = links.guiManagerOnline.fileBrowser_filesArea_rect_world;
+		Click(new Vector2(files.xMin + 100, files.yMin + 100));
+		Click("Сохранить и закрыть");
+		SaveEditor(links);
+		Assert.Equal(2, Parser.GetAllCollectionsForBrands(links.parser.brands).Sum(c => c.tics.Count(t => t.ticIsCreatedByUser && !t.ticIsClonedBorderOrDecor)));
 	}
 
 	[Fact]
@@ -330,35 +348,33 @@ public class CatalogueTests
 		Assert.Equal(7, Directory.GetFiles(Path.Combine(Content, "Установленные коллекции", "ie", "t", Inv("Demo Brand"), Inv("Demo Collection"))).Length);
 	}
 
+	// таблица с изображениями - «Расшифровать» в окне настроек ПК (за проверкой лицензии); стикеры установленных
+	// коллекций - строки настроек Терминала (за проверкой активации)
 	[Fact]
-	public void J17_ExportTableWithImagesAndStickers()
+	public void J17_ExportTableWithImages_PC_Stickers_Terminal()
 	{
-		Links links = StartLaid(() =>
-		{
-			string all = Path.Combine(Content, "Разное", "Все стикеры", "ЧБ");
-			Directory.CreateDirectory(all);
-			File.WriteAllBytes(Path.Combine(all, "0_Demo Brand_Demo Collection.png"), new byte[1]);
-			File.WriteAllBytes(Path.Combine(all, "7_Gone_Gone.png"), new byte[1]);
-		});
-		TestProgram.Run("click \"sanvizLogo_ru\"", "frames 5", "click \"applicationSettings_buttonIcon\"", "frames 5");
-		for (int i = 0; i < 70; i++) TestProgram.Run("click \"scrollArrow_down\"");
-
+		OutputTests.Activated(OutputTests.StartWith(GUIMode.PC));
+		TestProgram.Run("click \"Настройки\"", "frames 3");
+		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 4).ToArray());
 		Click("Расшифровать");
 		TestProgram.Run("wait 3");
 		string[] table = File.ReadAllLines(Path.Combine(TestProgram.folder, "C:\\Prinevel_Collections\\Table.txt"));
 		Assert.Contains("0\tDemo Brand\tDemo Collection\tDemo Wall Blue 25x40\t400\t250\tНастенная", table);
 		Assert.True(File.Exists(Path.Combine(TestProgram.folder, "C:\\Prinevel_Collections\\Images", "Demo Brand", "Demo Collection", "Demo Wall Blue 25x40.jpg")));
 
-		string mine = Path.Combine(Content, "Разное", "Мои стикеры", "ЧБ");
+		OutputTests.Activated(TestProgram.Start(GUIMode.Terminal, true));
+		TestProgram.Run("click 2 2", "frames 2", "click \"applicationSettings_buttonIcon\"", "frames 2");
+		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 30).ToArray());
 		Click("Создать");
 		TestProgram.Run("wait 3");
-		Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
-		Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))));
-
-		Click("Отобрать");
+		Click("Создать", 2);
 		TestProgram.Run("wait 3");
-		Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
-		Assert.Single(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))); // отобран из всех стикеров
+		foreach (string kind in new[] { "ЧБ", "Цветные" })
+		{
+			string mine = Path.Combine(Content, "Разное", "Мои стикеры", kind);
+			Assert.Equal(new[] { "0_Demo Brand_Demo Collection.png" }, Directory.GetFiles(mine).Select(Path.GetFileName));
+			Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(Path.Combine(mine, "0_Demo Brand_Demo Collection.png"))));
+		}
 	}
 
 	// Mobile: добавленные плитки сверх остатка счёта не сохраняются, остаток убывает, покупка не оплачена

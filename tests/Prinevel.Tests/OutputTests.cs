@@ -74,6 +74,22 @@ public class OutputTests
 		Assert.Equal(before + 3, Files(pdfs, "*.pdf").Length);
 	}
 
+	// Терминал (за проверкой активации): печать на принтер с дополнительным сообщением из настроек
+	[Fact]
+	public void DesignProjectPrintedWithTheExtraMessage_Terminal()
+	{
+		Links links = Activated(StartWith(GUIMode.Terminal, "Дополнительное сообщение при печати - Заберите распечатку у кассы", "Разрешить дополнительное сообщение при печати - включено"));
+		string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+		int before = Files(pdfs, "*.pdf").Length;
+
+		TestProgram.Run("click \"Метрическая\"", "frames 2", "click \"sendDesignProjectToMail_buttonIcon\"", "frames 2", "click \"Распечатать\"");
+		Assert.True(TestProgram.WaitFor(() => links.guiManager.onShowPrintWarningWindow, 60));
+		TestProgram.Run("frames 2");
+		Assert.Contains("\"Заберите распечатку у кассы\"", TestProgram.Screen());
+		for (int i = 0; i < 150 && Files(pdfs, "*.pdf").Length < before + 3; i++) Thread.Sleep(200);
+		Assert.Equal(before + 3, Files(pdfs, "*.pdf").Length);
+	}
+
 	// Почтовый сервер-заглушка (stubs/MailServer) на свободном порту; каждое письмо - файлом в своей папке
 	sealed class MailServer : IDisposable
 	{
@@ -159,5 +175,16 @@ public class OutputTests
 		TestProgram.Run("click \"renderButton\"");
 		Assert.True(TestProgram.WaitFor(() => links.guiManager.onShowRenderWindow, 5));
 		Assert.Equal(300, links.parser.selectedCollection.collectionImages[0].width);
+
+		// онлайн (за проверкой домена): изображение коллекции из каталога магазина
+		using (TestServer server = new TestServer())
+		{
+			Directory.CreateDirectory(Path.Combine(server.data, "www/belletro.example/collections/Demo Brand/Demo Collection"));
+			File.WriteAllBytes(Path.Combine(server.data, "www/belletro.example/collections/Demo Brand/Demo Collection/1.png"), new Texture2D(400, 250).EncodeToPNG());
+			links = BudgetTests.StartOnline(server, "Demo Brand", "");
+			TestProgram.Run("click \"renderButton\"");
+			Assert.True(BudgetTests.WaitServer(() => links.guiManager.onShowRenderWindow && !links.guiManager.onShowWaitWindow));
+			Assert.Equal(400, links.parser.selectedCollection.collectionImages[0].width);
+		}
 	}
 }
