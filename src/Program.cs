@@ -170,6 +170,7 @@ public static class Program
 		Layouter layouter = links.layouter;
 		layouter.tileDepth = 0.005f;
 		layouter.tilesOffset = -0.001f;
+		layouter.allowAutoCrop = true; // каждая стена и пол режутся по краям сразу после раскладки
 		layouter.fullTile_mesh = Box("fullTile_mesh", new Vector3(0, 0, -1), new Vector3(1, 1, 0)); // плитка от угла: x, y от 0 до 1, лицо к -z
 		links.tile_pr.GetComponent<MeshFilter>().sharedMesh = layouter.fullTile_mesh;
 		links.tile_pr.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, -0.5f);

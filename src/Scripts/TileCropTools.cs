@@ -236,13 +236,13 @@ public class TileCropTools : MonoBehaviour
         }
         else
         {
-            Vector3 p = wallTr.position;
+            Vector3 p = wallTr.position + wallTr.up * wallBorder_Bottom_Add + wallTr.forward * wallBorder_Left_Add;
             wallPoints.Add(p);
-            p = wallTr.position + wallTr.up * wallHeightWidth.y;
+            p = wallTr.position + wallTr.up * (wallHeightWidth.y - wallBorder_Top_Add) + wallTr.forward * wallBorder_Left_Add;
             wallPoints.Add(p);
-            p = wallTr.position + wallTr.up * wallHeightWidth.y + wallTr.forward * wallHeightWidth.x;
+            p = wallTr.position + wallTr.up * (wallHeightWidth.y - wallBorder_Top_Add) + wallTr.forward * (wallHeightWidth.x - wallBorder_Right_Add);
             wallPoints.Add(p);
-            p = wallTr.position + wallTr.forward * wallHeightWidth.x;
+            p = wallTr.position + wallTr.up * wallBorder_Bottom_Add + wallTr.forward * (wallHeightWidth.x - wallBorder_Right_Add);
             wallPoints.Add(p);
         }
 
@@ -281,6 +281,24 @@ public class TileCropTools : MonoBehaviour
             Line line = new Line(pointOne, pointTwo);
             line.lineName = "wallContur_" + _tile.wallContur.Count;
             _tile.wallContur.Add(line);
+        }
+
+        //проёмы стены (дверь, окно, короба, ванна) - такие же замкнутые контуры внутри неё: плитку режут и их линии
+        foreach (ItemArea area in links.roomCreator.GetItemAreasForWall(wall))
+        {
+            Vector3 areaStart = wallTr.position + wallTr.right * Vector3.Dot(_tile.transform.position - wallTr.position, wallTr.right);
+            Vector3[] areaPoints = new Vector3[] {
+                areaStart + wallTr.up * area.yMin + wallTr.forward * area.xMin,
+                areaStart + wallTr.up * area.yMax + wallTr.forward * area.xMin,
+                areaStart + wallTr.up * area.yMax + wallTr.forward * area.xMax,
+                areaStart + wallTr.up * area.yMin + wallTr.forward * area.xMax };
+
+            for (int j = 0; j < areaPoints.Length; j++)
+            {
+                Line line = new Line(areaPoints[j], areaPoints[(j + 1) % areaPoints.Length]);
+                line.lineName = "wallContur_" + _tile.wallContur.Count;
+                _tile.wallContur.Add(line);
+            }
         }
     }
 
@@ -344,7 +362,7 @@ public class TileCropTools : MonoBehaviour
         for (int i = 0; i < _tile.intersectPoints_bottom_crop.Count; i++)
         {
             bool success = false;
-            success = CheckPointInTile(_tile, _tile.intersectPoints_bottom_crop[i]);
+            success = CheckPointInTile(_tile, _tile.intersectPoints_bottom_crop[i]) && !CheckPointIsTileCorner(_tile, _tile.intersectPoints_bottom_crop[i]);
 
             if (!success)
             {
@@ -357,7 +375,7 @@ public class TileCropTools : MonoBehaviour
         for (int i = 0; i < _tile.innerPoints_bottom_crop.Count; i++)
         {
             bool success = false;
-            success = CheckPointInWall(_tile, _tile.innerPoints_bottom_crop[i], false);
+            success = CheckPointInWall(_tile, _tile.innerPoints_bottom_crop[i], true);
 
             if (!success)
             {
@@ -560,7 +578,8 @@ public class TileCropTools : MonoBehaviour
                 TilePoint tilePointBefore = (i == 0 ? variantList[variantList.Count - 1] : variantList[i - 1]);
                 TilePoint tilePointAfter = (i == variantList.Count - 1 ? variantList[0] : variantList[i + 1]);
 
-                if (tilePointCurrent.doubleLines.Count > 0)
+                if (tilePointCurrent.doubleLines.Count > 0
+                    && CheckPointInsideTile(_tile, tilePointCurrent)) //на краю плитки контур дальше идёт по её стороне
                 {
                     bool lines_before = false;
                     bool lines_after = false;
@@ -734,6 +753,11 @@ public class TileCropTools : MonoBehaviour
         checkTestTemp.AddRange(checkInner);
 
         _tile.isTileInArea = false;
+        foreach (ItemArea area in links.roomCreator.GetItemAreasForWall(_tile.tileWall))
+        {
+            if (_tile.originalPoints_bottom_crop.TrueForAll(p => CheckPointInArea(_tile, p.position, area, -Tools.trh_02)))
+                _tile.isTileInArea = true;
+        }
 
         if (checkInner.Count == 0
             && checkAll.Count == 0
@@ -743,7 +767,7 @@ public class TileCropTools : MonoBehaviour
         }
 
         if (checkInner.Count == 4
-            && checkAll.Count == 0
+            && checkAll.TrueForAll(p => !CheckPointInsideTile(_tile, p))
             && !_tile.isTileInArea)
         {
             _tile.isTileInWall = true;
@@ -754,7 +778,7 @@ public class TileCropTools : MonoBehaviour
             && checkAll.Count == 0
             && !_tile.isTileInArea)
         {
-            _tile.isTileAborted = true;
+            _tile.isTileOutRoom = true;
         }
 
         if (checkInner.Count <= 2
@@ -1296,7 +1320,8 @@ public class TileCropTools : MonoBehaviour
 
         if (Tools.More(s, 0, Tools.trh_00)
             && Tools.Less(s, 1, Tools.trh_00)
-            && Tools.Apr(planarFactor, 0, Tools.trh_01))
+            && Tools.Apr(planarFactor, 0, Tools.trh_01)
+            && !Tools.Apr(Vector3.Cross(_lineVectorA.normalized, _lineVectorB.normalized).magnitude, 0, Tools.trh_01)) //параллельные линии не пересекаются
         {
 
 
@@ -1454,9 +1479,55 @@ public class TileCropTools : MonoBehaviour
             }
         }
 
+        //угол плитки проверяем чуть внутри неё: угол плитки, что лишь касается проёма снаружи, остаётся
+        Vector3 pointForAreas = _tilePoint.position;
+        if (CheckPointIsTileCorner(_tile, _tilePoint))
+            pointForAreas = _tile.transform.TransformPoint(Vector3.Lerp(_tilePoint.positionLocal_tile, new Vector3(0.5f, 0.5f, _tilePoint.positionLocal_tile.z), 0.01f));
+
+        foreach (ItemArea area in links.roomCreator.GetItemAreasForWall(_tile.tileWall))
+        {
+            if (CheckPointInArea(_tile, pointForAreas, area, Tools.trh_00))
+                return false;
+        }
+
         if (crop_source && crop_new)
             return true;
         return false;
+    }
+
+    /// <summary>
+    /// точка внутри проёма (в координатах стены, как ItemArea); _trh больше нуля - строго внутри, меньше - вместе с краями
+    /// стороны проёма на краю стены уходят за край (под дверью стены нет)
+    /// </summary>
+    public static bool CheckPointInArea(Tile _tile, Vector3 _point, ItemArea _area, float _trh)
+    {
+        Wall wall = _tile.tileWall;
+        Vector3 pointLocalWall = wall.transform.InverseTransformPoint(_point);
+        float x = pointLocalWall.z * wall.GetWallLength_full();
+        float y = pointLocalWall.y * wall.GetWallHeight_base();
+
+        return (Tools.More(x, _area.xMin, _trh) || Tools.LessEqual(_area.xMin, 0, Tools.trh_02))
+            && (Tools.Less(x, _area.xMax, _trh) || Tools.MoreEqual(_area.xMax, wall.GetWallLength_full(), Tools.trh_02))
+            && (Tools.More(y, _area.yMin, _trh) || Tools.LessEqual(_area.yMin, 0, Tools.trh_02))
+            && (Tools.Less(y, _area.yMax, _trh) || Tools.MoreEqual(_area.yMax, wall.GetWallHeight_base(), Tools.trh_02));
+    }
+
+    //точка - угол самой плитки
+    public static bool CheckPointIsTileCorner(Tile _tile, TilePoint _tilePoint)
+    {
+        Vector3 pointPosLocalTile = _tilePoint.positionLocal_tile;
+
+        return (Tools.Apr_01(pointPosLocalTile.x, 0) || Tools.Apr_01(pointPosLocalTile.x, 1))
+            && (Tools.Apr_01(pointPosLocalTile.y, 0) || Tools.Apr_01(pointPosLocalTile.y, 1));
+    }
+
+    //точка внутри плитки, не на её краю
+    public static bool CheckPointInsideTile(Tile _tile, TilePoint _tilePoint)
+    {
+        Vector3 pointPosLocalTile = _tilePoint.positionLocal_tile;
+
+        return Tools.More_01(pointPosLocalTile.x, 0) && Tools.Less_01(pointPosLocalTile.x, 1)
+            && Tools.More_01(pointPosLocalTile.y, 0) && Tools.Less_01(pointPosLocalTile.y, 1);
     }
 
     public static void GetIntersectedPoints_01(Tile _tile, List<Line> _lines_tile, List<Line> _lines_contur, List<TilePoint> _result)

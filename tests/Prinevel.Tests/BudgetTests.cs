@@ -82,9 +82,12 @@ public class BudgetTests
 		TestProgram.Run("click \"Вернуть значения\"", "frames 10");
 		Assert.Contains("\"это 56 шт.\"", TestProgram.Screen());
 
-		// обрезки настенной плитки идут в дело: штук меньше, итог меньше на их стоимость
+		// настенная плитка 25x40: 2 x 70 + 2 x 63 шт. (куски считаются), кроме 8 целых плиток в проёме двери - 258 шт.
 		UsedTic face = Row(links, TicType.Face);
 		int faceCount = face.countTiles_withReserve;
+		Assert.Equal(258, faceCount);
+
+		// обрезки настенной плитки идут в дело: штук меньше, итог меньше на их стоимость
 		TestProgram.Run("click 120 972", "frames 10");
 		face = Row(links, TicType.Face);
 		Assert.True(face.countTiles_withReserve < faceCount);

@@ -134,6 +134,15 @@ public class RoomTests
 		Assert.Equal(0.5f / 2.5f, doorWall.wallVertices[doorWall.verticesForChangeWidth_left_forDoor[0]].z, 3); // проём в сетке стены
 		Assert.Equal(1.3f / 2.5f, doorWall.wallVertices[doorWall.verticesForChangeWidth_right_forDoor[0]].z, 3);
 
+		// плитка в проёмах после раскладки: целые внутри скрыты (окно 100x140 см в 40 см от пола - 9 плиток 25x40, дверь
+		// 80x200 - 12), на краях обрезаны по ним (слева от окна - куски по 5 см)
+		Click("Сохранить и закрыть");
+		Run("wait 3");
+		Assert.Equal(9, W(links, 2).tiles.Count(t => t.isTileHidden && t.isTileInArea && t.tileType == TileType.Face_01));
+		Assert.Equal(12, W(links, 0).tiles.Count(t => t.isTileHidden && t.isTileInArea && t.tileType == TileType.Face_01));
+		Assert.Equal(3, W(links, 2).tiles.Count(t => !t.isTileHidden && Mathf.Abs(t.tileSize.x - 0.05f) < 0.001f));
+		Click("editRoomSizes_buttonIcon");
+
 		Click("editRoom_addDoorIcon");
 		Click("Продолжить");
 		Run("frames 20", "click " + At(links, 1.25f, 2.5f, 0), "frames 5");

@@ -101,6 +101,13 @@ public class TileTests
 		Links links = Start();
 		for (int i = 0; i < 4; i++) Assert.Contains(W(links, i).borderRows, r => r.borderAlign == BorderAlign.MiddleHorizontalBorder);
 
+		// угловые куски стен обрезаны, не скрыты; скрыты только целые плитки в проёме двери 70x200 (8 плиток и 2 бордюра);
+		// пол 2,5 x 2,2 м плиткой 33x33 обрезан по стенам: последний столбец и ряд
+		for (int i = 0; i < 4; i++) Assert.True(TileAt(links, i, 0f, 1f).isTileCropped);
+		Assert.Equal(10, Enumerable.Range(0, 4).Sum(i => W(links, i).tiles.Count(t => t.isTileHidden)));
+		Assert.Equal(10, W(links, 0).tiles.Count(t => t.isTileHidden && t.isTileInArea));
+		Assert.Equal(14, W(links, 4).tiles.Count(t => t.isTileCropped && !t.isTileHidden));
+
 		Menu(TileAt(links, 2, 0.5f, 0.5f), "Сбросить раскладку полностью");
 		ToggleRightOf("Применить ко всем стенам");
 		Click("Да");
@@ -180,6 +187,12 @@ public class TileTests
 		Links links = Start();
 		Wall wall = W(links, 2);
 		RotateBorder();
+
+		// верхний бордюр: настенная плитка обрезана по нему, верхние куски под ним скрыты
+		Drop(Border, Gui(TileAt(links, 2, 0.5f, 1f), new Vector3(0.5f, 0.1f, -1f)), "На эту стену");
+		BorderRow top = wall.borderRows.Single(r => r.borderAlign == BorderAlign.TopBorder);
+		Assert.DoesNotContain(wall.tiles, t => t.tic.ticType == TicType.Face && !t.isTileHidden && t.transform.localPosition.y + t.tileSize.y > top.borderRow_yMin + 0.001f);
+
 		Drop(Border, Gui(TileAt(links, 2, 0.5f, 0f), new Vector3(0.5f, 0.05f, -1f)), "На все стены");
 		for (int i = 0; i < 4; i++) Assert.Contains(W(links, i).borderRows, r => r.borderAlign == BorderAlign.BottomBorder);
 

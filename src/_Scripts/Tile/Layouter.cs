@@ -285,6 +285,7 @@ public partial class Layouter : MonoBehaviour
             }
         }
 
+        CheckItemsAreas(); // проёмы известны до раскладки: их плитку режет обрезка
         foreach (Wall wall in wallsForLayout)
         {
             if (wall.isMiniWall && wall.miniWall_item.miniWalls_withoutTiles.Contains(wall.miniWallIndex))
