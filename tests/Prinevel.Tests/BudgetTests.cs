@@ -26,7 +26,7 @@ public class BudgetTests
 		_server.Write("www/shop.example/Prinevel_Data/config.conf", "storeScript: http://belletro.example/api/prinevel/\n" + _config);
 		_server.Write("store/" + _brand + "/Demo Collection.txt",
 			"Wall Blue;250;400;Настенная плитка;1190;кв.м.;http://belletro.example/i/blue.png;A1;1;100;10 шт;12;/p/1\n" +
-			"Floor Grey;330;330;Напольная плитка;720;кв.м.;http://belletro.example/i/grey.png;A2;2;100;1,08;20;/p/2\n");
+			"Floor Grey;330;330;Напольная плитка;720;кв.м.;http://belletro.example/i/grey.png;A2;2;100;1,44;20;/p/2\n");
 		Directory.CreateDirectory(Path.Combine(_server.data, "www/belletro.example/i"));
 		File.WriteAllBytes(Path.Combine(_server.data, "www/belletro.example/i/blue.png"), new Texture2D(8, 8).EncodeToPNG());
 		File.WriteAllBytes(Path.Combine(_server.data, "www/belletro.example/i/grey.png"), new Texture2D(8, 8).EncodeToPNG());
@@ -87,10 +87,11 @@ public class BudgetTests
 		int faceCount = face.countTiles_withReserve;
 		Assert.Equal(258, faceCount);
 
-		// обрезки настенной плитки идут в дело: штук меньше, итог меньше на их стоимость
+		// обрезки идут в дело: 40 кусков высотой 5 см (38 шириной 25 см и 2 - 20 см) режутся из 6 плиток (до 8 кусков из
+		// плитки; кусок 20 см отнимает у обрезка ширину): 258 - 34 = 224 шт.; итог меньше на их стоимость
 		TestProgram.Run("click 120 972", "frames 10");
 		face = Row(links, TicType.Face);
-		Assert.True(face.countTiles_withReserve < faceCount);
+		Assert.Equal(224, face.countTiles_withReserve);
 		Assert.NotEmpty(face.scraps);
 		Assert.Contains("Итоговая стоимость — " + (total - (faceCount - face.countTiles_withReserve) * 0.1f * 1190).ToString("f2"), TestProgram.Screen());
 		TestProgram.Run("click 120 972", "frames 10");
@@ -129,7 +130,7 @@ public class BudgetTests
 		using (TestServer server = new TestServer())
 		{
 			server.Write("store/glues.txt", "Клей Керамик;;false;true;0x0;0.6x0.6;4;25;400\nКлей Гранит;;true;true;0.6x0.6;0.6x0.6;5;25;500\n");
-			Links links = StartOnline(server, "Syvadex", "isSyvadexDravoraOnlineVersion: True\nisPelroRoOnlineVersion: True\nsyvadexOrderViaRequest: True");
+			Links links = StartOnline(server, "Syvadex", "isSyvadexDravoraOnlineVersion: True\nisPelroRoOnlineVersion: True\nsyvadexOrderViaRequest: True\nallowRoundTilesCountToBoxes: True");
 			Assert.True(WaitServer(() => links.glueManager.Glues.Count == 2));
 			LayWallAndFloor(links);
 
@@ -139,21 +140,24 @@ public class BudgetTests
 			Assert.Equal(new[] { "Клей Гранит" }, Row(links, TicType.Floor).tic.AllowedGlues.Select(g => g.article));
 			TestProgram.Run("click 699 491", "frames 2", "click 699 681", "frames 3");
 			Assert.Contains("\"2 уп.\"", TestProgram.Screen());
+			TestProgram.Run("click \"textFieldArrowRight_02\"", "frames 3"); // клея «Керамик» на упаковку больше
+			Assert.Contains("\"3 уп.\"", TestProgram.Screen());
 
-			// 6,3 кв.м. x 4 кг = 25,2 кг: 2 уп. по 25 кг по 400 руб.; 6,10 кв.м. x 5 кг = 30,49 кг: 2 уп. по 500 руб.
+			// до целых коробок: настенной 63 -> 70 шт. (10 шт. в коробке) = 7 кв.м. x 4 кг = 28 кг: 2 уп., стрелкой 3 уп. по 400 руб.;
+			// напольной 14 шт. в коробке (1,44 кв.м.): 56 шт. = 4 коробки, 6,10 кв.м. x 5 кг = 30,49 кг: 2 уп. по 500 руб.
 			TestProgram.Run("click \"Сохранить и закрыть\"", "frames 3", "click \"Смета\"", "frames 5");
 			string screen = TestProgram.Screen();
-			Assert.Contains("\"25.20\"", screen);
-			Assert.Contains("\"800.00\"", screen);
+			Assert.Contains("\"28.00\"", screen);
+			Assert.Contains("\"1200.00\"", screen);
 			Assert.Contains("\"30.49\"", screen);
 			Assert.Contains("\"1000.00\"", screen);
-			Assert.Contains("Итого: 13687.85 руб.", screen);
+			Assert.Contains("Итого: 14920.85 руб.", screen);
 
 			// список покупок уходит в магазин: цена, вес и ссылка плитки, клей
 			TestProgram.Run("click \"списке покупок\" 2");
 			Assert.True(WaitServer(() => links.guiManager.onShowOrderPostInfoWindow));
 			string order = File.ReadAllText(Path.Combine(server.data, "orders", "1.txt"));
-			Assert.Contains("http://belletro.example/i/blue.png;A1;Syvadex;Demo Collection;Wall Blue;1190;кв.м.;6.30000;7497;12;/p/1;", order);
+			Assert.Contains("http://belletro.example/i/blue.png;A1;Syvadex;Demo Collection;Wall Blue;1190;кв.м.;7.00000;8330;12;/p/1;", order);
 		}
 	}
 

@@ -808,7 +808,7 @@ public class Requester : MonoBehaviour
 						}
 						else
 						{
-							tic.ticAreaInBox = Mathf.RoundToInt(Tools.TrimStringToFloat_float(ticCountStr));
+							tic.ticAreaInBox = Tools.TrimStringToFloat_float(ticCountStr);
 						}
                     }
 					if (tic.ticAreaInBox != 0)

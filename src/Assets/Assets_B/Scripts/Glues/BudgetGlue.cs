@@ -14,10 +14,12 @@ public class BudgetGlue
         countBoxes -= 1;
         if (countBoxes < 0)
             countBoxes = 0;
+        cost = glue.price * countBoxes;
     }
 
     public void IncreaseCount()
     {
         countBoxes += 1;
+        cost = glue.price * countBoxes;
     }
 }

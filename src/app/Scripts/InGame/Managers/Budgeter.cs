@@ -314,7 +314,7 @@ public class Budgeter : MonoBehaviour {
                         // Уменьшаем ширину/высоту скрапа
                         if (Tools.More_01(_scrap.scrapSize.x, bTile.tileSize.x) && Tools.MoreEqual_01(_scrap.scrapSize.y, bTile.tileSize.y)) { // Скрап больше по ширине
                             _scrap.scrapSize.x -= bTile.tileSize.x;
-                        } else if (Tools.More_01(_scrap.scrapSize.y, bTile.tileSize.y) && Tools.MoreEqual_01(_scrap.scrapSize.x, bTile.tileSize.x)) { // Скрап больше по высоте
+                        } else if (Tools.MoreEqual_01(_scrap.scrapSize.y, bTile.tileSize.y) && Tools.MoreEqual_01(_scrap.scrapSize.x, bTile.tileSize.x)) { // Скрап больше по высоте
                             _scrap.scrapSize.y -= bTile.tileSize.y;
                         }
 
@@ -325,6 +325,7 @@ public class Budgeter : MonoBehaviour {
                         for (int j = 0; j < bT.scraps.Count; j++) {
                             if (bT.scraps[j].scrapTile == bTile || (bT.scraps[j].scrapSize.x <= links.layouter.minTileWidthHeight || bT.scraps[j].scrapSize.y <= links.layouter.minTileWidthHeight)) {
                                 bT.scraps.RemoveAt(j);
+                                j--;
                             }
                         }
 
