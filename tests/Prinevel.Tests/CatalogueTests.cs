@@ -143,8 +143,8 @@ public class CatalogueTests
 	// точка на высоте надписи последнего кадра, правее её левого края на _widths её ширин
 	static Vector2 RightOf(string _label, float _widths)
 	{
-		Match m = Regex.Match(TestProgram.Screen(), "\\[(-?\\d+),(-?\\d+),(\\d+),(\\d+)\\] \"" + Regex.Escape(_label) + "\"");
-		return new Vector2(float.Parse(m.Groups[1].Value) + float.Parse(m.Groups[3].Value) * _widths, float.Parse(m.Groups[2].Value) + float.Parse(m.Groups[4].Value) / 2);
+		Rect r = TestProgram.Control("\"" + _label + "\"");
+		return new Vector2(r.xMin + r.width * _widths, r.center.y);
 	}
 
 	static string[] Brands(Links _links) { return _links.parser.brands.Select(b => b.brandName).OrderBy(n => n, StringComparer.Ordinal).ToArray(); }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -56,10 +55,10 @@ public class SettingsTests
 		Links links = OutputTests.Activated(OutputTests.StartWith(GUIMode.Terminal));
 		TestProgram.Run("click 2 2", "frames 2", "click \"applicationSettings_buttonIcon\"", "frames 2");
 		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 12).ToArray());
-		ClickRightOf("Пароль для меню и печати:");
+		TestProgram.ToggleRightOf("Пароль для меню и печати:");
 		TestProgram.Run("type \"1234\"", "click \"Готово\"", "frames 2");
-		ClickRightOf("Запрашивать пароль для открытия меню:");
-		ClickRightOf("Запрашивать пароль для печати:");
+		TestProgram.ToggleRightOf("Запрашивать пароль для открытия меню:");
+		TestProgram.ToggleRightOf("Запрашивать пароль для печати:");
 		TestProgram.Run("click \"и закрыть\"", "frames 2");
 		Assert.Contains("Пароль приложения - 1234\r\nМеню СанВиза под паролем - включено\r\nПечать под паролем - включено\r\n", File.ReadAllText(links.parser.settingsFileUri));
 
@@ -71,12 +70,6 @@ public class SettingsTests
 			Assert.Equal(password == "1234", links.guiManager.onShowApplicationMenuWindow);
 		}
 		Assert.Contains("applicationSettings_buttonIcon", TestProgram.Screen());
-	}
-
-	static void ClickRightOf(string _label)
-	{
-		Match m = Regex.Match(TestProgram.Screen(), "\\[(\\d+),(\\d+),(\\d+),(\\d+)\\] \"" + Regex.Escape(_label) + "\"");
-		TestProgram.Run("click " + (int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) + 25) + " " + (int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2), "frames 2");
 	}
 
 	[Fact]

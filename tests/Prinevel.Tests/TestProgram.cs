@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -59,6 +62,21 @@ public static class TestProgram
 	}
 
 	public static string Screen() { return GUI.DescribeLastFrame(); }
+
+	// прямоугольник элемента последнего кадра по тексту или имени текстуры
+	public static Rect Control(string _text, bool _last = false)
+	{
+		IEnumerable<string> lines = Screen().Split('\n').Where(l => l.Contains(_text));
+		Match m = Regex.Match(_last ? lines.Last() : lines.First(), @"\[(-?\d+),(-?\d+),(\d+),(\d+)\]");
+		return new Rect(float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value), float.Parse(m.Groups[4].Value));
+	}
+
+	// щелчок справа от надписи: переключатель или поле её строки
+	public static void ToggleRightOf(string _label)
+	{
+		Rect r = Control(_label);
+		Run("click " + (r.xMax + 20) + " " + r.center.y, "frames 2");
+	}
 }
 
 // The stand-in for the product's servers (stubs/Server) on a free port, with a data folder of the test's own;

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -51,25 +49,11 @@ public class TileTests
 		Click(_row);
 	}
 
-	// прямоугольник элемента последнего кадра по тексту или имени текстуры
-	static Rect Control(string _text, bool _last = false)
-	{
-		IEnumerable<string> lines = TestProgram.Screen().Split('\n').Where(l => l.Contains(_text));
-		Match m = Regex.Match(_last ? lines.Last() : lines.First(), @"\[(-?\d+),(-?\d+),(\d+),(\d+)\]");
-		return new Rect(float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value), float.Parse(m.Groups[4].Value));
-	}
-
 	// кнопка поворота бордюра в палитре (бордюр - первая клетка с ней)
 	static void RotateBorder()
 	{
-		Rect r = Control("rotateTic_buttonIcon");
+		Rect r = TestProgram.Control("rotateTic_buttonIcon");
 		Run("click " + r.center.x + " " + r.center.y, "frames 2");
-	}
-
-	static void ToggleRightOf(string _label)
-	{
-		Rect r = Control(_label);
-		Run("click " + (r.xMax + 20) + " " + r.center.y, "frames 2");
 	}
 
 	static void Hold(Rect _rect, float _seconds)
@@ -109,7 +93,7 @@ public class TileTests
 		Assert.Equal(14, W(links, 4).tiles.Count(t => t.isTileCropped && !t.isTileHidden));
 
 		Menu(TileAt(links, 2, 0.5f, 0.5f), "Сбросить раскладку полностью");
-		ToggleRightOf("Применить ко всем стенам");
+		TestProgram.ToggleRightOf("Применить ко всем стенам");
 		Click("Да");
 		for (int i = 0; i < 5; i++) Assert.All(W(links, i).tiles, t => Assert.True(t.tic.ticIsDummy));
 
@@ -147,7 +131,7 @@ public class TileTests
 	{
 		Links links = Start();
 		Drop(White, At(TileAt(links, 2, 0.5f, 0.5f)));
-		ToggleRightOf("Применить ко всем стенам");
+		TestProgram.ToggleRightOf("Применить ко всем стенам");
 		Click("Да");
 		Tile decor = TileAt(links, 2, 0.5f, 0.2f);
 		Drop(Decor, At(decor));
@@ -267,16 +251,16 @@ public class TileTests
 		Assert.True(links.guiManager.onShowEditWallLayoutWindow);
 		float size = links.cameraManager.camera_wall.orthographicSize;
 
-		Hold(Control("intervalsArrowRight"), 0.5f);
+		Hold(TestProgram.Control("intervalsArrowRight"), 0.5f);
 		Assert.True(tile.transform.localPosition.x > x + 0.05f);
-		Hold(Control("editWall_rotateRight"), 0.3f);
+		Hold(TestProgram.Control("editWall_rotateRight"), 0.3f);
 		Assert.True(wall.tilesRootRotated && wall.tilesRootCurrentAngle > 5 && wall.tilesRootCurrentAngle < 355);
-		Hold(Control("plusIcon", true), 0.3f);
+		Hold(TestProgram.Control("plusIcon", true), 0.3f);
 		Assert.True(links.cameraManager.camera_wall.orthographicSize < size);
 
 		// ориентация раскладки всех стен меняется и при открытой правке: прочие стены с плиткой в её обычном слое
 		Menu(tile, "Изменить ориентацию раскладки");
-		ToggleRightOf("Применить ко всем стенам");
+		TestProgram.ToggleRightOf("Применить ко всем стенам");
 		Click("Да");
 		Assert.Equal(LayoutOrientation.Horizontal, W(links, 1).layoutOrientation);
 		Assert.All(W(links, 1).tiles, t => Assert.Equal("Tile", LayerMask.LayerToName(t.gameObject.layer)));
@@ -291,14 +275,14 @@ public class TileTests
 		Links links = Start();
 		Wall wall = W(links, 2);
 		Menu(TileAt(links, 2, 0.5f, 0.5f), "Настройка швов");
-		Hold(Control("plusIcon", true), 0.5f);
+		Hold(TestProgram.Control("plusIcon", true), 0.5f);
 		Assert.True(wall.tilesInterval >= 0.001f);
 		Assert.Equal(0, W(links, 1).tilesInterval);
-		Run("click " + Control("tileColorIcons_3").center.x + " " + Control("tileColorIcons_3").center.y, "frames 2");
+		Run("click " + TestProgram.Control("tileColorIcons_3").center.x + " " + TestProgram.Control("tileColorIcons_3").center.y, "frames 2");
 		Assert.Equal(links.layouter.tilesIntervalColors[3], wall.tilesIntervalColor);
 
 		Click("Произвольный цвет");
-		Rect red = Control("R (Red)");
+		Rect red = TestProgram.Control("R (Red)");
 		Run("click " + (red.xMax + 130) + " " + red.center.y, "frames 2", "key Backspace", "key Backspace", "key Backspace", "type \"200\"");
 		Click("Готово");
 		Click("и закрыть");
