@@ -1242,6 +1242,7 @@ public class TileCropTools : MonoBehaviour
         _point = _tile.transform.InverseTransformPoint(_point);
         Vector3 segmentPointALocalTile = _tile.transform.InverseTransformPoint(_segment.pointA);
         Vector3 segmentPointBLocalTile = _tile.transform.InverseTransformPoint(_segment.pointB);
+        _point.z = segmentPointALocalTile.z = segmentPointBLocalTile.z = 0; //в плоскости плитки: по толщине её масштаб мал и раздувает погрешность float
         bool lineContainsPoint = false;
         float tolerance = 0.001f;
 

@@ -107,6 +107,14 @@ public class TileTests
 		Assert.Equal(LayoutOrientation.Horizontal, W(links, 2).layoutOrientation);
 		Assert.All(W(links, 2).tiles.Where(t => t.tileType == TileType.Face_01), t => Assert.Equal(LayoutOrientation.Horizontal, t.tic.ticOrientation));
 		Assert.Equal(LayoutOrientation.Vertical, W(links, 3).layoutOrientation);
+
+		// комната 264 x 231 см: на полу ровно 8 x 7 целых плиток 33x33, угловые у правой стены не выпадают из комнаты
+		Click("editRoomSizes_buttonIcon");
+		foreach (var size in new[] { new { wall = 0, cm = "264" }, new { wall = 1, cm = "231" } })
+			Run("click " + Mathf.Round(W(links, size.wall).wallSize.guiSizeRect.center.x) + " " + Mathf.Round(W(links, size.wall).wallSize.guiSizeRect.center.y), "frames 3", "type \"" + size.cm + "\"", "key Return", "frames 5");
+		Click("Сохранить и закрыть");
+		Run("wait 2");
+		Assert.Equal(56, W(links, 4).tiles.Count(t => !t.isTileHidden && !t.isTileCropped));
 	}
 
 	[Fact]
