@@ -13,7 +13,7 @@ public class RoomTests
 	static void Click(string _text) { Run("click \"" + _text + "\"", "frames 3"); }
 
 	// размер в окне: нажатие на поле, ввод с экранной клавиатуры, Enter
-	static void Enter(string _field, string _value) { Run("click " + _field, "frames 3", "type \"" + _value + "\"", "key Return", "frames 5"); }
+	internal static void Enter(string _field, string _value) { Run("click " + _field, "frames 3", "type \"" + _value + "\"", "key Return", "frames 5"); }
 
 	// точка экрана (GUI) для точки мира: в окнах помещения - по камере в их области, иначе по экрану
 	static string At(Links _links, float _x, float _y, float _z)
@@ -31,7 +31,7 @@ public class RoomTests
 		return Mathf.Round(window.xMin + area.xMin + v.x * area.width) + " " + Mathf.Round(window.yMin + area.yMin + (1 - v.y) * area.height);
 	}
 
-	static string Center(Rect _rect) { return Mathf.Round(_rect.center.x) + " " + Mathf.Round(_rect.center.y); }
+	internal static string Center(Rect _rect) { return Mathf.Round(_rect.center.x) + " " + Mathf.Round(_rect.center.y); }
 
 	static float[] Lengths(Links _links) { return _links.roomCreator.GetWalls(GetWallsMode.Walls).Select(w => (float)System.Math.Round(w.GetWallLength_base(), 2)).ToArray(); }
 

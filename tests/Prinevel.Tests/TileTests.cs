@@ -110,8 +110,8 @@ public class TileTests
 
 		// комната 264 x 231 см: на полу ровно 8 x 7 целых плиток 33x33, угловые у правой стены не выпадают из комнаты
 		Click("editRoomSizes_buttonIcon");
-		foreach (var size in new[] { new { wall = 0, cm = "264" }, new { wall = 1, cm = "231" } })
-			Run("click " + Mathf.Round(W(links, size.wall).wallSize.guiSizeRect.center.x) + " " + Mathf.Round(W(links, size.wall).wallSize.guiSizeRect.center.y), "frames 3", "type \"" + size.cm + "\"", "key Return", "frames 5");
+		RoomTests.Enter(RoomTests.Center(W(links, 0).wallSize.guiSizeRect), "264");
+		RoomTests.Enter(RoomTests.Center(W(links, 1).wallSize.guiSizeRect), "231");
 		Click("Сохранить и закрыть");
 		Run("wait 2");
 		Assert.Equal(56, W(links, 4).tiles.Count(t => !t.isTileHidden && !t.isTileCropped));
