@@ -462,18 +462,13 @@ static class Server
 		return string.Concat(r.Fields.Select(f => f.Key + ": " + f.Value.Replace("\r\n", "\n") + "\n"));
 	}
 
-	static string[] WriteForm(Request r, string folder)
+	static void WriteForm(Request r, string folder)
 	{
 		Directory.CreateDirectory(folder);
 		foreach (KeyValuePair<string, string> field in r.Fields)
 			File.WriteAllText(Path.Combine(folder, SafeName(field.Key) + ".txt"), field.Value, utf8);
-		List<string> files = new List<string>();
 		foreach (KeyValuePair<string, byte[]> file in r.Files)
-		{
-			files.Add(Path.Combine(folder, SafeName(file.Key)));
-			File.WriteAllBytes(files[files.Count - 1], file.Value);
-		}
-		return files.ToArray();
+			File.WriteAllBytes(Path.Combine(folder, SafeName(file.Key)), file.Value);
 	}
 
 	static string SafeName(string name)
