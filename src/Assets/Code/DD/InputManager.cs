@@ -215,21 +215,24 @@ public class InputManager : MonoBehaviour
 
     void onTouchesBegan(System.Object sender, TouchEventArgs touchEventArgs)
     {
-        var currTouch = touchEventArgs.TouchPoints[0];
-        MyTouch myTouch = new MyTouch(currTouch.Position, 0, touches.Count, currTouch.Id);
-        bool touchAlreadyExists = false;
-
-        for (int i = 0; i < touches.Count; i++)
+        for (int t = 0; t < touchEventArgs.TouchPoints.Count; t++)
         {
-            if (touches[i].position == currTouch.Position)
+            var currTouch = touchEventArgs.TouchPoints[t];
+            MyTouch myTouch = new MyTouch(currTouch.Position, 0, touches.Count, currTouch.Id);
+            bool touchAlreadyExists = false;
+
+            for (int i = 0; i < touches.Count; i++)
             {
-                touchAlreadyExists = true;
+                if (touches[i].nativeID == currTouch.Id)
+                {
+                    touchAlreadyExists = true;
+                }
             }
-        }
 
-        if (!touchAlreadyExists)
-        {
-            touches.Add(myTouch);
+            if (!touchAlreadyExists)
+            {
+                touches.Add(myTouch);
+            }
         }
 
         leftDown = true;
