@@ -10,7 +10,7 @@ public class TilePointComparerByPositionForOrder : IComparer<TilePoint>
         if (x.nextEdge.edgeIndex > y.nextEdge.edgeIndex)
         {
             result = 1;
-        } else
+        } else if (x.nextEdge.edgeIndex < y.nextEdge.edgeIndex)
         {
             result = -1;
         }
