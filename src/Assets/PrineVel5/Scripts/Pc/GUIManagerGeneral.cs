@@ -295,7 +295,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		}
 		Rect _clippedButtonRect = new Rect(_outerX, _outerY, _button_rect.width, _button_rect.height);
 		Vector2 _mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-		if (Input.GetMouseButton(0) && _clippedButtonRect.Contains(_mousePosition)) {
+		if ((_isRepeatButton ? Input.GetMouseButton(0) : (Event.current.type == EventType.MouseDown && Event.current.button == 0)) && _clippedButtonRect.Contains(_mousePosition)) {
 			_returnValue = true;
 		}
 		GUI.BeginGroup(_button_rect);
@@ -359,7 +359,7 @@ public class GUIManagerGeneral : MonoBehaviour {
 		string returnValue = _label_text;
 		if (_label_color != string.Empty) _label_text = "<color=#" + _label_color + ">" + _label_text + "</color>";
 		if (_label_fontSize != 0) _label_text = "<size=" + _label_fontSize.ToString() + ">" + _label_text + "</size>";
-		GUI.TextField(_field_rect, _label_text, _field_style != null ? _field_style : GUIStyle.none);
+		returnValue = GUI.TextField(_field_rect, returnValue, _field_style != null ? _field_style : GUIStyle.none);
 		GUI.Label(_field_rect, string.Empty, _label_style);
 		return returnValue;
 	}
