@@ -275,6 +275,10 @@ public class CatalogueTests
 		Rect image = links.guiManager.cropPhoto_image_rect_world;
 		TestProgram.Run("drag " + At(new Vector2(image.center.x, image.yMin)) + " " + At(new Vector2(image.center.x, image.yMin + image.height / 4)), "frames 2");
 		Click("Обрезать");
+		// обрезанная картинка остаётся, когда из папки выходят и возвращаются
+		Click("C:");
+		Click("Images");
+		TestProgram.Run("frames 10");
 		Click("Сохранить и закрыть");
 		Collection marble = links.collectionEditor.collectionForEditCollectionWindow;
 		Assert.Equal(new[] { "Ceramo", "Marble", "Настенная плитка 1" }, new[] { marble.brandName, marble.collectionName, marble.tics.Single().ticName });

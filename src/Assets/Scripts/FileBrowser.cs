@@ -380,7 +380,7 @@ public class FileBrowser : MonoBehaviour {
             //убиваем картинки маленькие
             for (int i = 0; i < fileTextures_imageBrowser.Length; i++)
             {
-                Destroy(fileTextures_imageBrowser[i]);
+                if (!cropedImages_fileBrowser_mobile.Contains(fileTextures_imageBrowser[i])) Destroy(fileTextures_imageBrowser[i]);
             }
             fileTextures_imageBrowser = new Texture2D[0];
             Resources.UnloadUnusedAssets();
