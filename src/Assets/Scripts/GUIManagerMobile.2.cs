@@ -91,7 +91,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		bool isChanged = links.guiManagerGeneral.ShowTextfield_Terminal(rectResults, default, default, "2a80b9", resultsFontSize, TextAnchor.MiddleCenter, true, ref resultStringLength_string, UnitsManager.ChangeUnitsBetween(Units.cm, Units.inch), "hollowSize_" + _index, "размер");
 		if (isChanged)
 		{
-			float outFloat = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(resultStringLength_string), Units.cm);
+			float outFloat = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(resultStringLength_string), Units.mm);
 			links.roomCreator.hollowSize[_index] = outFloat.ToString();
 		}
 
