@@ -20,8 +20,11 @@ public class SettingsTests
 		TestProgram.Run(Enumerable.Repeat("click \"scrollArrow_down\"", 4).ToArray());
 		TestProgram.Run("click \"textfieldArrow_01_right\"", "click \"textfieldArrow_01_right\" 2", "frames 2");
 		MoneyUnits units = links.general.currentUnits_money;
+		// сбор статистики включается своим переключателем
+		TestProgram.Run(Enumerable.Repeat("click 1024 1069", 18).ToArray());
+		TestProgram.ToggleRightOf("Собирать статистику");
 		// вкладка почтового сервера внизу списка: стандартный сервер выключен, вкладка закрывается своей кнопкой «Закрыть»
-		TestProgram.Run(Enumerable.Repeat("click 1024 1069", 60).ToArray());
+		TestProgram.Run(Enumerable.Repeat("click 1024 1069", 42).ToArray());
 		TestProgram.Run("click \"Открыть\" 2", "frames 2", "click 1099 290", "click \"Закрыть\"", "frames 2");
 		Assert.False(links.guiManager.onShowMailSendingSettingsWindow);
 		TestProgram.Run("click \"и закрыть\"", "frames 2", "click 2 2", "frames 2", "click \"turnLearntips_buttonIcon\"", "frames 2");
@@ -33,6 +36,7 @@ public class SettingsTests
 		Assert.Contains("Денежные единицы - " + links.settingsManager.unit_money + "\r\n", settings);
 		Assert.Contains("Система измерений - Английская (десятичные дроби)\r\n", settings);
 		Assert.Contains("Использовать стандартный почтовый сервер - выключено\r\n", settings);
+		Assert.Contains("Собирать статистику - включено\r\n", settings);
 		Assert.Contains("Пароль приложения - 1234\r\nМеню СанВиза под паролем - выключено\r\nПечать под паролем - включено\r\n", settings);
 		Assert.Equal(Learntip.None, links.guiManager.currentLearntip);
 

@@ -153,6 +153,7 @@ public partial class GUIManagerMobile : MonoBehaviour
         }
 
         _buttonClicked = ShowApplicationSettingsRow(0, Translator.GetString("Собирать статистику") + ":", ref _rowScrolledShift, new bool[]{links.settingsManager.allowSaveStatistics}, new string[0], _window_rect);
+        links.settingsManager.allowSaveStatistics = _buttonClicked[0];
 
         _text = links.settingsManager.extraTextForPrint;
         _buttonClicked = ShowApplicationSettingsRow(1, Translator.GetString("Дополнительное сообщение при печати") + ":", ref _rowScrolledShift, new bool[1], new string[]{_text}, _window_rect);
