@@ -203,6 +203,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 
             //собирать статистику СанВиза
             buttonState = ShowApplicationSettingsRow(0, Translator.GetString("Собирать статистику") + ":", ref yMin, new bool[] { links.settingsManager.allowSaveStatistics }, new string[0], window_rect);
+            links.settingsManager.allowSaveStatistics = buttonState[0];
 
             //рекламное сообщение при печати
             _text = links.settingsManager.extraTextForPrint;
