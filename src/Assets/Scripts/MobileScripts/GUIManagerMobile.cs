@@ -16,7 +16,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 		Rect cancelButtonRect = new Rect (indent, doneButtonRect.yMin, doneButtonRect.width, doneButtonRect.height);
 		Rect imageRect = new Rect (indent, titleRect.yMax, w - indent * 2f, doneButtonRect.yMin - titleRect.yMax - indent);
 
-		float texProportion = (float)tex.width / tex.height;
+		float texProportion = tex != null ? (float)tex.width / tex.height : imageRect.width / imageRect.height;
 		float imageRectProportion = imageRect.width / imageRect.height;
 		float image_width;
 		float image_height;
