@@ -1204,7 +1204,7 @@ public class Saver : MonoBehaviour
         foreach (Wall miniWall in loadedMiniWalls)
         {
             miniWall.WallProcess (false);
-            if (miniWall.miniWall_item.roomItem_01.roomItemType == ItemType.Bath)
+            if (miniWall.miniWall_item != null && miniWall.miniWall_item.roomItem_01.roomItemType == ItemType.Bath)
             {
                 if (miniWall.miniWallIndex == 3 || miniWall.miniWallIndex == 4 || miniWall.miniWallIndex == 5)
                 {
