@@ -26,13 +26,16 @@ public class BudgetTests
 		_server.Write("www/shop.example/Prinevel_Data/config.conf", "storeScript: http://belletro.example/api/prinevel/\n" + _config);
 		_server.Write("store/" + _brand + "/Demo Collection.txt",
 			"Wall Blue;250;400;Настенная плитка;1190;кв.м.;http://belletro.example/i/blue.png;A1;1;100;10 шт;12;/p/1\n" +
-			"Floor Grey;330;330;Напольная плитка;720;кв.м.;http://belletro.example/i/grey.png;A2;2;100;1,44;20;/p/2\n");
+			"Floor Grey;330;330;Напольная плитка;720;кв.м.;http://belletro.example/i/grey.png;A2;2;100;1,44;20;/p/2\n" +
+			"Wall Plain;250;400;Настенная плитка;;кв.м.;http://belletro.example/i/blue.png;A3;3;100;10 шт;12;/p/3\n");
 		Directory.CreateDirectory(Path.Combine(_server.data, "www/belletro.example/i"));
 		File.WriteAllBytes(Path.Combine(_server.data, "www/belletro.example/i/blue.png"), new Texture2D(8, 8).EncodeToPNG());
 		File.WriteAllBytes(Path.Combine(_server.data, "www/belletro.example/i/grey.png"), new Texture2D(8, 8).EncodeToPNG());
 
 		Links links = TestProgram.Start(GUIMode.Online, false, "http://shop.example/Prinevel_Data");
 		Assert.True(WaitServer(() => links.layouter.firstLayoutDone && links.guiManager.onShowCrackedWindow && !links.guiManager.onShowWaitWindow));
+		// плитка без цены не обрывает загрузку коллекции: её цена 0
+		Assert.Equal(0f, links.guiManager.ticCellsPalette_all.Single(c => c.tic.ticName == "Wall Plain").tic.ticPrice);
 		links.parser.isAllowedDomain = true;
 		links.guiManager.OpenCloseCrackedWindow(false);
 		TestProgram.Run("wait 3", "click \"Метрическая\"", "frames 3");

@@ -748,7 +748,14 @@ public class Requester : MonoBehaviour
 				}
 				else
 				{
-					tic.ticPrice = System.Convert.ToSingle(parameters[4].Replace(".", Tools.floatSeparator).Replace(",", Tools.floatSeparator));
+					try
+					{
+						tic.ticPrice = System.Convert.ToSingle(parameters[4].Replace(".", Tools.floatSeparator).Replace(",", Tools.floatSeparator));
+					}
+					catch
+					{
+						tic.ticPrice = 0;
+					}
 				}
 
 				//units
