@@ -1245,7 +1245,7 @@ public class RoomCreator : MonoBehaviour {
 				if(item == items[b]) {
 					continue;
 				}
-				if(item.roomItem_01.roomItemType == ItemType.Window || item.roomItem_01.roomItemType == ItemType.Door) {
+				if(itemCompare.roomItem_01.roomItemType == ItemType.Window || itemCompare.roomItem_01.roomItemType == ItemType.Door) {
 					continue;
 				}
 				if(item.roomItem_01.allowComboAsTowel && itemCompare.roomItem_01.allowComboWithTowel) {
