@@ -145,7 +145,7 @@ public partial class Layouter : MonoBehaviour {
 					wallTile.SetLocalPosition (wallTile.originalPosition);
 				} else {
 
-					wallTile.SetOriginalPosition (this.transform.localPosition);
+					wallTile.SetOriginalPosition (wallTile.transform.localPosition);
 				}
 
 			}
@@ -212,7 +212,7 @@ public partial class Layouter : MonoBehaviour {
 					wallTile.SetLocalPosition (wallTile.originalPosition);
 				} else {
 
-					wallTile.SetOriginalPosition (this.transform.localPosition);
+					wallTile.SetOriginalPosition (wallTile.transform.localPosition);
 				}
 
 			}
