@@ -138,7 +138,7 @@ public class Social : MonoBehaviour
 		}
 		links.guiManager.CloseWaitWindow();
 
-		if (_shareTarget == ShareTarget.Mail)
+		if (_shareTarget == ShareTarget.Mail && links.requester.uploadDesignProjectAccepted)
 		{
 			// заказ принят: письмо покупателю отправляет сервер магазина
 			links.requester.SendMailAsRequest(_mail, links.settingsManager.subjectMailDesignProject, links.settingsManager.bodyMailDesignProject);
