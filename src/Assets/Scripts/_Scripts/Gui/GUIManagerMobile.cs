@@ -104,7 +104,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
         links.guiManagerGeneral.ShowLabel(rect_cost, Translator.GetString("Стоимость"), "646464", 48);
 
         s_price = _budgetTic.costTiles_withReserve.ToString("f2") + (links.guiManager.orientation == Orientation.Horizontal ? " " : "\n") +
-                  "<color=#646464><size=" + (48*links.guiManager.ratio).ToString() + ">" + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim() +
+                  "<color=#646464><size=" + Mathf.RoundToInt(48*links.guiManager.ratio).ToString() + ">" + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim() +
                   "</size></color>";
         links.guiManagerGeneral.ShowLabel(rect_valueArea, s_price, "646464", 60);
 
