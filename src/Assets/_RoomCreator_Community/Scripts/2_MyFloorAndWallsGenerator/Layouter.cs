@@ -140,7 +140,7 @@ public partial class Layouter : MonoBehaviour
             }
         }
 
-        if (_hitTile.oneCornerBorderTiles[cornerIndex] == null)
+        if ((_mode == 1 ? _hitTile.parentBorder : _hitTile).oneCornerBorderTiles[cornerIndex] == null)
         {
             foreach (var item in cornerBorderRects)
             {
