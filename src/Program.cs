@@ -463,6 +463,7 @@ public static class Program
 			AddQuad(v, t, C, D, h4, h3);
 			AddQuad(v, t, D, A, h1, h4);
 		}
+		for (int i = t.Count / 2; i < t.Count; i += 3) { int s = t[i + 1]; t[i + 1] = t[i + 2]; t[i + 2] = s; } // грань x = -1 смотрит наружу, к -x
 		AddQuad(v, t, new Vector3(-1, 1, 0), new Vector3(-1, 1, 1), new Vector3(0, 1, 1), new Vector3(0, 1, 0));
 		AddQuad(v, t, new Vector3(-1, 0, 0), new Vector3(-1, 1, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 0));
 		AddQuad(v, t, new Vector3(0, 0, 1), new Vector3(0, 1, 1), new Vector3(-1, 1, 1), new Vector3(-1, 0, 1));
