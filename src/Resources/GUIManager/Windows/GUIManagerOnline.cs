@@ -129,10 +129,10 @@ public partial class GUIManagerOnline : MonoBehaviour {
         float fitY = imageHeight - minHeight;
 
         if ( fitX > 0 || fitY > 0 ) {
-            if ( fitX > fitY ) {
+            if ( imageWidth / minWidth >= imageHeight / minHeight ) {
                 imageWidth = minWidth;
                 imageHeight = imageHeight * ( imageWidth / image.width );
-            } else if ( fitX < fitY ) {
+            } else {
                 imageHeight = minHeight;
                 imageWidth = imageWidth * ( imageHeight / image.height );
             }
