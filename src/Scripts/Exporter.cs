@@ -1860,7 +1860,9 @@ public class Exporter : MonoBehaviour {
 
 	private void ConvertTextureToImage(bool _allowDestroyTexture, bool _allowRotate) {
 		memoryStream = new MemoryStream(pageTexture.EncodeToPNG());
-		pageImage = System.Drawing.Image.FromStream(memoryStream, true, true);
+		using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(memoryStream, true, true)) {
+			pageImage = new Bitmap(streamImage);
+		}
 		memoryStream.Close();
 		memoryStream = null;
 
