@@ -1389,7 +1389,7 @@ public class TileCropTools : MonoBehaviour
     {
         bool check = false;
         Wall wall = _tile.tileWall;
-        Transform wallTr = wall.wall_tr;
+        Transform wallTr = wall.transform;
 
         //провести линию из точки направо, посчитать кол-во пересечений со "скелетом стены", если четное кол-во или 0  - точка лежит вне области, если нечетное - лежит внутри
         Line line = new Line(_point, _point + wallTr.forward * wall.GetWallLength_full() * 2);
