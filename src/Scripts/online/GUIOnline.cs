@@ -412,7 +412,8 @@ void ShowKitchenWallsBlock_kitchen (Rect _block_rect, Rect _wallsGroup_rect, Wal
 			float mousePositionInRT_y = (links.inputManager.mousePositionInGUI.y - 
 				(_wallsGroup_rect.yMin
 					+_block_rect.yMin
-					+roomSizesWindow_rect.yMin))/_wallCameraArea_height;
+					+cameraTexture_rect.yMin
+					+roomSizesWindow_rect.yMin))/cameraTexture_rect.height;
 
 			_wall.mousePositionInRT = new Vector2(mousePositionInRT_x, mousePositionInRT_y);
 
