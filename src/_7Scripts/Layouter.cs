@@ -1129,6 +1129,11 @@ public partial class Layouter : MonoBehaviour
 		for(int i = 0; i < newTiles1.Count; i++)
 		{
 			List<Tile> newLeft = GetLeftRightDownUpTiles(newTiles1[i], 1);
+			if(newLeft.Count < _countY - 1)
+			{
+				links.guiManager.OpenClosePannoTilesDeficitWindow(true);
+				return;
+			}
 			for(int ii = 0; ii < _countY - 1; ii++)
 			{
 				newTiles2.Add(newLeft[ii]);
