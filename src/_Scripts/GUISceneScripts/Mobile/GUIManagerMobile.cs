@@ -420,7 +420,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
 		}
 
 		float newWindowHeight = Mathf.Clamp(mailsToSendDesignProject_rect[mailsToSendDesignProject_rect.Count - 1].yMax + blockHeight + links.guiManagerGeneral.standartButton_height_01 + blockHeight, 1, links.guiManagerGeneral.windows_maxHeight);
-		bool needThirdRow = links.guiManager.orientation == Orientation.Horizontal && links.settingsManager.allowScreenshots;
+		bool needThirdRow = links.guiManager.orientation != Orientation.Horizontal && links.settingsManager.allowScreenshots;
 		if (needThirdRow)
 		{
 			newWindowHeight += blockHeight + links.guiManagerGeneral.standartButton_height_01;
