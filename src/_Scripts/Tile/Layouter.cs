@@ -194,7 +194,7 @@ public partial class Layouter : MonoBehaviour
     public void CreateLayoutForRoom_oneWall(LayoutReason _reason, Wall _wall)
     {
         List<Wall> chosenWalls = new List<Wall>();
-        chosenWalls.Add(selectedWall);
+        chosenWalls.Add(_wall);
         CreateLayoutForRoom_someWalls(_reason, chosenWalls);
     }
 
