@@ -285,6 +285,12 @@ public partial class Layouter : MonoBehaviour
 		{
 			if (!(combinedTiles_result[i] == null))
 			{
+				MeshFilter combinedFilter = combinedTiles_result[i].GetComponent<MeshFilter>();
+				if ((bool)combinedFilter && (bool)combinedFilter.sharedMesh)
+				{
+					UnityEngine.Object.Destroy(combinedFilter.sharedMesh);
+				}
+
 				UnityEngine.Object.Destroy(combinedTiles_result[i]);
 			}
 		}
