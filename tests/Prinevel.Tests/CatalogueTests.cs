@@ -8,7 +8,7 @@ using Ionic.Zip;
 using UnityEngine;
 using Xunit;
 
-// Каталог (J11-J17): коллекции из папки содержимого, смена коллекции, зип-коллекции, магазин, редактор, картинки с сайта, экспорт
+// Каталог: коллекции из папки содержимого, смена коллекции, зип-коллекции, магазин, редактор, картинки с сайта, экспорт
 public class CatalogueTests
 {
 	const string key = "Error 00324: Tile with 32 vertices cannot be deleted"; // Parser.errorText
@@ -150,7 +150,7 @@ public class CatalogueTests
 	static string[] Brands(Links _links) { return _links.parser.brands.Select(b => b.brandName).OrderBy(n => n, StringComparer.Ordinal).ToArray(); }
 
 	[Fact]
-	public void J11_LocalCatalogueIsReadWithPricesAndUnits()
+	public void LocalCatalogueIsReadWithPricesAndUnits()
 	{
 		Links links = StartLaid(() => Install("Kerama", "Sea", "Sea Wall 20x50;500;200;Настенная плитка;990.50;кв.м.", "Sea Floor 40x40;400;400;Напольная плитка;1200.00;кв.м."));
 
@@ -167,7 +167,7 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J12_ChosenCollectionInPalette_LaidTilesStay_ItsTileDraggedIn()
+	public void ChosenCollectionInPalette_LaidTilesStay_ItsTileDraggedIn()
 	{
 		Links links = StartLaid(() => Install("Kerama", "Sea", "Sea Wall 20x50;500;200;Настенная плитка;990.50;кв.м.", "Sea Floor 40x40;400;400;Напольная плитка;1200.00;кв.м."));
 
@@ -188,7 +188,7 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J13_ZipCollectionsAreListedInstalledAndDeleted()
+	public void ZipCollectionsAreListedInstalledAndDeleted()
 	{
 		Links links = StartLaid(() =>
 		{
@@ -222,7 +222,7 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J14_ZipShopListsDownloadsAndInstalls()
+	public void ZipShopListsDownloadsAndInstalls()
 	{
 		Links links = StartLaid(() => { });
 		using (TestServer server = new TestServer())
@@ -249,7 +249,7 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J15_EditorAddsBrandCollectionAndCroppedTile_RenamesMovesAndSaves()
+	public void EditorAddsBrandCollectionAndCroppedTile_RenamesMovesAndSaves()
 	{
 		Links links = StartLaid(() => { });
 		Directory.CreateDirectory(Path.Combine(TestProgram.folder, "C:", "Images"));
@@ -323,7 +323,7 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void J16_TilesFromWebPageImages()
+	public void TilesFromWebPageImages()
 	{
 		Links links = StartLaid(() => { });
 		using (TestServer server = new TestServer())
@@ -355,7 +355,7 @@ public class CatalogueTests
 	// таблица с изображениями - «Расшифровать» в окне настроек ПК (за проверкой лицензии); стикеры установленных
 	// коллекций - строки настроек Терминала (за проверкой активации)
 	[Fact]
-	public void J17_ExportTableWithImages_PC_Stickers_Terminal()
+	public void ExportTableWithImages_PC_Stickers_Terminal()
 	{
 		OutputTests.Activated(OutputTests.StartWith(GUIMode.PC));
 		TestProgram.Run("click \"Настройки\"", "frames 3");

@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Дизайн-проект: печать в файлы и на принтер, почта, скриншот (J31-J33)
+// Дизайн-проект: печать в файлы и на принтер, почта, скриншот
 public class OutputTests
 {
 	// Новая папка запуска; возвращает папку содержимого программы (C:/Prinevel_Content)

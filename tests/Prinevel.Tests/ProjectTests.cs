@@ -7,7 +7,7 @@ using Ionic.Zip;
 using UnityEngine;
 using Xunit;
 
-// Проекты: сохранение, список, загрузка, удаление (J29, J30)
+// Проекты: сохранение, список, загрузка, удаление
 public class ProjectTests
 {
 	static string R(float _v) { return (Math.Round(_v, 3) + 0.0).ToString("0.000"); }

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Работы с помещением (J4-J10) от старта в режиме Mobile командами ввода, и правила, на которых они стоят
+// Работы с помещением от старта в режиме Mobile командами ввода, и правила, на которых они стоят
 public class RoomTests
 {
 	static Links Start() { return TestProgram.StartWithoutTips(); }
@@ -40,7 +40,7 @@ public class RoomTests
 	static Wall W(Links _links, int _index) { return _links.roomCreator.GetWalls(GetWallsMode.Walls)[_index]; }
 
 	[Fact]
-	public void J4_StandardRoomChosenInRoomsWindow()
+	public void StandardRoomChosenInRoomsWindow()
 	{
 		Links links = Start();
 		Click("changeRoom_buttonIcon");
@@ -55,7 +55,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void J5_BathroomDrawnByPoints()
+	public void BathroomDrawnByPoints()
 	{
 		Links links = Start();
 		Click("changeRoom_buttonIcon");
@@ -101,7 +101,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void J6_WallLengthsAndCeilingEntered()
+	public void WallLengthsAndCeilingEntered()
 	{
 		Links links = Start();
 		Click("editRoomSizes_buttonIcon");
@@ -124,7 +124,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void J7_DoorAndWindowAddedAndMoved()
+	public void DoorAndWindowAddedAndMoved()
 	{
 		Links links = Start();
 		Click("editRoomSizes_buttonIcon");
@@ -171,7 +171,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void J8_KitchenApronWithHollow()
+	public void KitchenApronWithHollow()
 	{
 		Links links = Start();
 		Click("Кухонный");
@@ -224,7 +224,7 @@ public class RoomTests
 	static string Icon(Links _links, int _roomItem) { return Center(_links.inputManager.itemIconRects.First(i => i.item == _links.roomCreator.roomItems[_roomItem]).rect); }
 
 	[Fact]
-	public void J9_ItemsAtWallAndCornerBoxGetsMiniWalls()
+	public void ItemsAtWallAndCornerBoxGetsMiniWalls()
 	{
 		Links links = Start();
 		Click("placeRoomItems_buttonIcon");
@@ -248,7 +248,7 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void J10_CameraRotateZoomViewsAndEditWall()
+	public void CameraRotateZoomViewsAndEditWall()
 	{
 		Links links = Start();
 		Camera camera = links.cameraManager.camera_in;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Работы с плиткой (J18-J24) от старта в режиме Mobile командами ввода, и правила, на которых они стоят
+// Работы с плиткой от старта в режиме Mobile командами ввода, и правила, на которых они стоят
 public class TileTests
 {
 	// клетки палитры демо-коллекции; шестая - плитка, которую тест добавляет в коллекцию
@@ -80,7 +80,7 @@ public class TileTests
 	static int Count(Wall _wall, TicType _type) { return _wall.tiles.Count(t => t.tic.ticType == _type && !t.isTileHidden); }
 
 	[Fact]
-	public void J18_FirstLayout_ResetToEmptyAndStandard_TurnOrientation()
+	public void FirstLayout_ResetToEmptyAndStandard_TurnOrientation()
 	{
 		Links links = Start();
 		for (int i = 0; i < 4; i++) Assert.Contains(W(links, i).borderRows, r => r.borderAlign == BorderAlign.MiddleHorizontalBorder);
@@ -118,7 +118,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J19_PaletteTileReplacesWallAndFloor_FloorTileOnWallWarned()
+	public void PaletteTileReplacesWallAndFloor_FloorTileOnWallWarned()
 	{
 		Links links = Start();
 		Drop(White, At(TileAt(links, 2, 0.5f, 0.5f)), "Да");
@@ -135,7 +135,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J20_FillByExample_Rotate_Delete_MoveRow_HideWall()
+	public void FillByExample_Rotate_Delete_MoveRow_HideWall()
 	{
 		Links links = Start();
 		Drop(White, At(TileAt(links, 2, 0.5f, 0.5f)));
@@ -172,7 +172,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J21_BorderRows_OneBorder_CornerBorder()
+	public void BorderRows_OneBorder_CornerBorder()
 	{
 		Links links = Start();
 		Wall wall = W(links, 2);
@@ -222,7 +222,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J22_Decor_OverDecor_Estrella_Panno()
+	public void Decor_OverDecor_Estrella_Panno()
 	{
 		Links links = Start();
 		Tile blue = TileAt(links, 2, 0.5f, 0.5f);
@@ -249,7 +249,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J23_EditWall_ShiftRotateZoom()
+	public void EditWall_ShiftRotateZoom()
 	{
 		Links links = Start();
 		Wall wall = W(links, 2);
@@ -278,7 +278,7 @@ public class TileTests
 	}
 
 	[Fact]
-	public void J24_GroutWidthColourCustomColour()
+	public void GroutWidthColourCustomColour()
 	{
 		Links links = Start();
 		Wall wall = W(links, 2);
