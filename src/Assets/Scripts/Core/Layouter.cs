@@ -21,43 +21,43 @@ public partial class Layouter : MonoBehaviour
 			return;
 		}
 
-		List<Wall> list = new List<Wall>();
-		float num = 0f;
+		List<Wall> walls = new List<Wall>();
+		float interval = 0f;
 		if (links.layouter.applyForAllWalls_setTilesIntervals)
 		{
-			list.AddRange(links.roomCreator.GetWalls(GetWallsMode.AllPlusMini));
-			num = links.layouter.generalTilesInterval;
+			walls.AddRange(links.roomCreator.GetWalls(GetWallsMode.AllPlusMini));
+			interval = links.layouter.generalTilesInterval;
 		}
 		else
 		{
-			list.Add(links.layouter.selectedWall);
-			num = links.layouter.selectedWall.tilesInterval;
+			walls.Add(links.layouter.selectedWall);
+			interval = links.layouter.selectedWall.tilesInterval;
 		}
 
-		foreach (Wall item in list)
+		foreach (Wall wall in walls)
 		{
-			float num2 = num - item.tilesInterval;
-			item.SetTilesIntervalWidth(num);
-			if (num2 != 0f)
+			float diff = interval - wall.tilesInterval;
+			wall.SetTilesIntervalWidth(interval);
+			if (diff != 0f)
 			{
-				ChangeTilesIntervalWidth(num2, item);
+				ChangeTilesIntervalWidth(diff, wall);
 			}
 		}
 
-		float num3 = num + _value * 0.5f * 0.001f;
-		num3 = Mathf.Clamp(num3, 0f, float.PositiveInfinity);
+		float newInterval = interval + _value * 0.5f * 0.001f;
+		newInterval = Mathf.Clamp(newInterval, 0f, float.PositiveInfinity);
 		if (links.layouter.applyForAllWalls_setTilesIntervals)
 		{
-			links.layouter.generalTilesInterval = num3;
+			links.layouter.generalTilesInterval = newInterval;
 		}
 
-		foreach (Wall item2 in list)
+		foreach (Wall wall in walls)
 		{
-			float num4 = num3 - item2.tilesInterval;
-			item2.SetTilesIntervalWidth(num3);
-			if (num4 != 0f)
+			float newDiff = newInterval - wall.tilesInterval;
+			wall.SetTilesIntervalWidth(newInterval);
+			if (newDiff != 0f)
 			{
-				ChangeTilesIntervalWidth(num4, item2);
+				ChangeTilesIntervalWidth(newDiff, wall);
 			}
 		}
 
@@ -66,28 +66,28 @@ public partial class Layouter : MonoBehaviour
 
 	public void ChangeTilesIntervalWidth(float _diff, Wall _wall)
 	{
-		List<Wall> list = new List<Wall>();
-		list.Add(_wall);
-		ChangeTilesIntervalWidth(_diff, list);
+		List<Wall> walls = new List<Wall>();
+		walls.Add(_wall);
+		ChangeTilesIntervalWidth(_diff, walls);
 	}
 
 	public void ChangeTilesIntervalWidth(float _diff, List<Wall> _walls)
 	{
 		DecombineTiles();
 		SelectTile(null);
-		List<Tile> list = new List<Tile>();
-		foreach (Wall _wall in _walls)
+		List<Tile> tiles = new List<Tile>();
+		foreach (Wall wall in _walls)
 		{
-			foreach (Tile tile in _wall.tiles)
+			foreach (Tile tile in wall.tiles)
 			{
 				if (!tile.isOneBorder)
 				{
-					list.Add(tile);
+					tiles.Add(tile);
 				}
 			}
 		}
 
-		foreach (Tile tile in list)
+		foreach (Tile tile in tiles)
 		{
 			if (tile.croppedByOneBorders)
 			{
@@ -96,61 +96,61 @@ public partial class Layouter : MonoBehaviour
 			}
 			else
 			{
-				tile.SetOriginalPosition(base.transform.localPosition);
+				tile.SetOriginalPosition(transform.localPosition);
 			}
 		}
 
-		List<Vector3> list2 = new List<Vector3>();
-		foreach (Tile tile2 in list)
+		List<Vector3> offsets = new List<Vector3>();
+		foreach (Tile tile in tiles)
 		{
-			float floorForTile_Y = GetFloorForTile_Y(tile2);
-			float floorForTile_X = GetFloorForTile_X(tile2);
-			Vector3 item = Vector3.zero;
-			if (tile2.borderAlign == BorderAlign.BottomBorder)
+			float floorForTile_Y = GetFloorForTile_Y(tile);
+			float floorForTile_X = GetFloorForTile_X(tile);
+			Vector3 offset = Vector3.zero;
+			if (tile.borderAlign == BorderAlign.BottomBorder)
 			{
-				item = new Vector3(_diff * floorForTile_X, _diff, 0f);
+				offset = new Vector3(_diff * floorForTile_X, _diff, 0f);
 			}
-			else if (tile2.borderAlign == BorderAlign.TopBorder)
+			else if (tile.borderAlign == BorderAlign.TopBorder)
 			{
-				item = new Vector3(_diff * floorForTile_X, _diff * -1f, 0f);
+				offset = new Vector3(_diff * floorForTile_X, _diff * -1f, 0f);
 			}
-			else if (tile2.borderAlign == BorderAlign.LeftBorder)
+			else if (tile.borderAlign == BorderAlign.LeftBorder)
 			{
-				item = new Vector3(_diff, _diff * floorForTile_Y, 0f);
+				offset = new Vector3(_diff, _diff * floorForTile_Y, 0f);
 			}
-			else if (tile2.borderAlign == BorderAlign.RightBorder)
+			else if (tile.borderAlign == BorderAlign.RightBorder)
 			{
-				item = new Vector3(_diff * -1f, _diff * floorForTile_Y, 0f);
+				offset = new Vector3(_diff * -1f, _diff * floorForTile_Y, 0f);
 			}
 			else
 			{
-				item = new Vector3(_diff * floorForTile_X, _diff * floorForTile_Y, 0f);
+				offset = new Vector3(_diff * floorForTile_X, _diff * floorForTile_Y, 0f);
 			}
 
-			list2.Add(item);
+			offsets.Add(offset);
 		}
 
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < tiles.Count; i++)
 		{
-			list[i].SetLocalPosition(list[i].transform.localPosition + list2[i]);
-			list[i].SetOriginalPosition(list[i].transform.localPosition);
-			if (list[i].croppedByOneBorders)
+			tiles[i].SetLocalPosition(tiles[i].transform.localPosition + offsets[i]);
+			tiles[i].SetOriginalPosition(tiles[i].transform.localPosition);
+			if (tiles[i].croppedByOneBorders)
 			{
-				SetPositionOneBorders(list[i]);
+				SetPositionOneBorders(tiles[i]);
 			}
 		}
 
-		foreach (Wall _wall2 in _walls)
+		foreach (Wall wall in _walls)
 		{
-			foreach (BorderRow borderRow in _wall2.borderRows)
+			foreach (BorderRow borderRow in wall.borderRows)
 			{
-				this.CheckRectangleOfBorderRow(borderRow, _wall2);
+				CheckRectangleOfBorderRow(borderRow, wall);
 			}
 		}
 
-		foreach (Wall _wall3 in _walls)
+		foreach (Wall wall in _walls)
 		{
-			ProcessBorderCrossesForWall(_wall3, string.Empty);
+			ProcessBorderCrossesForWall(wall, string.Empty);
 		}
 
 		links.budgeter.TurnNeedCalculateBudget(true);
@@ -194,67 +194,65 @@ public partial class Layouter : MonoBehaviour
 		tilesCombined = true;
 		combinedTiles_source.Clear();
 		combinedTiles_result.Clear();
-		foreach (Wall wall in this.links.roomCreator.GetWalls(GetWallsMode.AllPlusMini))
+		foreach (Wall wall in links.roomCreator.GetWalls(GetWallsMode.AllPlusMini))
 		{
 			Transform tilesRoot = wall.tilesRoot;
 			int layer = LayerMask.NameToLayer("Default");
-			List<Tile> list = new List<Tile>(wall.tiles);
-			for (int i = 0; i < list.Count; i++)
+			List<Tile> visibleTiles = new List<Tile>(wall.tiles);
+			for (int i = 0; i < visibleTiles.Count; i++)
 			{
-				if (list[i].isTileHidden)
+				if (visibleTiles[i].isTileHidden)
 				{
-					list.RemoveAt(i);
+					visibleTiles.RemoveAt(i);
 					i--;
 				}
 			}
 
 			Matrix4x4 worldToLocalMatrix = tilesRoot.worldToLocalMatrix;
-			Dictionary<Material, List<CombineInstance>> dictionary = new Dictionary<Material, List<CombineInstance>>();
-			foreach (Tile tile in list)
+			Dictionary<Material, List<CombineInstance>> combineInstances = new Dictionary<Material, List<CombineInstance>>();
+			foreach (Tile tile in visibleTiles)
 			{
 				layer = tile.GetComponent<Renderer>().gameObject.layer;
-				MeshRenderer component = tile.GetComponent<MeshRenderer>();
-				Material[] sharedMaterials = component.sharedMaterials;
+				MeshRenderer tileRenderer = tile.GetComponent<MeshRenderer>();
+				Material[] sharedMaterials = tileRenderer.sharedMaterials;
 				foreach (Material material in sharedMaterials)
 				{
-					if ((bool)material && !dictionary.ContainsKey(material))
+					if (material && !combineInstances.ContainsKey(material))
 					{
-						dictionary.Add(material, new List<CombineInstance>());
+						combineInstances.Add(material, new List<CombineInstance>());
 					}
 				}
 			}
 
-			List<Tile> list2 = list;
-			foreach (Tile tile2 in list2)
+			foreach (Tile tile in visibleTiles)
 			{
-				MeshFilter component2 = tile2.GetComponent<MeshFilter>();
-				if (!(component2.sharedMesh == null))
+				MeshFilter tileMeshFilter = tile.GetComponent<MeshFilter>();
+				if (tileMeshFilter.sharedMesh != null)
 				{
-					CombineInstance item;
-					item = new CombineInstance();
-					item.mesh = component2.sharedMesh;
-					item.transform = worldToLocalMatrix * component2.transform.localToWorldMatrix;
-					dictionary[component2.GetComponent<Renderer>().sharedMaterial].Add(item);
-					component2.GetComponent<Renderer>().enabled = false;
-					combinedTiles_source.Add(component2.gameObject);
+					CombineInstance combineInstance = new CombineInstance();
+					combineInstance.mesh = tileMeshFilter.sharedMesh;
+					combineInstance.transform = worldToLocalMatrix * tileMeshFilter.transform.localToWorldMatrix;
+					combineInstances[tileMeshFilter.GetComponent<Renderer>().sharedMaterial].Add(combineInstance);
+					tileMeshFilter.GetComponent<Renderer>().enabled = false;
+					combinedTiles_source.Add(tileMeshFilter.gameObject);
 				}
 			}
 
-			int num = 0;
-			foreach (Material key in dictionary.Keys)
+			int meshIndex = 0;
+			foreach (Material key in combineInstances.Keys)
 			{
-				GameObject gameObject = new GameObject("Combined mesh_" + num);
-				gameObject.transform.parent = tilesRoot;
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localRotation = Quaternion.identity;
-				gameObject.transform.localScale = Vector3.one;
-				MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
-				meshFilter.mesh.CombineMeshes(dictionary[key].ToArray(), true, true);
-				MeshRenderer meshRenderer = gameObject.AddComponent<MeshRenderer>();
+				GameObject combinedObject = new GameObject("Combined mesh_" + meshIndex);
+				combinedObject.transform.parent = tilesRoot;
+				combinedObject.transform.localPosition = Vector3.zero;
+				combinedObject.transform.localRotation = Quaternion.identity;
+				combinedObject.transform.localScale = Vector3.one;
+				MeshFilter meshFilter = combinedObject.AddComponent<MeshFilter>();
+				meshFilter.mesh.CombineMeshes(combineInstances[key].ToArray(), true, true);
+				MeshRenderer meshRenderer = combinedObject.AddComponent<MeshRenderer>();
 				meshRenderer.material = key;
-				gameObject.layer = layer;
-				combinedTiles_result.Add(gameObject);
-				num++;
+				combinedObject.layer = layer;
+				combinedTiles_result.Add(combinedObject);
+				meshIndex++;
 			}
 		}
 	}
@@ -275,7 +273,7 @@ public partial class Layouter : MonoBehaviour
 		tilesCombined = false;
 		foreach (GameObject item in combinedTiles_source)
 		{
-			if ((bool)item)
+			if (item)
 			{
 				item.GetComponent<Renderer>().enabled = true;
 			}
@@ -283,10 +281,10 @@ public partial class Layouter : MonoBehaviour
 
 		for (int i = 0; i < combinedTiles_result.Count; i++)
 		{
-			if (!(combinedTiles_result[i] == null))
+			if (combinedTiles_result[i] != null)
 			{
 				MeshFilter combinedFilter = combinedTiles_result[i].GetComponent<MeshFilter>();
-				if ((bool)combinedFilter && (bool)combinedFilter.sharedMesh)
+				if (combinedFilter && combinedFilter.sharedMesh)
 				{
 					UnityEngine.Object.Destroy(combinedFilter.sharedMesh);
 				}
