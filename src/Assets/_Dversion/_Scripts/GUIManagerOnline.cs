@@ -51,8 +51,8 @@ public partial class GUIManagerOnline : MonoBehaviour {
         }
 
         //palette, render button
-		var flag4 = links.parser.selectedCollection.brandName != string.Empty && ((links.guiManager.guiMode == GUIMode.Online && links.parser.selectedCollection.collectionImageUris.Count > 0) || (links.guiManager.guiMode == GUIMode.PC && links.parser.selectedCollection.collectionImageExists));
-		var guiState4 = links.guiManager.DisableGUI (!flag4, links.guiManager.fadeColor_02);
+		var collectionImageAvailable = links.parser.selectedCollection.brandName != string.Empty && ((links.guiManager.guiMode == GUIMode.Online && links.parser.selectedCollection.collectionImageUris.Count > 0) || (links.guiManager.guiMode == GUIMode.PC && links.parser.selectedCollection.collectionImageExists));
+		var guiState4 = links.guiManager.DisableGUI (!collectionImageAvailable, links.guiManager.fadeColor_02);
 		if(!links.guiManager.openedComboboxBrands_palette && !links.settingsManager.isPelroRoOnlineVersion) {
 			if(GUI.Button (rect_renderButton, string.Empty, (Translator.language == Language.Ru) ? styles.renderButton : styles.renderButton_en)) {
 				if(!links.guiManager.onShowRenderWindow) {
@@ -99,15 +99,15 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		List<TicCell> ticCellsSelectedCollection_filterByPinning = new List<TicCell> ();
 		List<TicCell> ticCellsPalette_filterBySelectedCollection = new List<TicCell> ();
 		foreach(var ticCell in links.guiManager.ticCellsPalette_selectedCollection) {
-			var flag = false;
+			var pinnedFound = false;
 			foreach(var ticCell_pinned in links.guiManager.ticCellsPalette_pinned) {
 				if(ticCell.tic.ticCollectionIndex == ticCell_pinned.tic.ticCollectionIndex && ticCell.tic.ticID == ticCell_pinned.tic.ticID) {
 					ticCellsPalette_filterBySelectedCollection.Add(ticCell_pinned);
-					flag = true;
+					pinnedFound = true;
 					break;
 				}
 			}
-			if(!flag) {
+			if(!pinnedFound) {
 				ticCellsPalette_filterBySelectedCollection.Add(ticCell);
 			}
 		}
