@@ -72,27 +72,27 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 
 
-		string string_1 = Translator.GetString("Можно смешивать коллекции") + ".";
-		var height_1 = 35f;
+		string hint = Translator.GetString("Можно смешивать коллекции") + ".";
+		var hint_height = 35f;
 		if(links.general.isWebGL) {
             if (links.settingsManager.isPelroRoOnlineVersion) {
-                string_1 += "\n\n" + Translator.GetString("Если плитки отображаются серыми, то откройте данную страницу в другом браузере: Firefox, Internet Explorer или Opera");
+                hint += "\n\n" + Translator.GetString("Если плитки отображаются серыми, то откройте данную страницу в другом браузере: Firefox, Internet Explorer или Opera");
             }
             else {
-                string_1 += "\n\n" + Translator.GetString("Если плитки отображаются серыми, то откройте СанВиз в другом браузере: Firefox, Internet Explorer или Opera");
+                hint += "\n\n" + Translator.GetString("Если плитки отображаются серыми, то откройте СанВиз в другом браузере: Firefox, Internet Explorer или Opera");
             }
-			height_1 = 73f;
+			hint_height = 73f;
         }
 
-		Rect rect1 = new Rect (palette_rect.xMin + 30f, palette_rect.yMin + 8f, palette_rect.width - standartScrollbar_width - 30f, 25f);
-		Rect rect2 = new Rect (rect1.xMin, rect1.yMax, rect1.width, height_1);
-		Rect rect3 = new Rect (palette_rect.xMin, palette_rect.yMin + rect1.height + rect2.height, palette_rect.width, palette_rect.height - rect1.height - rect2.height);
+		Rect title_rect = new Rect (palette_rect.xMin + 30f, palette_rect.yMin + 8f, palette_rect.width - standartScrollbar_width - 30f, 25f);
+		Rect hint_rect = new Rect (title_rect.xMin, title_rect.yMax, title_rect.width, hint_height);
+		Rect tics_rect = new Rect (palette_rect.xMin, palette_rect.yMin + title_rect.height + hint_rect.height, palette_rect.width, palette_rect.height - title_rect.height - hint_rect.height);
 
 
 		GUI.Box (palette_rect, string.Empty, styles.background_02);
 
-		GUI.Box (rect1, Translator.GetString ("Палитра"), styles.label_02);
-		GUI.Box (rect2, string_1, styles.label_04);
+		GUI.Box (title_rect, Translator.GetString ("Палитра"), styles.label_02);
+		GUI.Box (hint_rect, hint, styles.label_04);
 
 
 
@@ -119,17 +119,17 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		ticCellsSelectedCollection_filterByPinning.AddRange(ticCellsPalette_filterBySelectedCollection);
 
 		if (ticCellsSelectedCollection_filterByPinning.Count == 0 && links.settingsManager.isQuavirixVersion) {
-			var rect_noTics = new Rect (palette_rect.xMin, rect2.yMax + 20f, palette_rect.width, 90f);
+			var rect_noTics = new Rect (palette_rect.xMin, hint_rect.yMax + 20f, palette_rect.width, 90f);
 			GUI.Box (rect_noTics, Translator.GetString ("Плитки данной коллекции сейчас отсутствуют в продаже"), styles.label_03);
 		}
 
-		GUI.BeginGroup (rect3, string.Empty);
+		GUI.BeginGroup (tics_rect, string.Empty);
 
 		var ticsQuantityInHeight = Mathf.CeilToInt(ticCellsSelectedCollection_filterByPinning.Count / 2f);
 		var shield_height = 225f;
 		var width = 125f;
 		var indent = 10f;
-		var scrollValue_posY_max = Mathf.Clamp(shield_height * ticsQuantityInHeight + indent * (ticsQuantityInHeight - 1) + 20f + 20f - rect3.height, 0f, 1000000f);
+		var scrollValue_posY_max = Mathf.Clamp(shield_height * ticsQuantityInHeight + indent * (ticsQuantityInHeight - 1) + 20f + 20f - tics_rect.height, 0f, 1000000f);
 		var scrollY = Mathf.Clamp ((scrollValue_posY_max * palette_tics_scrollValue), 0f, scrollValue_posY_max);
 
 
@@ -153,14 +153,14 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		}
 
 
-		var rect_scrollbar = new Rect (rect3.width - standartScrollbar_width - 2f, 0f, standartScrollbar_width, rect3.height);
+		var rect_scrollbar = new Rect (tics_rect.width - standartScrollbar_width - 2f, 0f, standartScrollbar_width, tics_rect.height);
 		if(scrollValue_posY_max > 0f) {
 			ShowVerticalScrollbar (rect_scrollbar, ref palette_tics_scrollValue, links.guiManagerGeneral.scrollValue_min, links.guiManagerGeneral.scrollValue_max);
 		}
 
         links.guiManager.ticCellsPalette_all.Clear();
 		for(int index = 0; index < rects_tics.Count; index ++) {
-            ShowTiсBlock (rect3, rects_tics[index], ticCellsSelectedCollection_filterByPinning[index]);
+            ShowTiсBlock (tics_rect, rects_tics[index], ticCellsSelectedCollection_filterByPinning[index]);
 		}
 
 		GUI.EndGroup ();
@@ -280,12 +280,12 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 
 		//scrollbar
-		Rect rect0 = new Rect (_rectCamera.xMin, _rectCamera.yMax, _rectCamera.width, standartScrollbar_width);
-		Rect rect1 = new Rect (_rectCamera.xMax, _rectCamera.yMin, standartScrollbar_width, _rectCamera.height);
+		Rect scrollbarHorizontal_rect = new Rect (_rectCamera.xMin, _rectCamera.yMax, _rectCamera.width, standartScrollbar_width);
+		Rect scrollbarVertical_rect = new Rect (_rectCamera.xMax, _rectCamera.yMin, standartScrollbar_width, _rectCamera.height);
 
 		//horizontal
 		if(cameraHorizontal_scrollValue_max > cameraHorizontal_scrollValue_min && Mathf.Abs(cameraHorizontal_scrollValue_max - cameraHorizontal_scrollValue_min) > 0.1f) {
-			GUI.BeginGroup (rect0, string.Empty);
+			GUI.BeginGroup (scrollbarHorizontal_rect, string.Empty);
 
 			//left button
 			Rect buttonLeft_rect = new Rect (0f, 0f, standartScrollbar_width, standartScrollbar_width);
@@ -294,7 +294,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			}
 
 			//right button
-			Rect buttonRight_rect = new Rect (rect0.width - standartScrollbar_width, 0f, standartScrollbar_width, standartScrollbar_width);
+			Rect buttonRight_rect = new Rect (scrollbarHorizontal_rect.width - standartScrollbar_width, 0f, standartScrollbar_width, standartScrollbar_width);
 			if(GUI.RepeatButton (buttonRight_rect, string.Empty, styles.horizontalScrollbar_buttonRight)) {
 				TuneCameraScrolls(new Vector2(1f, 0f));
 			}
@@ -311,7 +311,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 		//vertical
 		if(cameraVertical_scrollValue_max > cameraVertical_scrollValue_min && Mathf.Abs(cameraVertical_scrollValue_max - cameraVertical_scrollValue_min) > 0.1f) {
-			GUI.BeginGroup (rect1, string.Empty);
+			GUI.BeginGroup (scrollbarVertical_rect, string.Empty);
 
 			//up button
 			Rect buttonUp_rect = new Rect (0f, 0f, standartScrollbar_width, standartScrollbar_width);
@@ -320,7 +320,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			}
 
 			//down button
-			Rect buttonDown_rect = new Rect (0f, rect1.height - buttonUp_rect.height, standartScrollbar_width, standartScrollbar_width);
+			Rect buttonDown_rect = new Rect (0f, scrollbarVertical_rect.height - buttonUp_rect.height, standartScrollbar_width, standartScrollbar_width);
 			if(GUI.RepeatButton (buttonDown_rect, string.Empty, styles.verticalScrollbar_buttonDown)) {
 				TuneCameraScrolls(new Vector2(0f, -1f));
 			}
