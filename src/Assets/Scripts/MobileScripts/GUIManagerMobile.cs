@@ -303,22 +303,22 @@ public partial class GUIManagerMobile : MonoBehaviour {
 							changeFon = !changeFon;
 							bool deleteButtonActive2 = zipCollection.isInstalled;
 
-							Rect rect2 = new Rect (brandRect.xMin + listItemIndent, brandRect.yMax + links.guiManagerGeneral.standartOffset_03 + listItemHeight * z + links.guiManagerGeneral.standartOffset_03 * z, listAreaRect.width - listItemIndent, listItemHeight);
-							zipCollection.rect_zipsBrowser = GetWorldRect (new Rect[] {zipsBrowser_rect, listAreaRect}, rect2);
-							Rect rectButton2 = new Rect (rect2.xMax - buttonWidth, rect2.yMin, buttonWidth, listItemHeight);
-							Rect rectButton3 = new Rect (rectButton2.xMin - deleteButtonWidth - links.guiManagerGeneral.standartOffset_03, rectButton2.yMin, deleteButtonWidth, listItemHeight);
+							Rect collectionRect = new Rect (brandRect.xMin + listItemIndent, brandRect.yMax + links.guiManagerGeneral.standartOffset_03 + listItemHeight * z + links.guiManagerGeneral.standartOffset_03 * z, listAreaRect.width - listItemIndent, listItemHeight);
+							zipCollection.rect_zipsBrowser = GetWorldRect (new Rect[] {zipsBrowser_rect, listAreaRect}, collectionRect);
+							Rect collectionButtonRect = new Rect (collectionRect.xMax - buttonWidth, collectionRect.yMin, buttonWidth, listItemHeight);
+							Rect finishInstallButtonRect = new Rect (collectionButtonRect.xMin - deleteButtonWidth - links.guiManagerGeneral.standartOffset_03, collectionButtonRect.yMin, deleteButtonWidth, listItemHeight);
 
-							nextItemYMin = rect2.yMax;
+							nextItemYMin = collectionRect.yMax;
 
 							// если кнопки видны в пределах скролл-области, то рисуем кнопки установки
-							if (rect2.yMax > 0f && rect2.yMin < listAreaRect.height) {
+							if (collectionRect.yMax > 0f && collectionRect.yMin < listAreaRect.height) {
 								if (changeFon) {
-									GUI.DrawTexture (rect2, guitextures.window_title_background, ScaleMode.StretchToFill);
+									GUI.DrawTexture (collectionRect, guitextures.window_title_background, ScaleMode.StretchToFill);
 								}
 
-								float rectButtonTextureWidth = deleteButtonActive2 ? (rectButton3.xMin - rect2.xMin) : (rectButton2.xMin - rect2.xMin);
+								float rectButtonTextureWidth = deleteButtonActive2 ? (finishInstallButtonRect.xMin - collectionRect.xMin) : (collectionButtonRect.xMin - collectionRect.xMin);
 								if (links.guiManagerGeneral.ShowButton (
-									new Rect (rect2.xMin, rect2.yMin, rectButtonTextureWidth, rect2.height), 
+									new Rect (collectionRect.xMin, collectionRect.yMin, rectButtonTextureWidth, collectionRect.height), 
 									null, 
 									zipCollection.collectionName,
 									null,
@@ -335,18 +335,18 @@ public partial class GUIManagerMobile : MonoBehaviour {
 								}
 
 								if (deleteButtonActive2) {
-									if (links.guiManagerGeneral.ShowButton (rectButton2, Translator.GetString ("Удалить"), styles.standartButton_02, "ffffff", 30, TextAnchor.MiddleCenter)) {
+									if (links.guiManagerGeneral.ShowButton (collectionButtonRect, Translator.GetString ("Удалить"), styles.standartButton_02, "ffffff", 30, TextAnchor.MiddleCenter)) {
 										if (!links.guiManagerGeneral.onScroll) {
 											ZipsBrowser_DeleteCollectionButton_Click (zipCollection);
 										}
 									}
-									if (links.guiManagerGeneral.ShowButton (rectButton3, Translator.GetString ("Доустановить"), styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleCenter)) {
+									if (links.guiManagerGeneral.ShowButton (finishInstallButtonRect, Translator.GetString ("Доустановить"), styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleCenter)) {
 										if (!links.guiManagerGeneral.onScroll) {
 											ZipsBrowser_FinishInstallCollectionButton_Click (zipCollection);
 										}
 									}
 								} else {
-									if (links.guiManagerGeneral.ShowButton (rectButton2, Translator.GetString ("Установить"), styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleCenter)) {
+									if (links.guiManagerGeneral.ShowButton (collectionButtonRect, Translator.GetString ("Установить"), styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleCenter)) {
 										if (!links.guiManagerGeneral.onScroll) {
 											ZipsBrowser_InstallCollectionButton_Click (zipCollection);
 										}
