@@ -295,8 +295,29 @@ public class TileTests
 		Click("Готово");
 		Click("и закрыть");
 		Assert.Equal(200, ((Color32)wall.tilesIntervalColor).r);
+		// переключатель «к выбранной стене» не перекрашивает швы других стен
+		Color other = W(links, 1).tilesIntervalColor;
+		TestProgram.ToggleRightOf("Применить к выбранной стене");
+		Assert.Equal(other, W(links, 1).tilesIntervalColor);
 		Click("Сохранить и закрыть");
 		Assert.False(links.guiManager.onShowIntervalsSettingsWindow);
+	}
+
+	// то же окно в онлайн-версии: цвет швов выбранной стены, переключатель «к выбранной стене» не перекрашивает остальные
+	[Fact]
+	public void GroutColourOfSelectedWall_Online()
+	{
+		using (TestServer server = new TestServer())
+		{
+			Links links = BudgetTests.StartOnline(server, "Belletro", string.Empty);
+			BudgetTests.LayWallAndFloor(links);
+			Run("click \"отключить подсказки\"", "frames 3", "click \"Цвет и ширина швов\"", "frames 3");
+			Rect swatch = TestProgram.Control("tileColorIcons_3");
+			Run("click " + swatch.center.x + " " + swatch.center.y, "frames 2");
+			Color other = links.roomCreator.GetWalls(GetWallsMode.AllPlusMini).Select(w => w.tilesIntervalColor).First(c => c != links.layouter.selectedWall.tilesIntervalColor);
+			TestProgram.ToggleRightOf("Применить к выбранной стене");
+			Assert.Contains(other, links.roomCreator.GetWalls(GetWallsMode.AllPlusMini).Select(w => w.tilesIntervalColor));
+		}
 	}
 
 	// Правила: бордюр без светлоты для стандартной раскладки; обрезка по контуру стены и пола в плоскости самой плитки

@@ -509,7 +509,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		if (links.guiManagerGeneral.ShowButton(rectCheckBoxhIntervalForSelectedWall_Setintervals, links.layouter.applyForAllWalls_setTilesIntervals ? guitextures.toggle_01_off : guitextures.toggle_01_on))
 		{
 			links.layouter.applyForAllWalls_setTilesIntervals = false;
-			foreach (Wall w in links.roomCreator.GetWalls(GetWallsMode.AllPlusMini)) { w.tilesIntervalColor = links.layouter.selectedWall.tilesIntervalColor; w.SetWallColor(w.tilesIntervalColor); }
+			foreach (Wall w in new[] { links.layouter.selectedWall }) { w.tilesIntervalColor = links.layouter.selectedWall.tilesIntervalColor; w.SetWallColor(w.tilesIntervalColor); }
 		}
 
 

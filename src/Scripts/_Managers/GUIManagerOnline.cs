@@ -354,7 +354,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		{
 			links.layouter.applyForAllWalls_setTilesIntervals = false;
 
-			foreach (Wall wall in links.roomCreator.GetWalls (GetWallsMode.AllPlusMini))
+			foreach (Wall wall in new[] { links.layouter.selectedWall })
 			{
 				wall.tilesIntervalColor = links.layouter.selectedWall.tilesIntervalColor;
 				wall.SetWallColor (wall.tilesIntervalColor);

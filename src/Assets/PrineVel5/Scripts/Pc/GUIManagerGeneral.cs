@@ -2067,7 +2067,8 @@ public class GUIManagerGeneral : MonoBehaviour {
 				}
 			}
 			if (_reason == DialogWindowReason.DesignProjectLink && ShowButton(_button_rect_01, Translator.GetString("Посмотреть"), styles.standartButton_01, _button_textColor, _button_fontSize, TextAnchor.MiddleCenter)) {
-				links.guiManager.OpenCloseBugReportPostInfoWindow(false);
+				links.guiManager.OpenCloseDesignProjectLinkWindow(false);
+				Application.OpenURL(links.social.createdProjectUri_full);
 			}
 			if (_reason == DialogWindowReason.Print) {
 				if (ShowButton(_leftButton_rect, Translator.GetString("Да"), styles.standartButton_01, _button_textColor, _button_fontSize, TextAnchor.MiddleCenter)) {
